@@ -1,0 +1,657 @@
+using System;
+using System.Linq;
+using MideFen.DataAccess;
+using MideFen.DataAccess.Entity;
+using MideFen.DataAccess.Object;
+using MideFen.Business.Utility;
+using log4net;
+using MideFen.Library;
+using System.IO;
+using System.Collections.Generic;
+using MideFen.Library.Upload;
+
+namespace MideFen.Business.Master
+{
+    public partial class TaskLogic
+    {
+        public string DuplicateTask(string taskId, string accId)
+        {
+            // Stays empty when the source task is not found, so an empty return means nothing was
+            // copied.
+            string newTaskId = "";
+            try
+            {
+                // The profile is read without a null check; an unknown accId fails on
+                // profile.com_id.
+                var profile = new AccountProfileLogic(_context).getAccountProfileById(accId);
+                var generateId = new GenerateID(_context);
+
+                Repository<DataAccess.Entity.Task> repo = new Repository<DataAccess.Entity.Task>(_context);
+
+                // The company lookup may return null, and comp.com_code is read without a check
+                // when the id is generated.
+                var comp = new CompanyLogic(_context).getCompany(profile.com_id, true).SingleOrDefault();
+
+                var item = GetTaskById(taskId);
+                if (item != null)
+                {
+
+                    var _curName = profile.first_name + " " + profile.last_name;
+
+                    var item2 = new DataAccess.Entity.Task();
+
+                    // The new id is built from the company code and the source task's type, so the
+                    // copy keeps the source's type prefix.
+                    newTaskId = generateId.GetNewID(7, comp.com_code, item.taskTypeId);
+
+                    item2.taskId = newTaskId;
+                    item2.RefTaskId = taskId;
+                    item2.taskOwnerId = profile.acc_id;
+                    item2.createBy = _curName;
+                    item2.createDate = DateTime.Now;
+                    item2.updateBy = _curName;
+                    item2.updateDate = DateTime.Now;
+                    item2.cancelNote = item.cancelNote;
+                    item2.driverLicense = item.driverLicense;
+                    item2.driverName = item.driverName;
+                    item2.driverSex = item.driverSex;
+                    item2.driverTelNo = item.driverTelNo;
+                    item2.informer_tel2 = item.informer_tel2;
+                    item2.informer_tel3 = item.informer_tel3;
+                    item2.informerName = item.informerName;
+                    item2.informerTel = item.informerTel;
+                    item2.insId = item.insId;
+                    item2.InsurerRemark = item.InsurerRemark;
+                    item2.IsBike = item.IsBike;
+                    item2.isNotify = item.isNotify;
+                    item2.note = item.note;
+                    item2.notifyId = item.notifyId;
+                    item2.notifyStatus = item.notifyStatus;
+                    item2.scheduleDate = item.scheduleDate;
+                    item2.scheduleLatitude = item.scheduleLatitude;
+                    item2.scheduleLongitude = item.scheduleLongitude;
+                    item2.schedulePlance = item.schedulePlance;
+                    item2.taskActionId = item.taskActionId;
+
+                    // Comments stay with the source task and are not copied.
+                    item2.TaskComments = null;
+
+                    if (item.TaskPicture != null)
+                    {
+                        item2.TaskPicture = new List<TaskPicture>();
+                        // Only photos with an insurer approval value are carried over; photos with
+                        // none are left behind.
+                        var pictureInsurerApprove = item.TaskPicture.Where(t => t.PictureInsurerApprove != null);
+                        foreach (var p in pictureInsurerApprove)
+                        {
+                              // Each approved photo file is read from disk and uploaded again
+                              // under the new task id, so the copy points at its own file. A
+                              // missing file throws here before anything is saved.
+                              String filePath = Configurator.ImageInspection +"/" + p.PicturePath;
+                              byte[] bytes = File.ReadAllBytes(filePath);
+                              // The returned path replaces the source path, so both tasks never
+                              // share one photo file.
+                              string path = UploadImage.Upload(bytes, newTaskId, p.PictureTypeId, Configurator.ImageInspection, "ImageInspection/");
+
+                              item2.TaskPicture.Add(
+                                    new TaskPicture
+                                    {
+                                        CreateBy = _curName,
+                                        DamageLevelCode = p.DamageLevelCode,
+                                        CreateDate = DateTime.Now,
+                                        Latitude = p.Latitude,
+                                        Longitude = p.Longitude,
+                                        PictureApprove = p.PictureInsurerApprove,
+                                        PictureDesc = p.PictureDesc,
+                                        TaskId = newTaskId,
+                                        PictureId = p.PictureId,
+                                        PictureInsurerApprove = p.PictureInsurerApprove,
+                                        PictureInsurerRemark = p.PictureInsurerRemark,
+                                        PictureName = p.PictureName,
+                                        PictureNotApprove = p.PictureInsurerRemark,
+                                        PictureParentId = p.PictureParentId,
+                                        PicturePath = path,
+                                        PictureToken = p.PictureToken,
+                                        PictureTypeId = p.PictureTypeId,
+                                        Sequence = p.Sequence,
+                                        UpdateBy = _curName,
+                                        UpdateDate = DateTime.Now,
+
+                                    });
+
+                        }
+                    }
+
+                    item2.taskProcessId = item.taskProcessId;
+                    item2.taskTypeId = item.taskTypeId;
+                    item2.updateBy = _curName;
+                    item2.updateDate = DateTime.Now;
+                    // The copy gets no Na record in this variant.
+                    item2.Na = null;
+
+                    #region carInfo
+
+                    // CarInfo is read without a null check; a source task without CarInfo throws
+                    // here.
+                    item2.CarInfo = new DataAccess.Entity.CarInfo
+                    {
+                        carBrandId = item.CarInfo.carBrandId,
+                        carChassis = item.CarInfo.carChassis,
+                        carColorId = item.CarInfo.carColorId,
+                        carEngine = item.CarInfo.carEngine,
+                        carMile = item.CarInfo.carMile,
+                        carModelId = item.CarInfo.carModelId,
+                        carRegis = item.CarInfo.carRegis,
+                        carRegisProvinceCode = item.CarInfo.carRegisProvinceCode,
+                        carTypeID = item.CarInfo.carTypeID,
+                        carYear = item.CarInfo.carYear,
+                        policyEndDate = item.CarInfo.policyEndDate,
+                        policyInsurer = item.CarInfo.policyInsurer,
+                        policyInsurerId = item.CarInfo.policyInsurerId,
+                        policyNo = item.CarInfo.policyNo,
+                        policyOwner = item.CarInfo.policyOwner,
+                        policyStartDate = item.CarInfo.policyStartDate,
+                        policyStatus = item.CarInfo.policyStatus,
+                        policyType = item.CarInfo.policyType,
+                        taskId = newTaskId
+                    };
+
+                    #endregion carInfo
+
+                    #region Inspection
+
+                    if (item.Inspection != null)
+                    {
+                        item2.Inspection = new DataAccess.Entity.Inspection
+                        {
+                            createBy = _curName,
+                            createDate = DateTime.Now,
+                            ispCPolicyEndDate = item.Inspection.ispCPolicyEndDate,
+                            ispCPolicyNo = item.Inspection.ispCPolicyNo,
+                            ispCPolicyStartDate = item.Inspection.ispCPolicyStartDate,
+                            ispInsId = item.Inspection.ispInsId,
+                            ispPolicyPerson = item.Inspection.ispPolicyPerson,
+                            ispPolicyStatus = item.Inspection.ispPolicyStatus,
+                            ispPolicyTel = item.Inspection.ispPolicyTel,
+                            ispPolicyType = item.Inspection.ispPolicyType,
+                            ispRef1 = item.Inspection.ispRef1,
+                            ispRef2 = item.Inspection.ispRef2,
+                            ispVPolicyEndDate = item.Inspection.ispVPolicyEndDate,
+                            ispVPolicyNo = item.Inspection.ispVPolicyNo,
+                            ispVPolicyStartDate = item.Inspection.ispVPolicyStartDate,
+                            taskId = newTaskId,
+                            updateBy = _curName,
+                            updateDate = DateTime.Now
+
+                        };
+                    }
+                    #endregion Inspection
+
+                    // Photos, car info and inspection are added with the task as one graph and
+                    // saved together by the SaveChanges below.
+                    repo.Add(item2);
+
+
+                    #region Log
+                    //log
+                    var _itemTaskProcessLog = new DataAccess.Entity.TaskProcessLog();
+                    // The log row is written against the source task id and its current stage,
+                    // unlike the call-centre copy, which logs under the new id.
+                    _itemTaskProcessLog.taskId = item.taskId;
+                    _itemTaskProcessLog.latitude = "0";
+                    _itemTaskProcessLog.longitude = "0";
+                    _itemTaskProcessLog.createDate = DateTime.Now;
+                    _itemTaskProcessLog.createBy = _curName;
+                    _itemTaskProcessLog.taskProcessId = item.taskProcessId;
+
+                    var _log = new TaskProcessLogic(_context);
+                    var _resultLog = _log.CreateTaskProcessLog(_itemTaskProcessLog);
+                    #endregion Log
+                    // The log is created before this save; whether it is written within the same
+                    // save depends on CreateTaskProcessLog.
+                    repo.SaveChanges();
+                }
+
+            }
+            catch (System.Data.Entity.Validation.DbEntityValidationException dbEx)
+            {
+                foreach (var validationErrors in dbEx.EntityValidationErrors)
+                {
+                    logger.Error(string.Format("Entity of type \"{0}\" in state \"{1}\" has the following validation errors:",
+                       validationErrors.Entry.Entity.GetType().Name, validationErrors.Entry.State));
+                    foreach (var validationError in validationErrors.ValidationErrors)
+                    {
+                        logger.Error(string.Format("- Property: \"{0}\", Error: \"{1}\"",
+                           validationError.PropertyName, validationError.ErrorMessage));
+                    }
+                }
+            }
+            catch (Exception) { throw; }
+
+            // Returns the generated id, or empty when the source task was not found.
+            return newTaskId;
+        }
+
+        public string DuplicateTaskCallCenterType(string taskId, string accId)
+        {
+            string newTaskId = "";
+            try
+            {
+                var profile = new AccountProfileLogic(_context).getAccountProfileById(accId);
+                var generateId = new GenerateID(_context);
+
+                Repository<DataAccess.Entity.Task> repo = new Repository<DataAccess.Entity.Task>(_context);
+
+                var comp = new CompanyLogic(_context).getCompany(profile.com_id, true).SingleOrDefault();
+
+                var item = GetTaskById(taskId);
+                if (item != null)
+                {
+
+                    var _curName = profile.first_name + " " + profile.last_name;
+
+                    var item2 = new DataAccess.Entity.Task();
+                    // The new id is always built with type "FRS", whatever the source task's type,
+                    // matching the taskTypeId set below.
+                    newTaskId = generateId.GetNewID(7, comp.com_code, "FRS");
+
+                    item2.taskId = newTaskId;
+                    item2.RefTaskId = taskId;
+                    item2.taskOwnerId = profile.acc_id;
+                    item2.createBy = _curName;
+                    item2.createDate = DateTime.Now;
+                    item2.updateBy = _curName;
+                    item2.updateDate = DateTime.Now;
+                    item2.cancelNote = item.cancelNote;
+                    item2.driverLicense = item.driverLicense;
+                    item2.driverName = item.driverName;
+                    item2.driverSex = item.driverSex;
+                    item2.driverTelNo = item.driverTelNo;
+                    item2.informer_tel2 = item.informer_tel2;
+                    item2.informer_tel3 = item.informer_tel3;
+                    item2.informerName = item.informerName;
+                    item2.informerTel = item.informerTel;
+                    item2.insId = item.insId;
+                    item2.InsurerRemark = item.InsurerRemark;
+                    item2.IsBike = item.IsBike;
+                    item2.isNotify = item.isNotify;
+                    item2.note = item.note;
+                    item2.notifyId = item.notifyId;
+                    item2.notifyStatus = item.notifyStatus;
+                    item2.scheduleDate = item.scheduleDate;
+                    item2.scheduleLatitude = item.scheduleLatitude;
+                    item2.scheduleLongitude = item.scheduleLongitude;
+                    item2.schedulePlance = item.schedulePlance;
+                    item2.taskActionId = item.taskActionId;
+                    item2.TaskComments = null;
+
+                    item2.TrackingTaskId = item.TrackingTaskId;
+
+                    // The copy always starts at stage 1001, and the process log below records the
+                    // same stage; keep the two in step.
+                    item2.taskProcessId = 1001;
+
+                    item2.taskTypeId = "FRS";
+                    item2.updateBy = _curName;
+                    item2.updateDate = DateTime.Now;
+                    item2.IsCarAct = item.IsCarAct;
+                    item2.SurveyCallBackDate = item.SurveyCallBackDate;
+                    item2.SurveyCompleteDate = item.SurveyCompleteDate;
+                    item2.SurveyOrderDate = item.SurveyOrderDate;
+                    item2.SurveyOsName = item.SurveyOsName;
+                    item2.SurveyReceiptBy = item.SurveyReceiptBy;
+                    item2.SurveyReceiptDate = item.SurveyReceiptDate;
+                    item2.SurveyReceiptNo = item.SurveyReceiptNo;
+                    item2.SurveyTel = item.SurveyTel;
+                    item2.CompanyOsName = item.CompanyOsName;
+                    item2.BranchOsName = item.BranchOsName;
+                    item2.InsTaskTypeId = item.InsTaskTypeId;
+                    item2.assignAccId = item.assignAccId;
+                    item2.ScheduleProvinceCode = item.ScheduleProvinceCode;
+                    item2.ScheduleAmphurCode = item.ScheduleAmphurCode;
+                    item2.InsurerDepartmentId = item.InsurerDepartmentId;
+                    item2.AccidentDate = item.AccidentDate;
+
+                    #region Na
+                    // A fresh Na record is always made for the copy; only accident detail and date
+                    // are copied, and only when the source has one.
+                    item2.Na = new Na();
+                    item2.Na.taskId = newTaskId;
+
+                    if (item.Na != null)
+                    {
+                        item2.Na.naAccidentDetail = item.Na.naAccidentDetail;
+                        item2.Na.naAccidentDate = item.Na.naAccidentDate;
+                    }
+
+                    #endregion Na
+
+                    #region SummaryOfCase 
+
+                    // An empty SummaryOfCase is always attached to the copy.
+                    item2.SummaryOfCase = new DataAccess.Entity.SummaryOfCase();
+
+                    item2.SummaryOfCase.TaskId = newTaskId;
+
+                    #endregion
+
+                    #region carInfo
+
+                    item2.CarInfo = new DataAccess.Entity.CarInfo
+                    {
+                        carBrandId = item.CarInfo.carBrandId,
+                        carChassis = item.CarInfo.carChassis,
+                        carColorId = item.CarInfo.carColorId,
+                        carEngine = item.CarInfo.carEngine,
+                        carMile = item.CarInfo.carMile,
+                        carModelId = item.CarInfo.carModelId,
+                        carRegis = item.CarInfo.carRegis,
+                        carRegisProvinceCode = item.CarInfo.carRegisProvinceCode,
+                        carTypeID = item.CarInfo.carTypeID,
+                        carYear = item.CarInfo.carYear,
+                        policyEndDate = item.CarInfo.policyEndDate,
+                        policyInsurer = item.CarInfo.policyInsurer,
+                        policyInsurerId = item.CarInfo.policyInsurerId,
+                        policyNo = item.CarInfo.policyNo,
+                        policyOwner = item.CarInfo.policyOwner,
+                        policyStartDate = item.CarInfo.policyStartDate,
+                        policyStatus = item.CarInfo.policyStatus,
+                        policyType = item.CarInfo.policyType,
+                        taskId = newTaskId,
+                        policyClaimNo = item.CarInfo.policyClaimNo,
+                        policyDriver1 = item.CarInfo.policyDriver1,
+                        policyDriver2 = item.CarInfo.policyDriver2,
+                        actNo = item.CarInfo.actNo,
+                        CarDriverName = item.CarInfo.CarDriverName,
+                        CarDriverGender = item.CarInfo.CarDriverGender,
+                    };
+
+                    #endregion carInfo
+
+                    #region  Inspection
+                    // The null goes on the source task, not the copy; the copy's Inspection is
+                    // never set, so it is saved without one.
+                    item.Inspection = null;
+                    #endregion
+
+                    repo.Add(item2);
+
+
+                    #region Log
+                    //log
+                    var _itemTaskProcessLog = new DataAccess.Entity.TaskProcessLog();
+                    _itemTaskProcessLog.taskId = newTaskId;
+                    _itemTaskProcessLog.latitude = "0";
+                    _itemTaskProcessLog.longitude = "0";
+                    _itemTaskProcessLog.createDate = DateTime.Now;
+                    _itemTaskProcessLog.createBy = _curName;
+                    _itemTaskProcessLog.taskProcessId = 1001;
+
+                    var _log = new TaskProcessLogic(_context);
+                    var _resultLog = _log.CreateTaskProcessLog(_itemTaskProcessLog);
+                    #endregion Log
+                    repo.SaveChanges();
+                }
+
+            }
+            catch (System.Data.Entity.Validation.DbEntityValidationException dbEx)
+            {
+                foreach (var validationErrors in dbEx.EntityValidationErrors)
+                {
+                    logger.Error(string.Format("Entity of type \"{0}\" in state \"{1}\" has the following validation errors:",
+                       validationErrors.Entry.Entity.GetType().Name, validationErrors.Entry.State));
+                    foreach (var validationError in validationErrors.ValidationErrors)
+                    {
+                        logger.Error(string.Format("- Property: \"{0}\", Error: \"{1}\"",
+                           validationError.PropertyName, validationError.ErrorMessage));
+                    }
+                }
+            }
+            catch (Exception) { throw; }
+
+            return newTaskId;
+        }
+
+
+        /// <summary>
+        /// CheckIsDuplicate
+        /// </summary>
+        public bool IsDuplicateTask(string refTaskId)
+        {
+            Repository<DataAccess.Entity.Task> repo = new Repository<DataAccess.Entity.Task>(_context);
+            var result = repo.GetQuery().Where(t => t.RefTaskId == refTaskId).Count();
+            return result > 0;
+        }
+
+        /// <summary>
+        /// Does nothing when no task has the given id.
+        /// </summary>
+        public void UpdateIsAutoAssignClaim(string taskId, bool isAutoAssignClaim)
+        {
+            Repository<DataAccess.Entity.Task> repo = new Repository<DataAccess.Entity.Task>(_context);
+            var task = repo.GetQuery().Where(t => t.taskId == taskId).FirstOrDefault();
+            if (task != null)
+            {
+                task.IsAutoAssignClaim = isAutoAssignClaim;
+                repo.SaveChanges();
+            }
+        }
+        #region TaskPriority
+        public List<TaskPriority> getTaskPriority(string taskPriorityId = "")
+        {
+
+            Repository<TaskPriority> repo = new Repository<TaskPriority>(_context);
+            var result = new List<TaskPriority>();
+
+            // An empty id returns every priority, active or not. Null is not empty and is passed
+            // to the filter as is.
+            if (taskPriorityId != "")
+            {
+                result = repo.GetQuery().Where(t => t.taskPriorityId == taskPriorityId).ToList();
+            }
+            else
+            {
+                result = repo.GetQuery().ToList();
+            }
+
+            return result;
+        }
+
+        public BaseResult<bool> saveTaskPriority(TaskPriority obj, Authentication authen)
+        {
+            var result = new BaseResult<bool>();
+            // With no authentication, the audit names are saved as empty strings.
+            string _curId = authen != null ? authen.acc_id : "";
+            string _curName = authen != null ? authen.first_name + " " + authen.last_name : "";
+
+            try
+            {
+                Repository<TaskPriority> repo = new Repository<TaskPriority>(_context);
+                var generateId = new GenerateID(_context);
+
+                // A null or empty id means a new record with a generated id; any other id updates
+                // an existing one.
+                if (obj.taskPriorityId == null || obj.taskPriorityId == "")
+                {
+                    obj.taskPriorityId = generateId.GetNewID(9, "", "");
+                    obj.createBy = _curName;
+                    obj.createDate = DateTime.Now;
+                    obj.updateBy = _curName;
+                    obj.updateDate = DateTime.Now;
+                    repo.Add(obj);
+                    repo.SaveChanges();
+
+                }
+                else
+                {
+                    var _item = repo.Find(t => t.taskPriorityId == obj.taskPriorityId).FirstOrDefault();
+                    // An id that matches no record is ignored and the call still reports success.
+                    if (_item != null)
+                    {
+                        _item.taskPriorityName = obj.taskPriorityName;
+                        _item.point = obj.point;
+                        _item.sort = obj.sort;
+                        _item.isActive = obj.isActive;
+                        _item.updateBy = _curName;
+                        _item.updateDate = DateTime.Now;
+                        repo.SaveChanges();
+                    }
+                }
+
+                result.Result = true;
+            }
+            catch (Exception ex)
+            {
+                // Failures are reported through the result and the log, not thrown.
+                result.Result = false;
+                result.Message = ex.Message;
+                logger.Error(string.Format("Method = {0},User = {1}", "saveTaskPriority", _curName), ex);
+            }
+
+            return result;
+        }
+        #endregion TaskPriority
+
+        #region TaskType
+
+        /// <summary>
+        /// Results are sorted by sort, highest first. An empty id and a null isActive each skip
+        /// their filter.
+        /// </summary>
+        public List<TaskType> getTaskType(string taskTypeId = "", bool? isActive = null)
+        {
+
+            Repository<TaskType> repo = new Repository<TaskType>(_context);
+            var result = new List<TaskType>();
+            var query = repo.GetQuery();
+            if (taskTypeId != "")
+            {
+                query = query.Where(t => t.taskTypeId == taskTypeId);
+            }
+
+            if (isActive != null)
+            {
+                query = query.Where(t => t.isActive == isActive);
+            }
+
+            result = query.OrderByDescending(t => t.sort).ToList();
+
+
+            return result;
+        }
+
+        public List<TaskType> GetTaskTypeClm(bool isActive = true)
+        {
+
+            Repository<TaskType> repo = new Repository<TaskType>(_context);
+            var result = new List<TaskType>();
+
+            var query = repo.GetQuery();
+            // Only these three task types are listed.
+            query = query.Where(t => t.taskTypeId == "DRY" || t.taskTypeId == "FRS" || t.taskTypeId == "CC");
+            query = query.Where(t => t.isActive == isActive);
+
+            result = query.ToList();
+
+
+            return result;
+        }
+
+        public BaseResult<bool> saveTaskType(TaskType obj, Authentication authen)
+        {
+            var result = new BaseResult<bool>();
+            string _curId = authen != null ? authen.acc_id : "";
+            string _curName = authen != null ? authen.first_name + " " + authen.last_name : "";
+
+            try
+            {
+                Repository<TaskType> repo = new Repository<TaskType>(_context);
+
+                // Unlike priorities, the caller supplies the type id; it inserts when no record
+                // has that id, otherwise updates.
+                var _item = repo.Find(t => t.taskTypeId == obj.taskTypeId).FirstOrDefault();
+                if (_item == null)
+                {
+                    obj.createBy = _curName;
+                    obj.createDate = DateTime.Now;
+                    obj.updateBy = _curName;
+                    obj.updateDate = DateTime.Now;
+                    repo.Add(obj);
+                    repo.SaveChanges();
+
+                }
+                else
+                {
+                    if (_item != null)
+                    {
+                        _item.taskTypeName = obj.taskTypeName;
+                        _item.sort = obj.sort;
+                        _item.isActive = obj.isActive;
+                        _item.updateBy = _curName;
+                        _item.updateDate = DateTime.Now;
+                        repo.SaveChanges();
+                    }
+                }
+
+                result.Result = true;
+            }
+            catch (Exception ex)
+            {
+                result.Result = false;
+                result.Message = ex.Message;
+                logger.Error(string.Format("Method = {0},User = {1}", "saveTaskType", _curName), ex);
+            }
+
+            return result;
+        }
+        #endregion TaskType
+
+        #region TaskProcess
+
+
+        public List<TaskProcess> getTaskProcess(int taskProcessId = 0)
+        {
+
+            Repository<TaskProcess> repo = new Repository<TaskProcess>(_context);
+            var result = new List<TaskProcess>();
+
+            // Zero returns all active stages; a given id is returned whether active or not.
+            if (taskProcessId != 0)
+            {
+                result = repo.GetQuery().Where(t => t.taskProcessId == taskProcessId).OrderByDescending(t => t.sort).ToList();
+            }
+            else
+            {
+                result = repo.GetQuery().Where(t => t.isActive == true).OrderByDescending(t => t.sort).ToList();
+            }
+
+            return result;
+        }
+
+        public List<TaskProcess> getAllTaskProcess(string role_type = "")
+        {
+
+            Repository<TaskProcess> repo = new Repository<TaskProcess>(_context);
+            var result = new List<TaskProcess>();
+
+            var query = repo.GetQuery();
+            if (role_type != "")
+            {                
+                // The "service" role also sees stages of the "insurance" role.
+                if (role_type == "service")
+                {
+                    query = query.Where(t => t.roleType == role_type || t.roleType == "insurance");
+                }
+                else
+                {
+                    query = query.Where(t => t.roleType == role_type);
+                }
+            }
+
+            // Unlike getTaskProcess, this list is neither sorted nor filtered by active state.
+            return query.ToList();            
+        }
+
+        #endregion TaskProcess
+    }
+}
