@@ -1,0 +1,40 @@
+// SQL Server stand-in: EF6's SQLite provider creates no schema, so this initializer creates every
+// table, column and primary key of a context's own store model in the SQLite file when it is missing.
+using System.Collections.Generic;
+using System.Data.Entity;
+using System.Data.Entity.Core.Metadata.Edm;
+using System.Data.Entity.Infrastructure;
+using System.Linq;
+
+namespace MideFen.SqliteStandIn
+{
+    public class CreateTablesIfMissing<TContext> : IDatabaseInitializer<TContext> where TContext : DbContext
+    {
+        public void InitializeDatabase(TContext context)
+        {
+            var workspace = ((IObjectContextAdapter)context).ObjectContext.MetadataWorkspace;
+            var container = workspace.GetItems<EntityContainer>(DataSpace.SSpace).Single();
+            foreach (var set in container.EntitySets)
+            {
+                var table = set.Table ?? set.Name;
+                if (context.Database.SqlQuery<long>("SELECT COUNT(*) FROM sqlite_master WHERE type = 'table' AND name = @p0", table).Single() > 0) continue;
+                context.Database.ExecuteSqlCommand(CreateTableSql(table, set.ElementType));
+            }
+        }
+
+        private static string CreateTableSql(string table, EntityType type)
+        {
+            var keys = type.KeyMembers.Select(k => k.Name).ToList();
+            var single = keys.Count == 1 ? type.Properties[keys[0]] : null;
+            var autoIncrement = single != null && single.IsStoreGeneratedIdentity && single.TypeName.Contains("int");
+            var columns = new List<string>();
+            foreach (var p in type.Properties)
+            {
+                if (autoIncrement && p == single) { columns.Add("\"" + p.Name + "\" INTEGER PRIMARY KEY AUTOINCREMENT"); continue; }
+                columns.Add("\"" + p.Name + "\" " + p.TypeName + (p.Nullable ? "" : " NOT NULL"));
+            }
+            if (!autoIncrement) columns.Add("PRIMARY KEY (" + string.Join(", ", keys.Select(k => "\"" + k + "\"")) + ")");
+            return "CREATE TABLE \"" + table + "\" (" + string.Join(", ", columns) + ")";
+        }
+    }
+}
