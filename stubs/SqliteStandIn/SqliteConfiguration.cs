@@ -24,6 +24,7 @@ namespace MideFen.SqliteStandIn
             SetProviderFactoryResolver(new FactoryResolver());
             // Every context gets its tables created from its own model when the file is new.
             AddDependencyResolver(new InitializerResolver());
+            SetModelStore(new StandInModelStore());
         }
 
         private class FactoryResolver : IDbProviderFactoryResolver

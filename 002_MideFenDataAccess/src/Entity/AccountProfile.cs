@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.Entity.ModelConfiguration;
 using System.ComponentModel.DataAnnotations.Schema;
-using MideFen.DataAccess.Obj;
 
 namespace MideFen.DataAccess.Entity
 {

@@ -2,7 +2,6 @@ using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Data.Entity;
 using System;
-using MideFen.DataAccess.Obj;
 using MideFen.DataAccess.Entity;
 
 namespace MideFen.DataAccess.Entity

@@ -1,7 +1,6 @@
 using MideFen.DataAccess.Entity;
 using System.Data.Entity.ModelConfiguration;
 using System.ComponentModel.DataAnnotations.Schema;
-using MideFen.DataAccess.Obj;
 
 namespace MideFen.DataAccess.Entity
 {

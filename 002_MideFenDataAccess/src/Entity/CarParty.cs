@@ -192,7 +192,7 @@ namespace MideFen.DataAccess.Entity
             
             // The int CarDriverRelationCode links to Relationship, while the CarDriverRelation
             // string is mapped to its own column and is not tied to this navigation.
-            this.HasRequired(t => t.CarDriverRelationship)
+            this.HasOptional(t => t.CarDriverRelationship)
                 .WithMany()
                 .HasForeignKey(f => f.CarDriverRelationCode);
 
@@ -213,7 +213,7 @@ namespace MideFen.DataAccess.Entity
                 .HasForeignKey(f => f.CarDriverProvinceCode);
             
             // CarCapacityCode maps to the column "capacity_code", without the "car_" prefix.
-            this.HasRequired(t => t.CarCapacity)
+            this.HasOptional(t => t.CarCapacity)
                 .WithMany()
                 .HasForeignKey(f => f.CarCapacityCode);
 

@@ -90,7 +90,7 @@ namespace MideFen.DataAccess.Entity
             // the relationship nullable.
             HasMany(t => t.apiThirdparty)
             .WithOptional()
-            .Map(m => m.MapKey("ins_id"));
+            .HasForeignKey(f => f.InsID);
 
             // Required relationships: every InsurerDepConfig and InsurerDepartment row must point
             // to an existing insurer.

@@ -7,6 +7,10 @@ namespace MideFen.DataAccess.Entity
 {
 	public class Running
 	{
+		// Running type of inspection task ids: like every task id it is built by type 7 from the
+		// company code and task type.
+		public const int TASK_INSPECTION = 7;
+
 		public Running()
 		{
 		}

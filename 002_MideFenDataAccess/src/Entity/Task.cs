@@ -220,9 +220,8 @@ namespace MideFen.DataAccess.Entity
             // InsTaskType is a second relation to TaskType, kept apart from taskType by its own
             // key InsTaskTypeId.
             this.HasRequired(t => t.InsTaskType).WithMany().HasForeignKey(f => f.InsTaskTypeId);
-            // Declared required although InsurerDepartmentId is a nullable int, so the key is
-            // treated as mandatory for this relation.
-            this.HasRequired(t => t.InsurerDepartment).WithMany().HasForeignKey(f => f.InsurerDepartmentId);
+            // Optional, as InsurerDepartmentId is a nullable int: a task may have no department.
+            this.HasOptional(t => t.InsurerDepartment).WithMany().HasForeignKey(f => f.InsurerDepartmentId);
             this.Property(t => t.CompanyOsName).HasColumnName("company_os_name");
             this.Property(t => t.SurveyOsName).HasColumnName("survey_os_name");
             this.Property(t => t.IsHeavyDamage).HasColumnName("isHeavyDamage");

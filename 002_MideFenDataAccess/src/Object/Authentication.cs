@@ -11,6 +11,12 @@ namespace MideFen.DataAccess.Object
     /// </summary>
     public class Authentication
     {
+        // Values of com_type_id; OEM is the insurer company type that sees inspection tasks only.
+        public enum AuthenticationCompanyType
+        {
+            OEM = 1001
+        }
+
         public string acc_id { get; set; }
         public string first_name { get; set; }
         public string last_name { get; set; }
