@@ -1,7 +1,7 @@
 using MideFen.DataAccess;
 using MideFen.DataAccess.Entity;
 using MideFen.DataAccess.Object;
-using MideFen.Intergration.MapGoogleAPI;
+using static MideFen.Intergration.MapGoogleAPI;
 using MideFen.Library;
 using Newtonsoft.Json;
 using System;
@@ -223,7 +223,7 @@ namespace MideFen.Business
             aPIPolicyInfo.ScheduleLongitude = item.scheduleLongitude;
             aPIPolicyInfo.ScheduleDate = (item.scheduleDate.HasValue ? item.scheduleDate.Value.ToString("yyyy-MM-dd HH:mm:ss") : null);
             aPIPolicyInfo.SchedulePlance = item.schedulePlance;
-            aPIPolicyInfo.IsManual = new bool?(false);
+            aPIPolicyInfo.IsManual = false;
             // result.Distances[i] must line up with the i passed in. Callers that pass null for
             // result can pass any i.
             aPIPolicyInfo.Distance = (result != null && result.Distances != null ? Math.Round(Convert.ToDouble(result.Distances[i].value) / 1000.0, 1) + " กม." : "-");

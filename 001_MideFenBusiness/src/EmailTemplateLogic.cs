@@ -1,4 +1,4 @@
-using MideFen.Business.Master.TaskLogicModel;
+using static MideFen.Business.Master.TaskLogicModel;
 using MideFen.DataAccess.Entity;
 using MideFen.Library;
 using System;

@@ -3,7 +3,6 @@ using MideFen.DataAccess;
 using MideFen.DataAccess.Entity;
 using MideFen.DataAccess.Object;
 using MideFen.Library;
-using MideFen.Library.Logger;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

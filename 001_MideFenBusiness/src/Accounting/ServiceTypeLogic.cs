@@ -1,7 +1,6 @@
 using MideFen.DataAccess;
 using MideFen.DataAccess.AccountEntity;
 using MideFen.DataAccess.Object;
-using MideFen.DataAccess.Object.Accounting;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -10,8 +10,6 @@ using MideFen.Library.Datatables;
 using log4net;
 using MideFen.Library;
 using MideFen.Business.Utility;
-using MideFen.DataAccess.Objects;
-using MideFen.Business.Line;
 using MideFen.Business.Master;
 
 namespace MideFen.Business.Master

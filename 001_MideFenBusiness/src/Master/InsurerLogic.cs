@@ -9,8 +9,6 @@ using MideFen.DataAccess.Object;
 using System.Linq.Expressions;
 using MideFen.Business.Utility;
 using System.Data.Entity.Infrastructure;
-using MideFen.Business.Masters;
-using MideFen.Business.OraEInterface;
 
 namespace MideFen.Business.Master
 {

@@ -1,9 +1,7 @@
-using MideFen.Business.Service;
 using MideFen.DataAccess;
 using MideFen.DataAccess.Entity;
 using MideFen.DataAccess.Object;
 using MideFen.Library;
-using MideFen.Library.DataAccess.Object;
 using log4net;
 using System;
 using System.Collections.Generic;

@@ -8,7 +8,6 @@ using MideFen.DataAccess;
 using MideFen.DataAccess.Entity;
 using MideFen.DataAccess.Object;
 using MideFen.Library;
-using MideFen.Library.ADO;
 using MideFen.Library.Datatables;
 
 namespace MideFen.Business.Master

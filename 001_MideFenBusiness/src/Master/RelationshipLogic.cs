@@ -6,7 +6,6 @@ using MideFen.DataAccess;
 using MideFen.DataAccess.Entity;
 using MideFen.DataAccess.Object;
 using MideFen.Library;
-using MideFen.Library.ADO;
 using MideFen.Business.Utility;
 using MideFen.Library.Datatables;
 

@@ -12,7 +12,6 @@ using log4net;
 using MideFen.DataAccess;
 using MideFen.DataAccess.Object;
 using MideFen.DataAccess.Entity;
-using MideFen.DataAccess.UnitOfWork;
 using MideFen.Library;
 using MideFen.Library.Datatables;
 using Newtonsoft.Json;

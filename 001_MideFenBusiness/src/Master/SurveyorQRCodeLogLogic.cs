@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Data.Entity;
 using log4net;
-using MideFen.Library.ADO;
 using MideFen.DataAccess;
 using MideFen.DataAccess.Entity;
 using MideFen.DataAccess.Object;

@@ -37,7 +37,7 @@ namespace MideFen.Business.Master
                 var resultSubDept = insurerlogic.GetSubscribeInsurerDepartment(auth.dev_id);
 
                 List<int> insurerDeptId = new List<int>();
-                if (auth.Role.roleId != (int)Authentication.Role.Admin)
+                if (auth.Role.roleId != (int)RoleConstant.ROLE.ADMIN)
                 {
                     foreach (var item in resultSubDept)
                     {
@@ -63,7 +63,7 @@ namespace MideFen.Business.Master
             // it, or tasks flagged as sent to the Claimdi app.
             if (auth != null)
             {
-                if (auth.Role.roleId != (int)Authentication.Role.SuperAdmin)
+                if (auth.Role.roleId != (int)RoleConstant.ROLE.SUPERADMIN)
                 {
                     CompanyLogic cLogic = new CompanyLogic(_context);
                     var response = cLogic.GetCompanyById(auth.com_id);
@@ -268,7 +268,7 @@ namespace MideFen.Business.Master
                 // The transfer screen lists only the three claim types, and only tasks that
                 // already carry a seicTaskRef.
                 predicate = ExpressionBuilder.And<Task>(predicate, p => p.taskTypeId == TASK_TYPE_FRS || p.taskTypeId == TASK_TYPE_DRY || p.taskTypeId == TASK_TYPE_CC);
-                predicate = ExpressionBuilder.And<Task>(predicate, p => !String.IsNullOrEmpty(p.seicTaskRef));
+                predicate = ExpressionBuilder.And<Task>(predicate, p => !String.IsNullOrEmpty(p.telnefenTaskRef));
             }
             else
             {
@@ -358,7 +358,7 @@ namespace MideFen.Business.Master
                 taskTypeId = t.taskTypeId,
                 taskTypeName = t.taskType.taskTypeName,
                 notifyStatus = t.notifyStatus,
-                isSendToClaimdiApp = t.IsSendToClaimdiApp,
+                isSendToBeltedorApp = t.IsSendToClaimdiApp,
                 insDepId = (t.InsurerDepartment != null && t.InsurerDepartmentId.HasValue) ? t.InsurerDepartmentId.Value.ToString() : "",
                 insDepName = (t.InsurerDepartment != null && t.InsurerDepartmentId.HasValue) ? t.InsurerDepartment.InsurerDepartmentName : "",
                 ref1 = t.Inspection != null ? (t.Inspection.ispRef1 != null ? t.Inspection.ispRef1 : "") : "",

@@ -30,7 +30,7 @@ namespace MideFen.Business.Master
             Expression<Func<MideFen.DataAccess.Entity.Task, bool>> queryQueryFilter = ExpressionBuilder.True<MideFen.DataAccess.Entity.Task>();
             
             // Only tasks with a seicTaskRef are listed here.
-            queryQueryFilter = ExpressionBuilder.And(queryQueryFilter, p => !String.IsNullOrEmpty(p.seicTaskRef));
+            queryQueryFilter = ExpressionBuilder.And(queryQueryFilter, p => !String.IsNullOrEmpty(p.telnefenTaskRef));
 
             var InsId = param.GetSearchValueByColumnName("InsId");
             if (InsId != "0" && InsId != "")

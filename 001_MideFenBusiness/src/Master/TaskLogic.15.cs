@@ -12,7 +12,6 @@ using System.Data.Entity.Validation;
 using System.Data.SqlClient;
 using System.Dynamic;
 using System.Globalization;
-using MideFen.Business.Utils;
 
 namespace MideFen.Business.Master
 {

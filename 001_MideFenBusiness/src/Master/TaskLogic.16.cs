@@ -1,10 +1,7 @@
 using MideFen.DataAccess;
 using MideFen.DataAccess.Entity;
 using MideFen.DataAccess.Object;
-using MideFen.DataAccess.Object.Parameter;
-using MideFen.DataAccess.Object.Response;
 using MideFen.Library;
-using MideFen.Library.RandomNumberGenerator;
 using log4net;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using MideFen.AppCodeIntergration;
 using MideFen.DataAccess;
 using MideFen.DataAccess.Entity;
 using MideFen.DataAccess.Object;

@@ -3,8 +3,6 @@ using MideFen.DataAccess;
 using MideFen.DataAccess.Entity;
 using MideFen.DataAccess.Object;
 using MideFen.Library;
-using MideFen.Business.Shared;
-using MideFen.Library.Firebase;
 using MideFen.Business.Master;
 namespace MideFen.Business.Master
 {

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using MideFen.DataAccess.Object;
-using MideFen.DataAccess.Object.Mobile;
 using MideFen.Library.Datatables;
 using MideFen.Library;
 using System.Web;
@@ -14,25 +13,13 @@ using System.Globalization;
 using System.Data;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using MideFen.DataAccess.Object.Mobile.ChangeTask;
 using MideFen.Intergration;
-using MideFen.DataAccess.Intergration.Response.RequestTask;
-using MideFen.DataAccess.Object.Mobile.NormalTask;
-using MideFen.DataAccess.Object.Mobile.Gallery;
 using MideFen.Business.Master;
-using MideFen.DataAccess.Object.Mobile.TotalLoss;
 using Ionic.Zip;
 using System.Data.Entity;
-using MideFen.DataAccess.Object.Mobile.ClaimSummary.ReportClaim;
 using Newtonsoft.Json.Serialization;
-using MideFen.DataAccess.Object.Mobile.ClaimSummary.SummaryOfCase;
-using MideFen.Business.V1.ManageClaimTotal;
-using MideFen.DataAccess.Object.Teltavio;
 using System.Data.SqlClient;
 using System.Text.RegularExpressions;
-using MideFen.DataAccess.Object.Mobile.ClaimSummary.ReportClaimTotal;
-using MideFen.DataAccess.Object.Mobile.ClaimSummary.SummaryOfCaseTotal;
-using MideFen.Business.Application.Manage.Task.Model; 
 
 namespace MideFen.Business.Master
 {

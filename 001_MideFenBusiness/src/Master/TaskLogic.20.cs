@@ -1,34 +1,23 @@
 using MideFen.DataAccess.Entity;
 using MideFen.DataAccess.Object;
-using MideFen.DataAccess.AnotherAppObject;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using MideFen.Business.Utility;
-using MideFen.Business.Object;
-using MideFen.Business.AccountClasses;
 using log4net;
 using MideFen.DataAccess;
 
 using System.Globalization;
-using MideFen.DataAccess.ViewObject;
-using AnotherApp = MideFen.DataAccess.AnotherAppObject;
 using System.Transactions;
-using TaskLogDAO = MideFen.DataAccess.Entity.TaskLog;
 using MasterObj = MideFen.DataAccess.Object;
 using MideFen.Business.SurveyorPoint;
 using Newtonsoft.Json;
 using System.Threading.Tasks;
 using MideFen.DataAccess.SurveyorPointObject;
-using MideFen.Business.TAService;
-using MideFen.DataAccess.CenManage;
-using MideFen.DataAccess.CenManage.Object;
 using MideFen.Library;
 
 using MideFen.Business;
 using System.Data.Entity;
-using MideFen.Business.Master.Requestmodel;
-using static MideFen.Business.SMSLogic;
 using AccidentTypeDAO = MideFen.DataAccess.Entity.AccidentType;
 
 

@@ -61,30 +61,30 @@ namespace MideFen.Business.Master
                 switch (email.TemplateId)
                 {
                     case "3001": // [3] เรียน Solrevex ส่งใบแจ้งตรวจสภาพรถ
-                        mailTag.Append(Utility.EmailTemplateLogic.GetEmailTemplateConfirmationOfReceiptInspection(entity, email));
+                        mailTag.Append(EmailTemplateLogic.GetEmailTemplateConfirmationOfReceiptInspection(entity, email));
                         break;
 
                     case "3002": // [4] เรียน Solrevex ส่งแอพพลิเคชั่น
-                        mailTag.Append(Utility.EmailTemplateLogic.GetEmailTemplateConfirmAppointment(entity, email));
+                        mailTag.Append(EmailTemplateLogic.GetEmailTemplateConfirmAppointment(entity, email));
                         break;
 
                     case "3003": // [6] เรียน Solrevex แจ้งข้อมูลการเปลี่ยนแปลงนัดหมาย
-                        mailTag.Append(Utility.EmailTemplateLogic.GetEmailTemplateChangeAppointment(entity, email));
+                        mailTag.Append(EmailTemplateLogic.GetEmailTemplateChangeAppointment(entity, email));
                         break;
                     case "3004": // [10] เรียน Customer ส่งภาพสภาพรถ+รายงานสอบสวน
-                        mailTag.Append(Utility.EmailTemplateLogic.GetEmailTemplatePreApprove(entity, email));
+                        mailTag.Append(EmailTemplateLogic.GetEmailTemplatePreApprove(entity, email));
                         break;
                     case "3005": // [11] เรียน Customer ใบแจ้งตรวจสอบคำเรียกร้อง
-                        mailTag.Append(Utility.EmailTemplateLogic.GetEmailTemplateReturnJob(entity, email));
+                        mailTag.Append(EmailTemplateLogic.GetEmailTemplateReturnJob(entity, email));
                         break;
                     case "3006": // [8] เรียน Customer ไม่สามารถติดต่อได้
-                        mailTag.Append(Utility.EmailTemplateLogic.GetEmailTemplateNotContact(entity, email));
+                        mailTag.Append(EmailTemplateLogic.GetEmailTemplateNotContact(entity, email));
                         break;
                     case "3007": // [15] เรียน Solrevex ส่งภาพสภาพรถ+รายงานสอบสวน
-                        mailTag.Append(Utility.EmailTemplateLogic.GetEmailTemplateBlank(entity, email));
+                        mailTag.Append(EmailTemplateLogic.GetEmailTemplateBlank(entity, email));
                         break;
                     case "3008": //[16] เรียน Solrevex ส่งภาพสภาพรถ(ใบตรวจสภาพรถ): ส่งใบตรวจสภาพรถรถยนต์ในรูปแบบ zip file 
-                        mailTag.Append(Utility.EmailTemplateLogic.GetEmailTemplateImageInspection(entity, email));
+                        mailTag.Append(EmailTemplateLogic.GetEmailTemplateImageInspection(entity, email));
                         // The attachment name is a prefix plus the registration with spaces or
                         // dashes removed, then "_" and the province name when there is one. For
                         // example, registration "1กข-1234" in province X becomes prefix +
@@ -103,7 +103,7 @@ namespace MideFen.Business.Master
                         break;
 
                     case "3009": //[5] เรียน Solrevex ส่งภาพสภาพรถ++ใบตรวจสภาพรถ+รถยนต์ เป็นไฟล์ zip file
-                        mailTag.Append(Utility.EmailTemplateLogic.GetEmailTemplateImageInspection(entity, email));
+                        mailTag.Append(EmailTemplateLogic.GetEmailTemplateImageInspection(entity, email));
                         carRegisString = helper.removeSpaceOrDash(entity.CarInfo.carRegis);
                         // No category list is passed here, unlike 3008, and the zip name carries
                         // no prefix.
@@ -113,7 +113,7 @@ namespace MideFen.Business.Master
                         fileZip = new Attachment(data, carRegisString + (entity.CarInfo.carRegisProvince != null ? "_" + entity.CarInfo.carRegisProvince.provinceName : "") + ".zip");
                         break;
                     case "4001":
-                        mailTag.Append(Utility.EmailTemplateLogic.GetEmailTemplateCallCenter(entity, email));
+                        mailTag.Append(EmailTemplateLogic.GetEmailTemplateCallCenter(entity, email));
                         break;
                 }
 
@@ -461,7 +461,7 @@ namespace MideFen.Business.Master
 
                     if (result.Result == null)
                     {
-                        result.Result.Success = true;
+                        result.Result = new TaskLogicModel.TaskActionModel { Success = true };
                     }
                 }
                 else

@@ -6,15 +6,8 @@ using System;
 using System.Data.Entity;
 using System.Web;
 using System.Web.UI;
-using IntergrationEntity = MideFen.DataAccess.IntergrationEntity;
-using MideFen.DataAccess.Helper;
 using MideFen.Library;
 using MideFen.Business.Utility;
-using MideFen.Intergration.GoogleMap;
-using MideFen.Business.ObneVio;
-using MideFen.Business.eMail.ToInsurer;
-using MideFen.Business.eMail;
-using MideFen.Business.eMail.ToInsurerClaim;
 
 namespace MideFen.Business.Master
 {

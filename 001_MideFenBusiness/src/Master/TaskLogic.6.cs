@@ -3,16 +3,9 @@
 using MideFen.DataAccess;
 using MideFen.DataAccess.Entity;
 using MideFen.DataAccess.Object;
-using MideFen.DataAccess.Object.CarInfo;
-using MideFen.DataAccess.Object.FileInfo;
-using MideFen.DataAccess.Object.Task;
-using MideFen.DataAccess.Object.Process;
 using MideFen.Business.Utility;
 using MideFen.Library;
-using MideFen.Business.TaskActionImp;
-using MideFen.DataAccess.Object.SEIC;
 using MideFen.Intergration;
-using MideFen.Business.Dashboard;
 
 using System;
 using System.Linq;
@@ -21,10 +14,6 @@ using System.Data.Entity;
 using System.Data.Entity.Core.Objects;
 using System.Collections.Generic;
 
-using MideFen.DataAccess.Object.Mobile;
-using MideFen.DataAccess.Object.ModelColor;
-using MideFen.Business.Utility.ImageProcess;
-using MideFen.Business.TFIntegration;
 
 #endregion using can't remove related NameSpace
 
@@ -498,9 +487,10 @@ namespace MideFen.Business.Master
                     result.Result.Success = true;
                     // The external status update runs inside the transaction; if it throws, the
                     // local save is rolled back.
-                    if (!string.IsNullOrEmpty(obj.seicTaskRef))
+                    if (!string.IsNullOrEmpty(obj.telnefenTaskRef))
                     {
-                        _seicAPI.UpdateTaskAssignmentStatus(obj.taskId, obj.seicTaskRef, "accept", Configurator.SEICSecretKey);
+                        _telnefenAPI = new SEICAPI();
+                        _telnefenAPI.UpdateTaskAssignmentStatus(obj.taskId, obj.telnefenTaskRef, "accept", Configurator.TELNEFENSecretKey);
                     }
 
                     transaction.Commit();

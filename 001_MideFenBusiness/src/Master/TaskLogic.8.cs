@@ -1,11 +1,8 @@
-using MideFen.Business.Management;
 using MideFen.Business.Utility;
 using MideFen.DataAccess;
 using MideFen.DataAccess.Entity;
 using MideFen.DataAccess.Object;
 using MideFen.Library;
-using PushSharp.Apple;
-using PushSharp.Core;
 using System;
 using System.Data.Entity;
 using System.Data.Entity.Validation;

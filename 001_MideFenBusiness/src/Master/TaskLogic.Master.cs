@@ -9,17 +9,7 @@ using MideFen.DataAccess.Object;
 using MideFen.Library.Datatables;
 using System.Data.Entity.Validation;
 using System.Globalization;
-using MideFen.Business.TaskLogicModel;
-using MideFen.Business.CompanyLogicModel;
-using MideFen.Business.VehicleLogicModel;
-using MideFen.Business.PolicyLogicModel;
-using MideFen.Business.WorkflowLogicModel;
-using MideFen.Business.InsurerLogicModel;
-using MideFen.Business.UserLogicModel;
-using MideFen.Business.AuthenticationLogicModel;
-using MideFen.Business.MasterMobileLogicModel;
-using MideFen.Business.SurveyorTeamLogicModel;
-using static MideFen.Business.Master.SurveyorTeamLogic;
+using static MideFen.Business.Master.TaskLogicModel;
 
 namespace MideFen.Business.Master 
 {

@@ -52,6 +52,10 @@ namespace MideFen.Business.Master
     public const string ChangeBroadcastCommentTypeId = "7";
     public const string RemoveSurveyorCommentTypeId = "8";
     public const string EditDataCommentTypeId = "9";
+    public const string TASK_TYPE_INS = "INS";
+    public const string TASK_TYPE_FRS = "FRS";
+    public const string TASK_TYPE_DRY = "DRY";
+    public const string TASK_TYPE_CC = "CC";
 
     MyContext _context = null;
     CultureInfo ci = new CultureInfo("th-TH");

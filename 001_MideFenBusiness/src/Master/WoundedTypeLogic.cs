@@ -1,6 +1,7 @@
 using MideFen.DataAccess;
 using MideFen.DataAccess.Entity;
 using MideFen.DataAccess.Object;
+using MideFen.Business.Utility;
 using System;
 using System.Collections.Generic;
 using System.Linq;
