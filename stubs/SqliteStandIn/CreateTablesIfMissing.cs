@@ -22,6 +22,8 @@ namespace MideFen.SqliteStandIn
             }
         }
 
+        private const string NewGuidText = "lower(hex(randomblob(4)) || '-' || hex(randomblob(2)) || '-' || hex(randomblob(2)) || '-' || hex(randomblob(2)) || '-' || hex(randomblob(6)))";
+
         private static string CreateTableSql(string table, EntityType type)
         {
             var keys = type.KeyMembers.Select(k => k.Name).ToList();
@@ -31,7 +33,10 @@ namespace MideFen.SqliteStandIn
             foreach (var p in type.Properties)
             {
                 if (autoIncrement && p == single) { columns.Add("\"" + p.Name + "\" INTEGER PRIMARY KEY AUTOINCREMENT"); continue; }
-                columns.Add("\"" + p.Name + "\" " + p.TypeName + (p.Nullable ? "" : " NOT NULL"));
+                // SQL Server makes a new id for an identity key of type uniqueidentifier; so does this
+                // default, as the text in which the SQLite provider sends a Guid.
+                var newGuid = p.IsStoreGeneratedIdentity && p.TypeName == "uniqueidentifier" ? " DEFAULT (" + NewGuidText + ")" : "";
+                columns.Add("\"" + p.Name + "\" " + p.TypeName + (p.Nullable ? "" : " NOT NULL") + newGuid);
             }
             if (!autoIncrement) columns.Add("PRIMARY KEY (" + string.Join(", ", keys.Select(k => "\"" + k + "\"")) + ")");
             return "CREATE TABLE \"" + table + "\" (" + string.Join(", ", columns) + ")";
