@@ -9,7 +9,7 @@ namespace MideFen.Tests
     /// <summary>
     /// Test data set up through the program's own classes, as a front end would.
     /// </summary>
-    public static class Seed
+    public static partial class Seed
     {
         private static int _next;
 
