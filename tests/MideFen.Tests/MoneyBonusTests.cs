@@ -110,7 +110,8 @@ namespace MideFen.Tests
             Assert.Equal(500, logic.GetBikeTransactionByTaskIdForInsurer(taskId).Price);
 
             // A bike task under the outside-capital config gets the flat price.
-            Assert.Equal(BikeTransactionLogic.ServiceRateBroadcastNotInAroundCapital, new BikeTransactionLogic().UpdateDistanceByTaskId(bikeTaskId, 40, flat.ID, 0, auth).Result);
+            var bike = new BikeTransactionLogic().UpdateDistanceByTaskId(bikeTaskId, 40, flat.ID, 0, auth);
+            Assert.True(BikeTransactionLogic.ServiceRateBroadcastNotInAroundCapital == bike.Result, bike.SystemErrorMessage);
 
             // An unknown rate is a 500.
             Assert.Equal("500", new BikeTransactionLogic().UpdateDistanceByTaskId(taskId, 10, 123456, 0, auth).StatusCode);

@@ -36,9 +36,11 @@ namespace MideFen.Tests
                 new Repository<Province>(context).Add(new Province { provinceCode = province, provinceName = provinceName ?? province, isActive = true });
                 new Repository<Aumphur>(context).Add(new Aumphur { aumphurCode = amphur, aumphurName = amphurName ?? amphur, provinceCode = province, isActive = true });
                 new Repository<District>(context).Add(new District { districtCode = district, districtName = district, ampurID = amphur, isActive = true });
-                if (!new Repository<PriceRateConfig>(context).GetQuery().Any(c => c.ConfigId == configId))
-                    new Repository<PriceRateConfig>(context).Add(new PriceRateConfig { ConfigId = configId, ConfigName = "Config " + configId, OverDistance = overDistance, PriceRate = priceRate, BonusCount = bonusCount, BonusPrice = bonusPrice, isActive = true });
                 context.SaveChanges();
+                // The model makes config_id an identity, but callers know configs by fixed ids (3, 4).
+                if (!new Repository<PriceRateConfig>(context).GetQuery().Any(c => c.ConfigId == configId))
+                    context.Database.ExecuteSqlCommand("INSERT INTO PriceRateConfig (config_id, config_name, price_rate, over_distance, isActive, bonus_count, bonus_price) VALUES (@p0, @p1, @p2, @p3, 1, @p4, @p5)",
+                        configId, "Config " + configId, priceRate, overDistance, bonusCount, bonusPrice);
             }
             var rate = new ServiceRate { ProvinceCode = province, AmphurCode = amphur, DistrictCode = district, ConfigId = configId, SurveyorRate = surveyorRate, InsurerRate = insurerRate, IsActive = true };
             if (!new ServiceRateLogic().saveServiceRate(rate, null).Result.Success) throw new InvalidOperationException("saveServiceRate");
