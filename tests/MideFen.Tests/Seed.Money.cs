@@ -20,6 +20,14 @@ namespace MideFen.Tests
             return Guid.Parse(signUp.Result.AccId);
         }
 
+        /// <summary>The surveyor role (103) SignUp gives, as master data with its fixed id.</summary>
+        public static void SurveyorRole()
+        {
+            using (var context = new MyContext())
+                if (!new Repository<Role>(context).GetQuery().Any(r => r.roleId == 103))
+                    context.Database.ExecuteSqlCommand("INSERT INTO Role (role_id, role_name, isActive) VALUES (@p0, @p1, 1)", 103, "Surveyor");
+        }
+
         public static Authentication Auth(Guid accId, Department department)
         {
             return new Authentication { acc_id = accId.ToString(), first_name = "Admin", last_name = "A", com_id = department.company.comId, dev_id = department.deptId };
