@@ -14,6 +14,14 @@ namespace MideFen.Tests
     /// </summary>
     public class DatabaseFixture
     {
+        static DatabaseFixture()
+        {
+            // Under Mono the first HttpUtility call that finds no encoder set loads the web
+            // configuration, after which ConfigurationManager (and so Configurator.Initialize and
+            // the mail settings) reads nothing from App.config. Setting the default one avoids it.
+            System.Web.Util.HttpEncoder.Current = System.Web.Util.HttpEncoder.Default;
+        }
+
         public DatabaseFixture()
         {
             Configurator.Initialize();
