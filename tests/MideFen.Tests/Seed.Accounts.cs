@@ -15,5 +15,14 @@ namespace MideFen.Tests
             if (result.StatusCode != "200") throw new InvalidOperationException("SignUp " + result.StatusCode + " " + result.SystemErrorMessage);
             return new Guid(result.Result.AccId);
         }
+
+        /// <summary>An account saved by the back office's account form.</summary>
+        public static AccountProfile SavedAccount(Department department, string username, int roleId, string firstName = "First")
+        {
+            var account = new AccountProfile { username = username, password = "Passw0rd", first_name = firstName, last_name = "Last", tel = "0822222222", com_id = department.company.comId, dev_id = department.deptId, role_id = roleId, isActive = true };
+            var result = new AccountProfileLogic().saveAccountProfile(account, new Authentication { acc_id = "admin", first_name = "Admin", last_name = "A" });
+            if (!result.Result) throw new InvalidOperationException("saveAccountProfile " + result.Message);
+            return account;
+        }
     }
 }

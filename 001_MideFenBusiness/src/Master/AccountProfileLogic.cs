@@ -535,7 +535,7 @@ namespace MideFen.Business.Master
 
                         if (tracking != null && !string.IsNullOrEmpty(tracking.Latitude) && !string.IsNullOrEmpty(tracking.Longitude))
                         {
-                            TaskProcessLogic taskprocess = new TaskProcessLogic();
+                            TaskProcessLogic taskprocess = new TaskProcessLogic(_context);
                             var lasttracking = taskprocess.GetTrackingPoint(obj.acc_id);
                             if (lasttracking.Latitude != tracking.Latitude && lasttracking.Longitude != tracking.Longitude)
                             {
