@@ -6,7 +6,7 @@ using System.Data.Entity.ModelConfiguration.Conventions;
 namespace MideFen.DataAccess.Entity
 {
     /// <summary>
-    /// Maps InsurerRateGroup and sets up its one-to-one or zero link to InsurerRates.
+    /// Maps InsurerRateGroup.
     /// </summary>
     public class InsurerRateGroupConfig : System.Data.Entity.ModelConfiguration.EntityTypeConfiguration<InsurerRateGroup>
     {
@@ -25,10 +25,9 @@ namespace MideFen.DataAccess.Entity
             // Primary Key
             this.HasKey(t => t.InsurerRateGroupId);
 
-            // WithRequired with no foreign key makes this a shared-primary-key association, so the
-            // dependent's key is also the key that refers to the group.
-            this.HasOptional(t => t.InsurerRates)
-                .WithRequired();
+            // A group has many rates, each naming it by InsurerRateGroupId; the single InsurerRates
+            // reference cannot map that, so it is left out of the model.
+            this.Ignore(t => t.InsurerRates);
 
             // The table name is set explicitly; EF's pluralising convention would otherwise pick a
             // different name.
