@@ -29,7 +29,7 @@ namespace MideFen.Tests
             var info = new CarLogic().GetCarInfo(carId);
             Assert.Equal("200", info.StatusCode);
             var car = info.Result.carList;
-            Assert.Equal(new object[] { "1AB 123", "Bangkok", "Toyota", "Sedan", 2019, "I001" }, new object[] { car.carRegis, car.carRegisProvice.provinceName, car.carBrand.carBrandName, car.carType.CarTypeName, car.carYear, car.insurerId });
+            Assert.Equal(new object[] { "1AB 123", "Bangkok", "Toyota", "Vios", "Sedan", 2019, "I001" }, new object[] { car.carRegis, car.carRegisProvice.provinceName, car.carBrand.carBrandName, car.carModel.carModelName, car.carType.CarTypeName, car.carYear, car.insurerId });
 
             var edit = Car(accId, "1AB 999", "I002");
             edit.carID = carId;
@@ -41,7 +41,7 @@ namespace MideFen.Tests
             Assert.Equal("200", new CarLogic().AddCarInfo(Car(accId, "3EF 789")).StatusCode);
             var page = new CarLogic().GetCarList(accId.ToString(), 2, 2).Result;
             Assert.Equal(new object[] { 3, 2, 1, 2 }, new object[] { page.total_record, page.this_page, page.previous_page, page.next_page });
-            Assert.Single(page.carList);
+            Assert.Equal("Vios", Assert.Single(page.carList).carModel.carModelName);
             Assert.Equal("403", new CarLogic().GetCarList(Guid.NewGuid().ToString(), 0, 0).StatusCode);
 
             Assert.Equal("200", new CarLogic().DeleteCarInfo(carId).StatusCode);

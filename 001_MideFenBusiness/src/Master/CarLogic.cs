@@ -339,7 +339,7 @@ namespace MideFen.Business.Master
                     APICarModel model = new APICarModel();
                     model.carModelId = car.carModelId.Trim();
                     model.carModelName = car.CarModel.carModelName.Trim();
-                    data.carBrand = brand;
+                    data.carModel = model;
 
                     APICarType type = new APICarType();
                     type.CarTypeID = car.carTypeID;
@@ -450,7 +450,7 @@ namespace MideFen.Business.Master
                             APICarModel model = new APICarModel();
                             model.carModelId = t.carData.carModelId;
                             model.carModelName = t.carModelName.Trim();
-                            data.carBrand = brand;
+                            data.carModel = model;
 
                             APICarType type = new APICarType();
                             type.CarTypeID = t.carData.carTypeID;
