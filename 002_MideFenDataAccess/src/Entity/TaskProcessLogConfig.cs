@@ -18,9 +18,9 @@ namespace MideFen.DataAccess.Entity
             this.Property(t => t.createDate).HasColumnName("create_date");
             this.Property(t => t.createBy).HasColumnName("create_by");
 
-            // The task process is required; the account is optional (accId is nullable: a 1001 log
-            // names no account).
-            this.HasOptional<AccountProfile>(t => t.account).WithMany().HasForeignKey(f => f.accId);
+            // Both relationships are required, so every log must name an existing account and task
+            // process.
+            this.HasRequired<AccountProfile>(t => t.account).WithMany().HasForeignKey(f => f.accId);
             this.HasRequired<TaskProcess>(t => t.taskProcess).WithMany().HasForeignKey(f => f.taskProcessId);
             // Id is an identity column, so inserts leave it to the database.
             this.HasKey(t => new {t.Id});
