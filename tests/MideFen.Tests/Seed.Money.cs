@@ -34,7 +34,7 @@ namespace MideFen.Tests
         }
 
         /// <summary>A province, amphur and district (master data), a price config and one active service rate there.</summary>
-        public static ServiceRate Rate(int configId, double surveyorRate, double insurerRate, int overDistance = 20, double priceRate = 10, int bonusCount = 10, int bonusPrice = 100, string provinceName = null, string amphurName = null)
+        public static ServiceRate Rate(int configId, double surveyorRate, double insurerRate, int overDistance = 20, double priceRate = 10, int bonusCount = 10, int bonusPrice = 100, string provinceName = null, string amphurName = null, bool districtWide = false)
         {
             var province = Unique("P");
             var amphur = Unique("A");
@@ -50,7 +50,7 @@ namespace MideFen.Tests
                     context.Database.ExecuteSqlCommand("INSERT INTO PriceRateConfig (config_id, config_name, price_rate, over_distance, isActive, bonus_count, bonus_price) VALUES (@p0, @p1, @p2, @p3, 1, @p4, @p5)",
                         configId, "Config " + configId, priceRate, overDistance, bonusCount, bonusPrice);
             }
-            var rate = new ServiceRate { ProvinceCode = province, AmphurCode = amphur, DistrictCode = district, ConfigId = configId, SurveyorRate = surveyorRate, InsurerRate = insurerRate, IsActive = true };
+            var rate = new ServiceRate { ProvinceCode = province, AmphurCode = amphur, DistrictCode = districtWide ? null : district, ConfigId = configId, SurveyorRate = surveyorRate, InsurerRate = insurerRate, IsActive = true };
             if (!new ServiceRateLogic().saveServiceRate(rate, null).Result.Success) throw new InvalidOperationException("saveServiceRate");
             return rate;
         }
