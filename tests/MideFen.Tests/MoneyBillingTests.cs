@@ -122,6 +122,9 @@ namespace MideFen.Tests
             Assert.Equal(2, owed.Count);
             Assert.Empty(new BikeTransactionLogic().GetBikeTransactionOutSource(department.company.comId, department.deptId));
 
+            // A token that is no line pays nothing.
+            Assert.False(new PaymentHistoryLogic().InsertPaymentOutsourceHistory(new[] { new BikeTransaction { Token = Guid.NewGuid(), PriceOutsource = 1 } }.ToList(), "transfer").Result);
+
             // The front end posts the lines back by token with the outsource price.
             var posted = owed.Select(l => new BikeTransaction { Token = l.Token, PriceOutsource = l.Price - 50 }).ToList();
             var result = new PaymentHistoryLogic().InsertPaymentOutsourceHistory(posted, "transfer");
