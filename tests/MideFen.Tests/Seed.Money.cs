@@ -74,11 +74,21 @@ namespace MideFen.Tests
             var task = new Task
             {
                 taskId = "New ID", taskOwnerId = ownerId, assignAccId = surveyorId, taskProcessId = 1001, taskActionId = 1, taskTypeId = "INS", InsTaskTypeId = "INS", notifyId = 1,
-                informerName = "Informer", informerTel = "0800000000", insId = insId, IsBike = isBike,
+                informerName = "Informer", informerTel = "0800000000", insId = insId,
                 CarInfo = new CarInfo { carRegis = Unique("REG"), carBrandId = "B1", carModelId = "M1", policyInsurerId = insId ?? "I1", carRegisProvinceCode = "10", carTypeID = 1, carColorId = 1, CarDriverLicenseCardTypeId = 1, CarCapacityCode = 1 }, Inspection = new Inspection()
             };
-            var saved = new TaskLogic().saveTask(task, new Authentication { acc_id = ownerId.ToString(), first_name = "Owner", last_name = "O" }, null);
+            var owner = new Authentication { acc_id = ownerId.ToString(), first_name = "Owner", last_name = "O" };
+            var saved = new TaskLogic().saveTask(task, owner, null);
             if (saved.Result.Task == null) throw new InvalidOperationException("saveTask " + saved.Message);
+            if (isBike)
+            {
+                // Marked a bike task by an update: a bike task created as such has its comment
+                // saved on a second connection while the save's transaction holds the database.
+                var stored = new TaskLogic().GetTaskById(saved.Result.Task.taskId);
+                stored.IsBike = true;
+                saved = new TaskLogic().saveTask(stored, owner, null, null, null, "", "", new TaskLogicModel.TaskMailModel { IsSendMail = "0" });
+                if (!saved.Result.Success) throw new InvalidOperationException("saveTask " + saved.Message);
+            }
             return saved.Result.Task.taskId;
         }
 
