@@ -11,10 +11,15 @@ namespace MideFen.Tests
     /// <summary>Money and points data: surveyors, rates, inspection tasks and payment lines.</summary>
     public static partial class Seed
     {
+        // Names of money data; kept off Unique's counter, whose company codes must stay short.
+        private static int _money;
+
+        private static string MoneyUnique(string prefix) { return prefix + System.Threading.Interlocked.Increment(ref _money).ToString("D3"); }
+
         /// <summary>A surveyor signed up into the department; returns the account id.</summary>
         public static Guid Surveyor(Department department, string firstName = "Surveyor")
         {
-            var request = new APIAccountSignupRequest { Username = Unique("sur"), Password = "secret", FirstName = firstName, LastName = "S", Gender = "M", Tel = "0800000000", ReferenceCode = department.deptId };
+            var request = new APIAccountSignupRequest { Username = MoneyUnique("sur"), Password = "secret", FirstName = firstName, LastName = "S", Gender = "M", Tel = "0800000000", ReferenceCode = department.deptId };
             var signUp = new AccountProfileLogic().SignUp(request);
             if (signUp.StatusCode != "200") throw new InvalidOperationException("SignUp " + signUp.Message);
             return Guid.Parse(signUp.Result.AccId);
@@ -36,9 +41,9 @@ namespace MideFen.Tests
         /// <summary>A province, amphur and district (master data), a price config and one active service rate there.</summary>
         public static ServiceRate Rate(int configId, double surveyorRate, double insurerRate, int overDistance = 20, double priceRate = 10, int bonusCount = 10, int bonusPrice = 100, string provinceName = null, string amphurName = null, bool districtWide = false)
         {
-            var province = Unique("P");
-            var amphur = Unique("A");
-            var district = Unique("D");
+            var province = MoneyUnique("P");
+            var amphur = MoneyUnique("A");
+            var district = MoneyUnique("D");
             using (var context = new MyContext())
             {
                 new Repository<Province>(context).Add(new Province { provinceCode = province, provinceName = provinceName ?? province, isActive = true });
@@ -75,7 +80,7 @@ namespace MideFen.Tests
             {
                 taskId = "New ID", taskOwnerId = ownerId, assignAccId = surveyorId, taskProcessId = 1001, taskActionId = 1, taskTypeId = "INS", InsTaskTypeId = "INS", notifyId = 1,
                 informerName = "Informer", informerTel = "0800000000", insId = insId,
-                CarInfo = new CarInfo { carRegis = Unique("REG"), carBrandId = "B1", carModelId = "M1", policyInsurerId = insId ?? "I1", carRegisProvinceCode = "10", carTypeID = 1, carColorId = 1, CarDriverLicenseCardTypeId = 1, CarCapacityCode = 1 }, Inspection = new Inspection()
+                CarInfo = new CarInfo { carRegis = MoneyUnique("REG"), carBrandId = "B1", carModelId = "M1", policyInsurerId = insId ?? "I1", carRegisProvinceCode = "10", carTypeID = 1, carColorId = 1, CarDriverLicenseCardTypeId = 1, CarCapacityCode = 1 }, Inspection = new Inspection()
             };
             var owner = new Authentication { acc_id = ownerId.ToString(), first_name = "Owner", last_name = "O" };
             var saved = new TaskLogic().saveTask(task, owner, null);
