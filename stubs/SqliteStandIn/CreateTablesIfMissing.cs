@@ -14,17 +14,20 @@ namespace MideFen.SqliteStandIn
         {
             var workspace = ((IObjectContextAdapter)context).ObjectContext.MetadataWorkspace;
             var container = workspace.GetItems<EntityContainer>(DataSpace.SSpace).Single();
+            // A foreign key column may hold NULL: the code stores null for "no selection" (e.g. a car
+            // model) even where the model maps the relation as required.
+            var foreignKeys = new HashSet<EdmProperty>(container.AssociationSets.SelectMany(a => a.ElementType.Constraint.ToProperties));
             foreach (var set in container.EntitySets)
             {
                 var table = set.Table ?? set.Name;
                 if (context.Database.SqlQuery<long>("SELECT COUNT(*) FROM sqlite_master WHERE type = 'table' AND name = @p0", table).Single() > 0) continue;
-                context.Database.ExecuteSqlCommand(CreateTableSql(table, set.ElementType));
+                context.Database.ExecuteSqlCommand(CreateTableSql(table, set.ElementType, foreignKeys));
             }
         }
 
         private const string NewGuidText = "lower(hex(randomblob(4)) || '-' || hex(randomblob(2)) || '-' || hex(randomblob(2)) || '-' || hex(randomblob(2)) || '-' || hex(randomblob(6)))";
 
-        private static string CreateTableSql(string table, EntityType type)
+        private static string CreateTableSql(string table, EntityType type, HashSet<EdmProperty> foreignKeys)
         {
             var keys = type.KeyMembers.Select(k => k.Name).ToList();
             var single = keys.Count == 1 ? type.Properties[keys[0]] : null;
@@ -36,7 +39,7 @@ namespace MideFen.SqliteStandIn
                 // SQL Server makes a new id for an identity key of type uniqueidentifier; so does this
                 // default, as the text in which the SQLite provider sends a Guid.
                 var newGuid = p.IsStoreGeneratedIdentity && p.TypeName == "uniqueidentifier" ? " DEFAULT (" + NewGuidText + ")" : "";
-                columns.Add("\"" + p.Name + "\" " + p.TypeName + (p.Nullable ? "" : " NOT NULL") + newGuid);
+                columns.Add("\"" + p.Name + "\" " + p.TypeName + (p.Nullable || (foreignKeys.Contains(p) && !keys.Contains(p.Name)) ? "" : " NOT NULL") + newGuid);
             }
             if (!autoIncrement) columns.Add("PRIMARY KEY (" + string.Join(", ", keys.Select(k => "\"" + k + "\"")) + ")");
             return "CREATE TABLE \"" + table + "\" (" + string.Join(", ", columns) + ")";
