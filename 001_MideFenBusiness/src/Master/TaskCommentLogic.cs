@@ -34,7 +34,9 @@ namespace MideFen.Business.Master
             Repository<TaskComment> rep = new Repository<TaskComment>(_context);
             List<TaskComment> objs = new List<TaskComment>();
 
-            var obj = rep.GetQuery().Where(t => t.task_Id == taskId && t.updateBy == auth.acc_id && t.isActive == true);
+            // updateBy holds the name of whoever saved the comment last (see saveTaskComment).
+            var user = auth.first_name + " " + auth.last_name;
+            var obj = rep.GetQuery().Where(t => t.task_Id == taskId && t.updateBy == user && t.isActive == true);
 
             if (commentId != null || commentId.HasValue)
             {
