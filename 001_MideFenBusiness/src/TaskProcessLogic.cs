@@ -157,8 +157,10 @@ namespace MideFen.Business
         {
             Repository<Task> reTask = new Repository<Task>(_context);
             // Only today's tasks by server local date, of type FRS, that have a scheduled
-            // latitude; scheduleDate.Value with .Date must be translatable by the query provider.
-            List<Task> result = reTask.GetQuery().Where(t => t.scheduleDate.Value.Date == DateTime.Now.Date && t.taskTypeId == "FRS" && t.scheduleLatitude != null).ToList();
+            // latitude; today is the range from midnight to midnight, as LINQ to Entities can't
+            // translate DateTime.Date.
+            DateTime today = DateTime.Now.Date, tomorrow = today.AddDays(1);
+            List<Task> result = reTask.GetQuery().Where(t => t.scheduleDate >= today && t.scheduleDate < tomorrow && t.taskTypeId == "FRS" && t.scheduleLatitude != null).ToList();
             return result;
         }
 

@@ -18,7 +18,6 @@ namespace MideFen.Tests
         public TaskAssignTests()
         {
             TaskScratch.Trace(); Seed.TaskMasters();
-            MideFen.WebStandIns.PushStandIn.Shared.Start();
             owner = Seed.Account();
             surveyor = Seed.Account("Surveyor");
             insId = Seed.Insurer();
