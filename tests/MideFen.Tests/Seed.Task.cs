@@ -71,5 +71,22 @@ namespace MideFen.Tests
             if (!result.Result.Success) throw new InvalidOperationException("saveTask " + result.Message);
             return result.Result.Task.taskId;
         }
+
+        /// <summary>
+        /// A user of an insurer company (company type 1001, a fixed id no logic class saves) that
+        /// subscribes to the given insurer.
+        /// </summary>
+        public static Authentication InsurerUser(string insId)
+        {
+            using (var context = new MyContext())
+                if (!new Repository<CompanyType>(context).Find(t => t.comTypeId == 1001).Any())
+                    context.Database.ExecuteSqlCommand("INSERT INTO CompanyType (com_type_id, com_type_name, isActive, sort) VALUES (1001, 'Insurance', 1, 0)");
+            var company = new Company { comName = "Insurance", com_code = Unique("I"), isActive = true, comType = new CompanyType { comTypeId = 1001 },
+                subscribeInsurer = new System.Collections.Generic.List<SubscribeInsurer> { new SubscribeInsurer { insId = insId } } };
+            if (!new CompanyLogic().saveCompany(company, null).Result) throw new InvalidOperationException("saveCompany");
+            var department = new Department { deptName = "Claims", isActive = true, company = company };
+            if (!new DepartmentLogic().saveDepartment(department, null).Result) throw new InvalidOperationException("saveDepartment");
+            return new Authentication { acc_id = Guid.NewGuid().ToString(), first_name = "Insurer", last_name = "U", com_id = company.comId, com_type_id = 1001, dev_id = department.deptId, Role = new Role { roleId = 2, roleName = "Insurer" } };
+        }
     }
 }

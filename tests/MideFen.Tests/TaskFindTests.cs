@@ -162,5 +162,45 @@ namespace MideFen.Tests
             Assert.NotNull(info.Na);
             Assert.Equal("P1001", logic.ConvertTaskProcessToAPI(logic.GetTaskById(taskId).taskProcess).TaskProcessName);
         }
+
+        [Fact]
+        public void InsurerUsersSeeTheTasksOfTheirInsurer()
+        {
+            var otherInsurer = Seed.Insurer();
+            var ours = Seed.SavedTask(owner, "INS", insId);
+            var theirs = Seed.SavedTask(owner, "INS", otherInsurer);
+            var ourClaim = Seed.SavedTask(owner, "DRY", insId);
+            var insurer = Seed.InsurerUser(insId);
+
+            var tasks = new TaskLogic().getTask(insurer, new TaskLogicModel.TaskSearchModel()).Tasks.Select(t => t.taskId).ToList();
+            Assert.Contains(ours, tasks);
+            Assert.Contains(ourClaim, tasks);
+            Assert.DoesNotContain(theirs, tasks);
+
+            // The dashboard shows an insurer company only its insurer's inspections.
+            var dashboard = new TaskLogic().GetTaskDashboardByCondition(Grid("taskId", DTOrderDir.ASC), insurer);
+            Assert.Equal(ours, dashboard.data.Single().taskId);
+        }
+
+        [Fact]
+        public void TransferToInsurerListsClaimsWithAnInsurerTaskReference()
+        {
+            // Saving a task with a reference tells the insurer's task service (its stand-in here).
+            MideFen.WebStandIns.SEICStandIn.Shared.Start();
+            var reference = Seed.Unique("SEIC-");
+            MideFen.WebStandIns.SEICStandIn.Shared.AddTask(new MideFen.Intergration.APIResponse.TaskAssignment { taskId = reference });
+            var sent = Seed.NewTask(owner, "DRY", insId);
+            sent.telnefenTaskRef = reference;
+            var sentId = new TaskLogic().saveTask(sent, owner, null).Result.Task.taskId;
+            Seed.SavedTask(owner, "DRY", insId);
+
+            var result = new TaskLogic().GetTaskTransferToInsurerByCondition(Grid("taskId", DTOrderDir.ASC), owner);
+
+            Assert.Equal(sentId, MideFen.WebStandIns.SEICStandIn.Shared.StatusUpdates.Single(u => u.TaskRef == reference && u.Status == "accept").TaskId);
+            Assert.Equal(sentId, result.data.Single().TaskID);
+            Assert.Equal("Insurer", result.data.Single().InsName);
+            Assert.Equal(1, result.totalTask);
+            Assert.Empty(new TaskLogic().GetTaskTransferToInsurerByCondition(Grid("taskId", DTOrderDir.ASC, "SendDataInsurerStatus", "success"), owner).data);
+        }
     }
 }
