@@ -41,13 +41,28 @@ namespace MideFen.Tests
             return result.Result;
         }
 
-        /// <summary>A signed-up account of a new company, and its session.</summary>
-        public static Authentication Account(string first = "Somchai")
+        private static int _taskNext;
+        private static readonly System.Collections.Generic.Dictionary<object, Department> _taskDepartments = new System.Collections.Generic.Dictionary<object, Department>();
+
+        /// <summary>A name of its own; Unique's numbers are kept for company codes (3 characters at most).</summary>
+        public static string TaskUnique(string prefix) { return prefix + System.Threading.Interlocked.Increment(ref _taskNext); }
+
+        /// <summary>
+        /// A signed-up account and its session: in the one company of the test database, or in a
+        /// company of its own.
+        /// </summary>
+        public static Authentication Account(string first = "Somchai", bool ownCompany = false)
         {
-            var department = CompanyWithDepartment();
-            var signUp = new AccountProfileLogic().SignUp(new APIAccountSignupRequest { Username = Unique("u"), Password = "secret", FirstName = first, LastName = "S", Gender = "M", Tel = "0800000000", ReferenceCode = department.deptId });
+            var database = AppDomain.CurrentDomain.GetData("DataDirectory");
+            Department department;
+            if (ownCompany || !_taskDepartments.TryGetValue(database, out department))
+            {
+                department = CompanyWithDepartment();
+                if (!ownCompany) _taskDepartments[database] = department;
+            }
+            var signUp = new AccountProfileLogic().SignUp(new APIAccountSignupRequest { Username = TaskUnique("u"), Password = "secret", FirstName = first, LastName = "S", Gender = "M", Tel = "0800000000", ReferenceCode = department.deptId });
             if (signUp.Result == null) throw new InvalidOperationException("SignUp " + signUp.Message + signUp.SystemErrorMessage);
-            return new Authentication { acc_id = signUp.Result.AccId, first_name = first, last_name = "S", com_id = department.company.comId, Role = new Role { roleId = 103 } };
+            return new Authentication { acc_id = signUp.Result.AccId, first_name = first, last_name = "S", com_id = department.company.comId, dev_id = department.deptId, Role = new Role { roleId = 103 } };
         }
 
         public static Task NewTask(Authentication owner, string type, string insId, Guid? assign = null)

@@ -58,6 +58,7 @@ namespace MideFen.Tests
         [Fact]
         public void TransferTaskToCompanySetsTheAssignedCompany()
         {
+            var surveyor = Seed.Account("Other", true);
             var taskId = Seed.SavedTask(owner, "DRY", insId);
             Assert.True(new TaskLogic().transferTaskToCompany(taskId, surveyor.com_id.ToString(), owner).Result);
             Assert.Equal(surveyor.com_id, new TaskLogic().GetTaskById(taskId).assignComId);

@@ -14,7 +14,7 @@ namespace MideFen.Tests
     [Trait("Category", "Database")]
     public class TaskFindTests : IClassFixture<DatabaseFixture>
     {
-        private readonly Authentication owner, surveyor, stranger;
+        private readonly Authentication owner, surveyor;
         private readonly string insId;
 
         public TaskFindTests()
@@ -22,7 +22,6 @@ namespace MideFen.Tests
             TaskScratch.Trace(); Seed.TaskMasters();
             owner = Seed.Account();
             surveyor = Seed.Account("Surveyor");
-            stranger = Seed.Account("Stranger");
             insId = Seed.Insurer();
         }
 
@@ -40,6 +39,8 @@ namespace MideFen.Tests
         [Fact]
         public void GetTaskPagesAndSortsTheTasksOfTheCallersCompany()
         {
+            var owner = Seed.Account("Owner", true);
+            var stranger = Seed.Account("Stranger", true);
             var ids = Enumerable.Range(0, 3).Select(i => Seed.SavedTask(owner, "DRY", insId)).ToList();
             var search = new TaskLogicModel.TaskSearchModel { page = 2, size = 2 };
             var sorting = new SortingCriteria { new SortBy { Name = "taskId", Direction = SortDirection.Descending } };
@@ -74,6 +75,7 @@ namespace MideFen.Tests
         [Fact]
         public void GetCalendarTaskListsScheduledTasksInTheRange()
         {
+            var stranger = Seed.Account("Stranger", true);
             var id = Seed.SavedTask(owner, "DRY", insId);
             var day = DateTime.Today.AddDays(1).ToString("dd/MM/yyyy");
             Assert.Contains(new TaskLogic().GetCalendatTask(owner, new TaskLogicModel.TaskSearchModel { StartDate = day, EndDate = day }), t => t.taskId == id);
@@ -85,6 +87,8 @@ namespace MideFen.Tests
         [Fact]
         public void DashboardListsTodaysTasksWithCountsAndSorting()
         {
+            var owner = Seed.Account("Owner", true);
+            var stranger = Seed.Account("Stranger", true);
             var first = Seed.SavedTask(owner, "DRY", insId);
             var second = Seed.SavedTask(owner, "INS", insId);
 
@@ -101,6 +105,7 @@ namespace MideFen.Tests
         [Fact]
         public void SurveyListsClaimTasksAssignedToTheSurveyor()
         {
+            var owner = Seed.Account("Owner", true);
             var assigned = Seed.SavedTask(owner, "DRY", insId, new Guid(surveyor.acc_id));
             Seed.SavedTask(owner, "DRY", insId);
             Seed.SavedTask(owner, "INS", insId, new Guid(surveyor.acc_id));
@@ -131,6 +136,7 @@ namespace MideFen.Tests
         [Fact]
         public void AuthorizationLetsOnlyTheAssigneeAndActiveAccountsIn()
         {
+            var stranger = Seed.Account("Stranger", true);
             var taskId = Seed.SavedTask(owner, "DRY", insId, new Guid(surveyor.acc_id));
             var logic = new TaskLogic();
             Assert.True(logic.AuthorizationByAccountIdAndTaskId(new Guid(surveyor.acc_id), taskId).Result);
@@ -187,7 +193,7 @@ namespace MideFen.Tests
         {
             // Saving a task with a reference tells the insurer's task service (its stand-in here).
             MideFen.WebStandIns.SEICStandIn.Shared.Start();
-            var reference = Seed.Unique("SEIC-");
+            var reference = Seed.TaskUnique("SEIC-");
             MideFen.WebStandIns.SEICStandIn.Shared.AddTask(new MideFen.Intergration.APIResponse.TaskAssignment { taskId = reference });
             var sent = Seed.NewTask(owner, "DRY", insId);
             sent.telnefenTaskRef = reference;

@@ -97,7 +97,7 @@ namespace MideFen.Tests
         public void UpdateTaskProcessByBribeFenStatusIdMovesTheTaskAndLogsIt()
         {
             var task = Seed.NewTask(owner, "DRY", insId, new Guid(surveyor.acc_id));
-            task.RefBribefen = Seed.Unique("TR");
+            task.RefBribefen = Seed.TaskUnique("TR");
             task.scheduleDate = DateTime.Now;
             var taskId = new TaskLogic().saveTask(task, owner, null).Result.Task.taskId;
             Assert.False(new TaskLogic().CheckOnWorking(new Guid(surveyor.acc_id)));
