@@ -17,7 +17,7 @@ namespace MideFen.Tests
 
         public TaskAssignTests()
         {
-            TaskScratch.Trace(); Seed.TaskMasters();
+            Seed.TaskMasters();
             owner = Seed.Account();
             surveyor = Seed.Account("Surveyor");
             insId = Seed.Insurer();

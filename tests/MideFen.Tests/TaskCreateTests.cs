@@ -18,7 +18,7 @@ namespace MideFen.Tests
 
         public TaskCreateTests()
         {
-            TaskScratch.Trace(); Seed.TaskMasters();
+            Seed.TaskMasters();
             owner = Seed.Account();
             insId = Seed.Insurer();
         }
@@ -82,6 +82,7 @@ namespace MideFen.Tests
             Assert.Equal("FRS", callCenterCopy.taskTypeId);
             Assert.Equal(1001, callCenterCopy.TaskProcessLogs.Single().taskProcessId);
             Assert.Equal("", new TaskLogic().DuplicateTask("unknown", owner.acc_id));
+            Assert.Equal("", new TaskLogic().DuplicateTaskCallCenterType("unknown", owner.acc_id));
         }
 
         [Fact]

@@ -19,7 +19,7 @@ namespace MideFen.Tests
 
         public TaskFindTests()
         {
-            TaskScratch.Trace(); Seed.TaskMasters();
+            Seed.TaskMasters();
             owner = Seed.Account();
             surveyor = Seed.Account("Surveyor");
             insId = Seed.Insurer();

@@ -17,7 +17,7 @@ namespace MideFen.Tests
 
         public TaskProgressTests()
         {
-            TaskScratch.Trace(); Seed.TaskMasters();
+            Seed.TaskMasters();
             owner = Seed.Account();
             surveyor = Seed.Account("Surveyor");
             stranger = Seed.Account("Stranger");

@@ -18,7 +18,7 @@ namespace MideFen.Tests
 
         public TaskReportTests()
         {
-            TaskScratch.Trace(); Seed.TaskMasters();
+            Seed.TaskMasters();
             owner = Seed.Account();
             surveyor = Seed.Account("Surveyor");
             insId = Seed.Insurer();
