@@ -20,7 +20,7 @@ namespace MideFen.DataAccess.Entity
 
             // Both relationships are required, so every log must name an existing account and task
             // process.
-            this.HasRequired<AccountProfile>(t => t.account).WithMany().HasForeignKey(f => f.accId);
+            this.HasOptional<AccountProfile>(t => t.account).WithMany().HasForeignKey(f => f.accId);
             this.HasRequired<TaskProcess>(t => t.taskProcess).WithMany().HasForeignKey(f => f.taskProcessId);
             // Id is an identity column, so inserts leave it to the database.
             this.HasKey(t => new {t.Id});
