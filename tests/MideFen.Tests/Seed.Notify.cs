@@ -36,7 +36,7 @@ namespace MideFen.Tests
             var name = Unique("surveyor");
             var signUp = new AccountProfileLogic().SignUp(new APIAccountSignupRequest { Username = name, Password = "secret", FirstName = name, LastName = "S", Gender = "M", Tel = "0800000000", ReferenceCode = department.deptId });
             if (signUp.Result == null) throw new InvalidOperationException("SignUp " + signUp.Message + signUp.SystemErrorMessage);
-            var device = new AccountProfileLogic().Subscribe(new APIDevice { accId = signUp.Result.AccId, appId = "4", deviceType = deviceType, token = "token-" + name, manufaturer = "m", model = "m", os_version = "1", appVersion = "1" });
+            var device = new AccountProfileLogic().Subscribe(new APIDevice { accId = signUp.Result.AccId, appId = "4", deviceType = deviceType, token = "token-" + signUp.Result.AccId, manufaturer = "m", model = "m", os_version = "1", appVersion = "1" });
             if (device.StatusCode == "500" || device.StatusCode == "405") throw new InvalidOperationException("Subscribe " + device.Message + device.SystemErrorMessage);
             return new Guid(signUp.Result.AccId);
         }
