@@ -99,7 +99,7 @@ namespace MideFen.Tests
                 Assert.Equal("7.25 กม.", (string)offered["distance"]);
             }
             var push = JObject.Parse(PushStandIn.Shared.WaitForRequests(1, TimeSpan.FromSeconds(5)).Single().Body);
-            Assert.Equal(new[] { "token-" + near, "token-" + far }.OrderBy(t => t), push["registration_ids"].Select(t => (string)t).OrderBy(t => t));
+            Assert.Equal(new[] { "ad-token-" + near, "ios-token-" + far }.OrderBy(t => t), push["registration_ids"].Select(t => (string)t).OrderBy(t => t));
             Assert.Equal(1010, (int)push["data"]["tType"]);
             Assert.Equal("(Claim) คุณมีงาน Auto Assign เข้ามาใหม่: 1AB 1234 ", (string)push["notification"]["body"]);
 

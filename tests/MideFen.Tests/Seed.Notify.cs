@@ -30,19 +30,22 @@ namespace MideFen.Tests
             }
         }
 
-        /// <summary>A bike surveyor signed up to the department, with one device subscribed.</summary>
-        public static Guid Surveyor(Department department, string deviceType = "ad")
+        /// <summary>A bike surveyor signed up to the department, with a device of each type given (token: type-token-accId; default one Android).</summary>
+        public static Guid Surveyor(Department department, params string[] deviceTypes)
         {
             var name = Unique("surveyor");
             var signUp = new AccountProfileLogic().SignUp(new APIAccountSignupRequest { Username = name, Password = "secret", FirstName = name, LastName = "S", Gender = "M", Tel = "0800000000", ReferenceCode = department.deptId });
             if (signUp.Result == null) throw new InvalidOperationException("SignUp " + signUp.Message + signUp.SystemErrorMessage);
-            var device = new AccountProfileLogic().Subscribe(new APIDevice { accId = signUp.Result.AccId, appId = "4", deviceType = deviceType, token = "token-" + signUp.Result.AccId, manufaturer = "m", model = "m", os_version = "1", appVersion = "1" });
-            if (device.StatusCode == "500" || device.StatusCode == "405") throw new InvalidOperationException("Subscribe " + device.Message + device.SystemErrorMessage);
+            foreach (var deviceType in deviceTypes.Length == 0 ? new[] { "ad" } : deviceTypes)
+            {
+                var device = new AccountProfileLogic().Subscribe(new APIDevice { accId = signUp.Result.AccId, appId = "4", deviceType = deviceType, token = deviceType + "-token-" + signUp.Result.AccId, manufaturer = "m", model = "m", os_version = "1", appVersion = "1" });
+                if (device.StatusCode == "500" || device.StatusCode == "405") throw new InvalidOperationException("Subscribe " + device.Message + device.SystemErrorMessage);
+            }
             return new Guid(signUp.Result.AccId);
         }
 
         /// <summary>A new claim task saved by the owner through TaskLogic.saveTask; its id.</summary>
-        public static string ClaimTask(Guid ownerId, string lat = "13.7563", string lng = "100.5018", Guid? assignAccId = null)
+        public static string ClaimTask(Guid ownerId, string lat = "13.7563", string lng = "100.5018", Guid? assignAccId = null, int? notifyStatus = null, DateTime? scheduleDate = null)
         {
             NotifyMasters();
             var insurer = new Insurer { InsName = "Insurer", InsName_en = "Insurer", CallCenter = "021234567", isActive = true };
@@ -59,7 +62,8 @@ namespace MideFen.Tests
                 taskActionId = 1001,
                 informerName = "Informer",
                 informerTel = "0812345678",
-                scheduleDate = DateTime.Now.AddDays(3),
+                scheduleDate = scheduleDate ?? DateTime.Now.AddDays(3),
+                notifyStatus = notifyStatus,
                 schedulePlance = "Siam",
                 scheduleLatitude = lat,
                 scheduleLongitude = lng,
