@@ -18,8 +18,8 @@ namespace MideFen.DataAccess.Entity
             this.Property(t => t.createDate).HasColumnName("create_date");
             this.Property(t => t.createBy).HasColumnName("create_by");
 
-            // Both relationships are required, so every log must name an existing account and task
-            // process.
+            // The task process is required; the account is not, as the first log of a new task and
+            // the log of an assign step name none.
             this.HasOptional<AccountProfile>(t => t.account).WithMany().HasForeignKey(f => f.accId);
             this.HasRequired<TaskProcess>(t => t.taskProcess).WithMany().HasForeignKey(f => f.taskProcessId);
             // Id is an identity column, so inserts leave it to the database.
