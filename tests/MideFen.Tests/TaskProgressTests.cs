@@ -178,5 +178,21 @@ namespace MideFen.Tests
             Assert.Contains(found, t => t.taskId == today);
             Assert.DoesNotContain(found, t => t.taskId == tomorrow);
         }
+
+        [Fact]
+        public void AnInsurerCannotCancelATaskAlreadyUnderWay()
+        {
+            var taskId = Seed.SavedTask(owner, "DRY", insId, new Guid(surveyor.acc_id));
+            new TaskLogic().UpdateTaskProcessFullReport(new Task { taskId = taskId, taskProcessId = TaskLogic.StatusSendTask }, surveyor.acc_id);
+            var task = new TaskLogic().GetTaskById(taskId);
+            task.taskProcessId = TaskLogic.StatusCancel;
+            var insurer = new Authentication { acc_id = owner.acc_id, first_name = "Insurer", last_name = "U", com_id = owner.com_id, com_type_id = 1001, Role = new Role { roleId = 2 } };
+
+            var result = new TaskLogic().saveTask(task, insurer, null, new TaskComment { commentDesc = "No longer needed" });
+
+            Assert.False(result.Result.Success);
+            Assert.Equal("ไม่สามารถยกเลิกงานได้ เนื่องจากมีการดำเนินการไปแล้ว", result.Message);
+            Assert.Equal(TaskLogic.StatusSendTask, new TaskLogic().GetTaskById(taskId).taskProcessId);
+        }
     }
 }
