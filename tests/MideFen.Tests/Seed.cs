@@ -13,7 +13,8 @@ namespace MideFen.Tests
     {
         private static int _next;
 
-        public static string Unique(string prefix) { return prefix + System.Threading.Interlocked.Increment(ref _next).ToString("D2"); }
+        // Two digits, as a company code holds three characters; each test class has a database of its own.
+        public static string Unique(string prefix) { return prefix + (System.Threading.Interlocked.Increment(ref _next) % 100).ToString("D2"); }
 
         /// <summary>A company (with its type and the running number of department ids) and one department.</summary>
         public static Department CompanyWithDepartment()
