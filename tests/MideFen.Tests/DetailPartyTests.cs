@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using MideFen.Business.Master;
+using MideFen.DataAccess;
+using MideFen.DataAccess.Entity;
+using MideFen.DataAccess.Object;
+using Xunit;
+
+namespace MideFen.Tests
+{
+    /// <summary>Task details: the other cars, the insured car, damages, property damage, wounded and surveyor charges.</summary>
+    [Trait("Category", "Database")]
+    public class DetailPartyTests : IClassFixture<DatabaseFixture>
+    {
+        private readonly AccountProfile _surveyor;
+        private readonly Task _task;
+
+        public DetailPartyTests()
+        {
+            _surveyor = Seed.Account();
+            _task = Seed.ClaimTask(_surveyor);
+        }
+
+        private string AccId { get { return _surveyor.acc_id.ToString(); } }
+
+        [Fact]
+        public void SaveCarPartyThenListGetEditAndDelete()
+        {
+            var saved = new TaskLogic().SaveCarParty(new APICarParty
+            {
+                TaskId = _task.taskId,
+                SummaryDamageCar = 60000,
+                CarPartyInfo = new APICarInformation { CarRegis = "2CD-5678" },
+                CarPartyDriver = new APICarDriver { CarDriverName = "Driver" },
+                CarPartyDamages = new List<APICarDamage> { new APICarDamage { DamageLevel = new SyncDamageLevel { DamageLevelCode = "L" }, DamagePart = new SyncDamagePart { PicturePartId = 3 }, DamagePartText = "door" } },
+            }, AccId);
+            Assert.Equal("200", saved.StatusCode);
+            var id = saved.Result.CarPartyId;
+
+            var list = new TaskLogic().GetCarParties(_task.taskId).Result.CarParties;
+            Assert.Equal("2CD-5678", Assert.Single(list).CarRegis);
+            var party = new TaskLogic().GetCarParty(id).Result;
+            Assert.Equal(_task.taskId, party.TaskId);
+            Assert.Equal("Driver", party.CarPartyDriver.CarDriverName);
+            Assert.Equal("door", Assert.Single(party.CarPartyDamages).DamagePartText);
+            // A damage of 50000 or more marks the task as heavy damage.
+            Assert.True(new TaskLogic().GetTaskById(_task.taskId).IsHeavyDamage);
+
+            var edited = new TaskLogic().SaveCarParty(new APICarParty { TaskId = _task.taskId, CarPartyId = id, SummaryDamageCar = 10, CarPartyInfo = new APICarInformation { CarRegis = "3EF-9999" } }, AccId);
+            Assert.Equal(id, edited.Result.CarPartyId);
+            Assert.Equal("3EF-9999", new TaskLogic().GetCarParty(id).Result.CarPartyInfo.CarRegis);
+
+            Assert.True(new TaskLogic().DeleteCarParty(id, AccId).Result);
+            Assert.Empty(new TaskLogic().GetCarParties(_task.taskId).Result.CarParties);
+            Assert.Equal("403", new TaskLogic().GetCarParty(id).StatusCode);
+            Assert.Equal("403", new TaskLogic().DeleteCarParty(id, AccId).StatusCode);
+        }
+
+        [Fact]
+        public void CarPartyOfAnUnknownTaskIsRefused()
+        {
+            Assert.Equal("403", new TaskLogic().SaveCarParty(new APICarParty { TaskId = "NO-TASK" }, AccId).StatusCode);
+            Assert.Equal("403", new TaskLogic().GetCarParties("NO-TASK").StatusCode);
+        }
+
+        [Fact]
+        public void AddCarDamageToTheInsuredCarAndAPartyThenDeleteIt()
+        {
+            var partyId = new TaskLogic().SaveCarParty(new APICarParty { TaskId = _task.taskId, CarPartyInfo = new APICarInformation { CarRegis = "X" } }, AccId).Result.CarPartyId;
+
+            var onInsured = new TaskLogic().AddCarDamage(_task.taskId, 5, "M", null, "bumper", AccId);
+            var onParty = new TaskLogic().AddCarDamage(_task.taskId, 6, "H", partyId, "hood", AccId);
+            Assert.True(onInsured.Result > 0 && onParty.Result > 0);
+
+            var insurer = new TaskLogic().GetCarInsurer(_task.taskId).Result;
+            Assert.Equal("bumper", Assert.Single(insurer.CarInsurerDamages).DamagePartText);
+            Assert.Equal("hood", Assert.Single(new TaskLogic().GetCarParty(partyId).Result.CarPartyDamages).DamagePartText);
+
+            Assert.True(new CarDamageLogic().DeleteCarDamage(onInsured.Result, AccId).Result);
+            Assert.Empty(new TaskLogic().GetCarInsurer(_task.taskId).Result.CarInsurerDamages);
+
+            Assert.Equal("403", new TaskLogic().AddCarDamage("NO-TASK", 5, "M", null, "x", AccId).StatusCode);
+        }
+
+        [Fact]
+        public void UpdateCarInsurerKeepsCarDriverAndNewDamages()
+        {
+            var update = new APICarInsurer
+            {
+                TaskId = _task.taskId,
+                SummaryDamageInsurerCar = 1200,
+                CarInsurerInfo = new APICarInformation { CarRegis = "9ZZ-1111" },
+                CarInsurerDriver = new APICarDriver { CarDriverName = "New driver", CarDriverTel = "0822222222" },
+                CarInsurerDamages = new List<APICarDamage> { new APICarDamage { DamageLevel = new SyncDamageLevel { DamageLevelCode = "L" }, DamagePart = new SyncDamagePart { PicturePartId = 1 }, DamagePartText = "mirror" } },
+            };
+            Assert.True(new TaskLogic().UpdateCarInsurer(update, AccId).Result);
+
+            var insurer = new TaskLogic().GetCarInsurer(_task.taskId);
+            Assert.Equal(1200, insurer.Result.SummaryDamageInsurerCar);
+            Assert.Equal("9ZZ-1111", insurer.Result.CarInsurerInfo.CarRegis);
+            Assert.Equal("New driver", insurer.Result.CarInsurerDriver.CarDriverName);
+            Assert.Equal("mirror", Assert.Single(insurer.Result.CarInsurerDamages).DamagePartText);
+            Assert.False(new TaskLogic().GetTaskById(_task.taskId).IsHeavyDamage ?? false);
+
+            Assert.Equal("403", new TaskLogic().GetCarInsurer("NO-TASK").StatusCode);
+        }
+
+        [Fact]
+        public void SavePropertyDamageThenGetEditAndDelete()
+        {
+            Assert.True(new TaskLogic().SavePropertyDamage(new APIPropertyDamage { TaskId = _task.taskId, PropertyDamageName = "Fence", PropertyDamageAmount = 3000 }, AccId).Result);
+            var listed = Assert.Single(new TaskLogic().GetPropertyDamages(_task.taskId).Result.PropertyDamages);
+            Assert.Equal("Fence", listed.PropertyDamageName);
+
+            listed.PropertyDamageName = "Wall";
+            Assert.True(new TaskLogic().SavePropertyDamage(listed, AccId).Result);
+            Assert.Equal("Wall", new TaskLogic().GetPropertyDamage(listed.PropertyDamageId).Result.PropertyDamage.PropertyDamageName);
+
+            Assert.True(new TaskLogic().DeletePropertyDamage(listed.PropertyDamageId, AccId).Result);
+            Assert.Empty(new TaskLogic().GetPropertyDamages(_task.taskId).Result.PropertyDamages);
+            Assert.Equal("403", new TaskLogic().GetPropertyDamage(listed.PropertyDamageId).StatusCode);
+            Assert.Equal("403", new TaskLogic().SavePropertyDamage(new APIPropertyDamage { TaskId = "NO-TASK" }, AccId).StatusCode);
+        }
+
+        [Fact]
+        public void SaveWoundedThenGetEditAndDelete()
+        {
+            Assert.True(new TaskLogic().SaveWounded(new APIWounded { TaskId = _task.taskId, WoundedName = "Somsak", WoundedAge = "30" }, AccId).Result);
+            var listed = Assert.Single(new TaskLogic().GetWoundeds(_task.taskId).Result.Woundeds);
+            Assert.Equal("Somsak", listed.WoundedName);
+
+            listed.WoundedAge = "31";
+            Assert.True(new TaskLogic().SaveWounded(listed, AccId).Result);
+            Assert.Equal("31", new TaskLogic().GetWounded(listed.WoundedId).Result.Wounded.WoundedAge);
+
+            Assert.True(new TaskLogic().DeleteWounded(listed.WoundedId, AccId).Result);
+            Assert.Empty(new TaskLogic().GetWoundeds(_task.taskId).Result.Woundeds);
+            Assert.Equal("403", new TaskLogic().DeleteWounded(listed.WoundedId, AccId).StatusCode);
+            Assert.Equal("403", new TaskLogic().SaveWounded(new APIWounded { TaskId = "NO-TASK" }, AccId).StatusCode);
+        }
+
+        [Fact]
+        public void SaveSurveyorChargeThenGetEditAndDelete()
+        {
+            // Service types are master data of the accounting database (its setting names the stand-in here).
+            using (var context = new MyContext())
+            {
+                new Repository<MideFen.DataAccess.AccountEntity.ServiceType>(context).Add(new MideFen.DataAccess.AccountEntity.ServiceType { ServiceTypeId = 1, ServiceTypeName = "Towing", IsActive = true });
+                context.SaveChanges();
+            }
+            var saved = new TaskLogic().SaveSurveyorCharge(new APISurveyorCharge { TaskId = _task.taskId, ServiceType = new SyncServiceType { ServiceTypeId = 1 }, ServiceDesc = "Tow", Quantity = 2, UnitPrice = 500 }, AccId);
+            var listed = Assert.Single(new TaskLogic().GetSurveyorCharges(_task.taskId).Result.SurveyorCharges);
+            Assert.Equal(saved.Result.SurveyorChargeId, listed.SurveyorChargeId);
+            Assert.Equal("Tow", listed.ServiceDesc);
+            Assert.Equal("Towing", listed.ServiceType.ServiceTypeName);
+
+            listed.Quantity = 3;
+            Assert.Equal(listed.SurveyorChargeId, new TaskLogic().SaveSurveyorCharge(listed, AccId).Result.SurveyorChargeId);
+            Assert.Equal(3, Assert.Single(new TaskLogic().GetSurveyorCharges(_task.taskId).Result.SurveyorCharges).Quantity);
+
+            Assert.True(new TaskLogic().DeleteSurveyorCharge(listed.SurveyorChargeId, AccId).Result);
+            Assert.Empty(new TaskLogic().GetSurveyorCharges(_task.taskId).Result.SurveyorCharges);
+            Assert.Equal("403", new TaskLogic().SaveSurveyorCharge(new APISurveyorCharge { TaskId = "NO-TASK" }, AccId).StatusCode);
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+using System.Linq;
+using MideFen.Business.Master;
+using MideFen.DataAccess;
+using MideFen.DataAccess.Entity;
+using MideFen.DataAccess.Object;
+
+namespace MideFen.Tests
+{
+    public static partial class Seed
+    {
+        /// <summary>A signed-up account (its department's company is the task owner's company).</summary>
+        public static AccountProfile Account()
+        {
+            var department = CompanyWithDepartment();
+            var name = Unique("user");
+            var signUp = new AccountProfileLogic().SignUp(new APIAccountSignupRequest { Username = name, Password = "secret", FirstName = "Somchai", LastName = name, Gender = "M", Tel = "0800000000", ReferenceCode = department.deptId });
+            if (signUp.StatusCode != "200") throw new InvalidOperationException("SignUp " + signUp.Message);
+            return new AccountProfileLogic().getAccountProfileById(signUp.Result.AccId);
+        }
+
+        /// <summary>A claim (DRY) task opened by the account through TaskLogic.saveTask, with the task running number as StartTests seeds it.</summary>
+        public static Task ClaimTask(AccountProfile owner, Action<Task> fill = null)
+        {
+            using (var context = new MyContext())
+            {
+                if (!new Repository<Running>(context).Find(r => r.ID == 7).Any())
+                {
+                    new Repository<Running>(context).Add(new Running { ID = 7, Running_type = 7, Running_format = "{0}{1}{2}-{4}", Prefix = "T", LengthNumber = 5, isActive = true });
+                    context.SaveChanges();
+                }
+            }
+            var task = new Task
+            {
+                taskId = TaskLogic.NEWID,
+                taskTypeId = TaskLogic.TASK_TYPE_DRY,
+                InsTaskTypeId = TaskLogic.TASK_TYPE_DRY,
+                taskOwnerId = owner.acc_id,
+                taskProcessId = TaskLogic.StatusOpenTask,
+                informerName = "Informer",
+                informerTel = "0811111111",
+                CarInfo = new CarInfo { carRegis = "1AB-1234", carRegisProvinceCode = "10", carBrandId = "B1", carModelId = "M1", carTypeID = 1, carColorId = 1, CarCapacityCode = 1, policyInsurerId = "IN0001", CarDriverLicenseCardTypeId = 1 },
+                Na = new Na { naAccidentProvinceCode = "10", naAccidentAmphurCode = "1001", naAccidentDistrictCode = "100101" },
+                SummaryOfCase = new SummaryOfCase { AccidentTypeId = 1 },
+            };
+            fill?.Invoke(task);
+            var auth = new Authentication { acc_id = owner.acc_id.ToString(), first_name = owner.first_name, last_name = owner.last_name, com_id = owner.com_id };
+            var saved = new TaskLogic().saveTask(task, auth);
+            if (saved.Result == null || saved.Result.Task == null) throw new InvalidOperationException("saveTask " + saved.Message);
+            return saved.Result.Task;
+        }
+    }
+}
