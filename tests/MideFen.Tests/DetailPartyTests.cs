@@ -163,5 +163,64 @@ namespace MideFen.Tests
             Assert.Empty(new TaskLogic().GetSurveyorCharges(_task.taskId).Result.SurveyorCharges);
             Assert.Equal("403", new TaskLogic().SaveSurveyorCharge(new APISurveyorCharge { TaskId = "NO-TASK" }, AccId).StatusCode);
         }
+    
+        private Authentication Auth { get { return new Authentication { acc_id = AccId, first_name = "Web", last_name = "User" }; } }
+
+        [Fact]
+        public void CarPartyLogicAddsEditsAndDeletesWithItsDamages()
+        {
+            var id = new CarPartyLogic().AddEditCarParty(new CarParty { TaskId = _task.taskId, CarRegis = "4GH-1" }, Auth).Result.CarParty.CarPartyId;
+            new TaskLogic().AddCarDamage(_task.taskId, 2, "L", id.ToString(), "wheel", AccId);
+
+            new CarPartyLogic().AddEditCarParty(new CarParty { CarPartyId = id, TaskId = _task.taskId, CarRegis = "4GH-2" }, Auth);
+            var party = new CarPartyLogic().GetCarPartyById(id);
+            Assert.Equal("4GH-2", party.CarRegis);
+
+            Assert.True(new CarPartyLogic().DeleteCarParty(id, Auth).Result);
+            using (var context = new MyContext())
+                Assert.False(new Repository<CarDamage>(context).Single(d => d.CarPartyId == id).IsActive.Value);
+            Assert.Null(new CarPartyLogic().DeleteCarParty(id, Auth).Result);
+            Assert.Equal("403", new CarPartyLogic().AddEditCarParty(new CarParty { TaskId = "NO-TASK" }, Auth).StatusCode);
+        }
+
+        [Fact]
+        public void PropertyDamageLogicAddsEditsAndDeletes()
+        {
+            var added = new PropertyDamageLogic().AddEditPropertyDamage(new PropertyDamage { TaskId = _task.taskId, PropertyDamageName = "Pole" }, Auth).Result;
+            new PropertyDamageLogic().AddEditPropertyDamage(new PropertyDamage { PropertyDamageId = added.PropertyDamageId, TaskId = _task.taskId, PropertyDamageName = "Sign" }, Auth);
+            Assert.Equal("Sign", new PropertyDamageLogic().GetPropertyDamageById(added.PropertyDamageId.Value).PropertyDamageName);
+
+            Assert.True(new PropertyDamageLogic().DeletePropertyDamage(added.PropertyDamageId.Value, Auth).Result);
+            Assert.Empty(new TaskLogic().GetPropertyDamages(_task.taskId).Result.PropertyDamages);
+            Assert.Null(new PropertyDamageLogic().AddEditPropertyDamage(new PropertyDamage { TaskId = "NO-TASK" }, Auth).Result);
+        }
+
+        [Fact]
+        public void WoundedLogicAddsEditsAndDeletes()
+        {
+            var added = new WoundedLogic().AddEditWounded(new Wounded { TaskId = _task.taskId, WoundedName = "Anan" }, Auth).Result;
+            new WoundedLogic().AddEditWounded(new Wounded { WoundedId = added.WoundedId, TaskId = _task.taskId, WoundedName = "Anong" }, Auth);
+            Assert.Equal("Anong", new WoundedLogic().GetWoundedById(added.WoundedId).WoundedName);
+
+            Assert.True(new WoundedLogic().DeleteWounded(added.WoundedId, Auth).Result);
+            Assert.Empty(new TaskLogic().GetWoundeds(_task.taskId).Result.Woundeds);
+            Assert.Null(new WoundedLogic().DeleteWounded(added.WoundedId, Auth).Result);
+        }
+
+        [Fact]
+        public void SurveyorChargeLogicAddsEditsAndDeletes()
+        {
+            var added = new SurveyorChargeLogic().AddEditSurveyorCharge(new SurveyorCharge { TaskId = _task.taskId, ServiceTypeId = 4, ServiceDesc = "Parking", Total = 40 }, "Web User").Result;
+            new SurveyorChargeLogic().AddEditSurveyorCharge(new SurveyorCharge { SurveyorChargeId = added.SurveyorChargeId, TaskId = _task.taskId, ServiceTypeId = 4, ServiceDesc = "Parking", Total = 60 }, "Web User");
+            var charge = new SurveyorChargeLogic().GetSurveyorChargeById(added.SurveyorChargeId);
+            // An edit is always saved as service type 1.
+            Assert.Equal(60, charge.Total);
+            Assert.Equal(1, charge.ServiceTypeId);
+
+            Assert.True(new SurveyorChargeLogic().DeleteSurveyorCharge(added.SurveyorChargeId, Auth).Result);
+            Assert.Null(new SurveyorChargeLogic().DeleteSurveyorCharge(added.SurveyorChargeId, Auth).Result);
+            // The app's delete of a charge already deleted finds nothing too.
+            Assert.Equal("403", new TaskLogic().DeleteSurveyorCharge(added.SurveyorChargeId.ToString(), AccId).StatusCode);
+        }
     }
 }

@@ -374,7 +374,7 @@ namespace MideFen.Business.Master
                 AccountProfile accountProfile = new AccountProfileLogic(_context).getAccountProfileById(accId);
                 string accountName = accountProfile.first_name + " " + accountProfile.last_name;
                 Guid guidSurveyorChargeId = Guid.Parse(surveyorChargeId);
-                SurveyorCharge surveyorCharge = repoSurve.Find(t => t.SurveyorChargeId == guidSurveyorChargeId && t.IsActive.HasValue).FirstOrDefault();
+                SurveyorCharge surveyorCharge = repoSurve.Find(t => t.SurveyorChargeId == guidSurveyorChargeId && t.IsActive == true).FirstOrDefault();
                 if (surveyorCharge != null)
                 {
                     surveyorCharge.IsActive = false;
