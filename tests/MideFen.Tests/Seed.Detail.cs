@@ -49,5 +49,21 @@ namespace MideFen.Tests
             if (saved.Result == null || saved.Result.Task == null) throw new InvalidOperationException("saveTask " + saved.Message);
             return saved.Result.Task;
         }
+    
+        /// <summary>An insurer saved through InsurerLogic.saveInsurer (its ids come from running type 2); returns its id.</summary>
+        public static string Insurer()
+        {
+            using (var context = new MyContext())
+            {
+                if (!new Repository<Running>(context).Find(r => r.ID == 2).Any())
+                {
+                    new Repository<Running>(context).Add(new Running { ID = 2, Running_type = 2, Prefix = "IN", LengthNumber = 4, isActive = true });
+                    context.SaveChanges();
+                }
+            }
+            var saved = new InsurerLogic().saveInsurer(new Insurer { InsName = Unique("Insurer"), isActive = true }, null);
+            if (saved.StatusCode != "200" || string.IsNullOrEmpty(saved.Result)) throw new InvalidOperationException("saveInsurer " + saved.Message);
+            return saved.Result;
+        }
     }
 }
