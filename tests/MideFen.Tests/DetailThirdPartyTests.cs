@@ -5,6 +5,8 @@ using MideFen.Business.Master;
 using MideFen.DataAccess;
 using MideFen.DataAccess.Entity;
 using MideFen.DataAccess.Object;
+using MideFen.Intergration.APIResponse;
+using MideFen.WebStandIns;
 using Xunit;
 
 namespace MideFen.Tests
@@ -18,6 +20,8 @@ namespace MideFen.Tests
         public DetailThirdPartyTests()
         {
             _surveyor = Seed.Account();
+            SEICStandIn.Shared.Start();
+            Seed.TaskProcesses();
         }
 
         private string AccId { get { return _surveyor.acc_id.ToString(); } }
@@ -26,6 +30,9 @@ namespace MideFen.Tests
         public void InsurerTransferListsFinishedTasksUntilSentWithSuccess()
         {
             var insId = Seed.Insurer();
+            // A task the SEIC service handed on is told to it as accepted when saved.
+            SEICStandIn.Shared.AddTask(new TaskAssignment { taskId = "SEIC-1" });
+            SEICStandIn.Shared.AddTask(new TaskAssignment { taskId = "SEIC-2" });
             var ready = Seed.ClaimTask(_surveyor, t => { t.taskProcessId = TaskLogic.StatusKeyData; t.telnefenTaskRef = "SEIC-1"; t.CarInfo.policyInsurerId = insId; });
             Seed.ClaimTask(_surveyor, t => { t.taskProcessId = TaskLogic.StatusOpenTask; t.telnefenTaskRef = "SEIC-2"; t.CarInfo.policyInsurerId = insId; });
             Seed.ClaimTask(_surveyor, t => { t.taskProcessId = TaskLogic.StatusKeyData; t.CarInfo.policyInsurerId = insId; });
@@ -83,6 +90,52 @@ namespace MideFen.Tests
             Assert.Null(new TaskLogic().getTaskByRefBribefen("BF-404"));
             // No reference gives an empty task rather than none.
             Assert.Null(new TaskLogic().getTaskByRefBribefen("").taskId);
+        }
+    
+        [Fact]
+        public void SeicAssignmentsAreListedReadAcceptedAndAnswered()
+        {
+            SEICStandIn.Shared.AddTask(new TaskAssignment
+            {
+                taskId = "SEIC-10", taskTypeId = "DRY", taskTypeName = "Claim", taskProcessId = "1001", taskProcessName = "Open", taskActionId = 1, notifyId = 1,
+                carRegis = "7NP-3", InformerName = "Informer", InformerTel = "0811111111", createDate = new DateTime(2024, 5, 1, 9, 30, 0), scheduleDate = new DateTime(2024, 5, 2, 10, 0, 0),
+                CarInfo = new CarInfo { carRegis = "7NP-3", policyClaimNo = "C-10" },
+                Na = new Na { naAccidentDetail = "rear-ended", resultCaseId = "2" },
+            });
+            SEICStandIn.Shared.AddTask(new TaskAssignment { taskId = "SEIC-11", taskTypeId = "INS", taskProcessId = "1001" });
+
+            var listed = new TaskLogic().GetTaskAssignment(new Dictionary<string, string> { { "taskTypeId", "DRY" } });
+            Assert.Equal(1, listed.recordsTotal);
+            Assert.Equal("C-10", Assert.Single(listed.data).policyClaimNo);
+            Assert.Equal("SEIC-10", listed.data[0].taskId);
+
+            var task = new TaskLogic().GetTaskAssignmentById("SEIC-10");
+            Assert.Equal("SEIC-10", task.telnefenTaskRef);
+            Assert.Equal("7NP-3", task.CarInfo.carRegis);
+            Assert.Equal("rear-ended", task.Na.naAccidentDetail);
+            // The service's result case 2 is case 1001 here.
+            Assert.Equal("1001", task.Na.resultCaseId);
+            Assert.Null(new TaskLogic().GetTaskAssignmentById("SEIC-404"));
+
+            // Accepting saves the task here and tells the service; any other answer only tells it.
+            SEICStandIn.Shared.ClearStatusUpdates();
+            Seed.TaskRunning();
+            task.taskId = TaskLogic.NEWID;
+            task.taskOwnerId = _surveyor.acc_id;
+            var auth = new Authentication { acc_id = AccId, first_name = "Somchai", last_name = "S" };
+            var accepted = new TaskLogic().UpdateTaskAssignmentProcess(task, auth, "accept", Configurator.TELNEFENSecretKey);
+            Assert.True(accepted.Result.Success, accepted.Message);
+            var saved = new TaskLogic().GetTaskById(accepted.Result.Task.taskId);
+            Assert.Equal("SEIC-10", saved.telnefenTaskRef);
+            Assert.Equal("C-10", saved.CarInfo.policyClaimNo);
+
+            var rejected = new TaskLogic().UpdateTaskAssignmentProcess(new Task { taskId = "", telnefenTaskRef = "SEIC-11" }, auth, "reject", Configurator.TELNEFENSecretKey);
+            Assert.True(rejected.Result.Success);
+            var updates = SEICStandIn.Shared.StatusUpdates;
+            Assert.Equal(new[] { "SEIC-10 accept " + saved.taskId, "SEIC-11 reject " }, updates.Select(u => u.TaskRef + " " + u.Status + " " + u.TaskId));
+
+            // A wrong key is refused by the service.
+            Assert.False(new TaskLogic().UpdateTaskAssignmentProcess(new Task { taskId = "", telnefenTaskRef = "SEIC-11" }, auth, "reject", "wrong-key").Result?.Success ?? false);
         }
     }
 }

@@ -19,8 +19,8 @@ namespace MideFen.Tests
             return new AccountProfileLogic().getAccountProfileById(signUp.Result.AccId);
         }
 
-        /// <summary>A claim (DRY) task opened by the account through TaskLogic.saveTask, with the task running number as StartTests seeds it.</summary>
-        public static Task ClaimTask(AccountProfile owner, Action<Task> fill = null)
+        /// <summary>The running number of task ids (type 7), as StartTests seeds running rows.</summary>
+        public static void TaskRunning()
         {
             using (var context = new MyContext())
             {
@@ -30,6 +30,12 @@ namespace MideFen.Tests
                     context.SaveChanges();
                 }
             }
+        }
+
+        /// <summary>A claim (DRY) task opened by the account through TaskLogic.saveTask, with the task running number as StartTests seeds it.</summary>
+        public static Task ClaimTask(AccountProfile owner, Action<Task> fill = null)
+        {
+            TaskRunning();
             var task = new Task
             {
                 taskId = TaskLogic.NEWID,
@@ -64,6 +70,18 @@ namespace MideFen.Tests
             var saved = new InsurerLogic().saveInsurer(new Insurer { InsName = Unique("Insurer"), isActive = true }, null);
             if (saved.StatusCode != "200" || string.IsNullOrEmpty(saved.Result)) throw new InvalidOperationException("saveInsurer " + saved.Message);
             return saved.Result;
+        }
+    
+        /// <summary>The task process master rows (no logic class saves them).</summary>
+        public static void TaskProcesses()
+        {
+            using (var context = new MyContext())
+            {
+                // Their ids are fixed codes, while the model lets the database number them: inserted by SQL.
+                if (new Repository<TaskProcess>(context).Find(p => p.taskProcessId == TaskLogic.StatusOpenTask).Any()) return;
+                foreach (var id in new[] { 1001, 1002, 1003, 1004, 1005, 1006, 1007, 1009, 1010, 1011, 1012, 1013, 1014, 2001, 2002 })
+                    context.Database.ExecuteSqlCommand("INSERT INTO TaskProcess (task_process_id, task_process_name, sequence, sort, isActive) VALUES (@p0, @p1, @p0, @p0, 1)", id, "Process " + id);
+            }
         }
     }
 }

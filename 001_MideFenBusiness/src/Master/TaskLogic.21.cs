@@ -355,6 +355,7 @@ namespace MideFen.Business.Master
                             naException = taskAssignmentResponse.Na.naException,
                             notInformDetail = taskAssignmentResponse.Na.notInformDetail,
                             naAccidentPlance = taskAssignmentResponse.Na.AccidentPlace,
+                            resultCaseId = taskAssignmentResponse.Na.resultCaseId,
                             ResultCaseName = taskAssignmentResponse.Na.ResultCaseName
                         };
                     }
