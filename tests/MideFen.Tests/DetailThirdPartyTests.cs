@@ -137,5 +137,49 @@ namespace MideFen.Tests
             // A wrong key is refused by the service.
             Assert.False(new TaskLogic().UpdateTaskAssignmentProcess(new Task { taskId = "", telnefenTaskRef = "SEIC-11" }, auth, "reject", "wrong-key").Result?.Success ?? false);
         }
+    
+        [Fact]
+        public void IlertuServiceByInsurerAndItsLog()
+        {
+            using (var context = new MyContext())
+            {
+                new Repository<ILertUService>(context).Add(new ILertUService { ServiceID = 5, ServiceNameEN = "Tow", InsuranceCompanyCode = "IN0007", IlertuUserID = 70 });
+                context.SaveChanges();
+            }
+            Assert.Equal(5, new IlertuLogic().GetILertUService("IN0007").ServiceID);
+            Assert.Null(new IlertuLogic().GetILertUService("IN0404"));
+
+            new IlertuLogic().SaveILertULog(new ILertULog { LertID = 9, Note = "sent", IlertuUserID = "70", ClaimDiUserID = AccId, CreatedDatetime = new DateTime(2000, 1, 1) });
+            using (var context = new MyContext())
+                Assert.Equal(DateTime.Today, new Repository<ILertULog>(context).Single(l => l.LertID == 9).CreatedDatetime.Date);
+        }
+
+        [Fact]
+        public void MappingApiClientByKeyAndSecret()
+        {
+            using (var context = new MyContext())
+            {
+                new Repository<MappingAPI>(context).Add(new MappingAPI { MappingAPIKey = "key-1", MappingAPISecret = "secret-1", MappingAPIINSId = "IN0007" });
+                context.SaveChanges();
+            }
+            Assert.Equal("IN0007", new MappingAPILogic().GetMappingAPIById("key-1", "secret-1").MappingAPIINSId);
+            Assert.Null(new MappingAPILogic().GetMappingAPIById("key-1", "wrong"));
+        }
+
+        [Fact]
+        public void GoogleApiCallsAndImportFilesAreRecorded()
+        {
+            new LogGoogleAPILogic().SaveLogGoogleAPI(new LogGoogleAPI { Url = "http://127.0.0.1/maps", AccId = AccId, Result = "OK" });
+            using (var context = new MyContext())
+                Assert.Equal(DateTime.Today, new Repository<LogGoogleAPI>(context).Single(l => l.AccId == AccId).CreateDate.Date);
+
+            var auth = new Authentication { acc_id = AccId, first_name = "Somchai", last_name = "S" };
+            var saved = new ImportFileLogic().saveImportFile(new ImportFile { ImportFileName = "tasks.xlsx", ImportType = "task" }, auth);
+            Assert.True(saved.Result > 0);
+            using (var context = new MyContext())
+                Assert.Equal(_surveyor.acc_id, new Repository<ImportFile>(context).Single(f => f.ImportId == saved.Result).accId);
+            // Without a signed-in account nothing is recorded.
+            Assert.Equal(0, new ImportFileLogic().saveImportFile(new ImportFile { ImportFileName = "x" }, null).Result);
+        }
     }
 }
