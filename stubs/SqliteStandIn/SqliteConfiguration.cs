@@ -25,6 +25,7 @@ namespace MideFen.SqliteStandIn
             // Every context gets its tables created from its own model when the file is new.
             AddDependencyResolver(new InitializerResolver());
             SetModelStore(new StandInModelStore());
+            SQLiteFunction.RegisterFunction(typeof(TruncateTimeFunction));
         }
 
         private class FactoryResolver : IDbProviderFactoryResolver

@@ -45,7 +45,7 @@ namespace MideFen.Tests
                 taskProcessId = TaskLogic.StatusOpenTask,
                 informerName = "Informer",
                 informerTel = "0811111111",
-                CarInfo = new CarInfo { carRegis = "1AB-1234", carRegisProvinceCode = "10", carBrandId = "B1", carModelId = "M1", carTypeID = 1, carColorId = 1, CarCapacityCode = 1, policyInsurerId = "IN0001", CarDriverLicenseCardTypeId = 1 },
+                CarInfo = new CarInfo { carRegis = "1AB-1234", carRegisProvinceCode = "10", carBrandId = "B1", carModelId = "M1", carTypeID = 1, carColorId = 1, CarCapacityCode = 1, policyInsurerId = "IN0999", CarDriverLicenseCardTypeId = 1 },
                 Na = new Na { naAccidentProvinceCode = "10", naAccidentAmphurCode = "1001", naAccidentDistrictCode = "100101" },
                 SummaryOfCase = new SummaryOfCase { AccidentTypeId = 1 },
             };
