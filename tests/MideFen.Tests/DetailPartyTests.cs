@@ -86,9 +86,10 @@ namespace MideFen.Tests
         [Fact]
         public void UpdateCarInsurerKeepsCarDriverAndNewDamages()
         {
+            var task = Seed.ClaimTask(_surveyor, t => t.CarInfo.CarDriverName = "Old driver");
             var update = new APICarInsurer
             {
-                TaskId = _task.taskId,
+                TaskId = task.taskId,
                 SummaryDamageInsurerCar = 1200,
                 CarInsurerInfo = new APICarInformation { CarRegis = "9ZZ-1111" },
                 CarInsurerDriver = new APICarDriver { CarDriverName = "New driver", CarDriverTel = "0822222222" },
@@ -96,14 +97,20 @@ namespace MideFen.Tests
             };
             Assert.True(new TaskLogic().UpdateCarInsurer(update, AccId).Result);
 
-            var insurer = new TaskLogic().GetCarInsurer(_task.taskId);
+            var insurer = new TaskLogic().GetCarInsurer(task.taskId);
             Assert.Equal(1200, insurer.Result.SummaryDamageInsurerCar);
             Assert.Equal("9ZZ-1111", insurer.Result.CarInsurerInfo.CarRegis);
             Assert.Equal("New driver", insurer.Result.CarInsurerDriver.CarDriverName);
             Assert.Equal("mirror", Assert.Single(insurer.Result.CarInsurerDamages).DamagePartText);
-            Assert.False(new TaskLogic().GetTaskById(_task.taskId).IsHeavyDamage ?? false);
+            Assert.False(new TaskLogic().GetTaskById(task.taskId).IsHeavyDamage ?? false);
+            // The change of driver is written down as a comment on the task.
+            Assert.Contains("New driver", new ReportLogic().getTaskCommentByTaskId(task.taskId, 0));
 
             Assert.Equal("403", new TaskLogic().GetCarInsurer("NO-TASK").StatusCode);
+            // An update of an unknown task changes nothing and is not an error.
+            var unknown = new TaskLogic().UpdateCarInsurer(new APICarInsurer { TaskId = "NO-TASK" }, AccId);
+            Assert.Equal("200", unknown.StatusCode);
+            Assert.True(unknown.Result);
         }
 
         [Fact]

@@ -405,6 +405,8 @@ namespace MideFen.Business.Master
                 Repository<MideFen.DataAccess.Entity.Task> taskData = new Repository<Task>(_context);
                 var task = taskData.Find(t => t.taskId == apiCarInsurer.TaskId).FirstOrDefault();
 
+                if (task != null)
+                {
                 // The driver fields are copied before the update so the change comparison below
                 // has the old values; this must happen before ConvertAPICarToCarInfo changes
                 // task.CarInfo.
@@ -424,8 +426,6 @@ namespace MideFen.Business.Master
                 taskModify.CarInfo.CarDriverLicenseCardIssuedDate = task.CarInfo.CarDriverLicenseCardIssuedDate;
                 taskModify.CarInfo.CarDriverLicenseCardExpireDate = task.CarInfo.CarDriverLicenseCardExpireDate;
 
-                if (task != null)
-                {
                     task.Na.SummaryDamageInsurerCar = apiCarInsurer.SummaryDamageInsurerCar;
                     // A damage total of 50000 or more marks the task as heavy damage. A lower
                     // total never clears a flag already set.
