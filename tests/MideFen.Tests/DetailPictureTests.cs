@@ -32,6 +32,8 @@ namespace MideFen.Tests
                     types.Add(new PictureType { pictureTypeId = "CLM01", pictureType = "Claim", taskTypeId = "CLM", isActive = true, createDate = new DateTime(2024, 1, 1) });
                     types.Add(new PictureType { pictureTypeId = "PT01", pictureType = "Accessory", taskTypeId = "INS", isActive = true, createDate = new DateTime(2024, 1, 1) });
                     types.Add(new PictureType { pictureTypeId = "PT03", pictureType = "Damage", taskTypeId = "INS", isActive = true, createDate = new DateTime(2024, 1, 1) });
+                    foreach (var id in new[] { "PT02", "PT04", "PT05", "PT06" })
+                        types.Add(new PictureType { pictureTypeId = id, pictureType = id, taskTypeId = "INS", isActive = true, createDate = new DateTime(2024, 1, 1) });
                     types.Add(new PictureType { pictureTypeId = "PT03A", pictureType = "Damage front", taskTypeId = "INS", parentPictureTypeId = "PT03", isActive = true, createDate = new DateTime(2024, 1, 1) });
                     types.Add(new PictureType { pictureTypeId = "PT09", pictureType = "Old", taskTypeId = "INS", isActive = false, createDate = new DateTime(2024, 1, 1), updateDate = new DateTime(2024, 6, 1) });
                     var parts = new Repository<PicturePart>(context);
@@ -43,9 +45,9 @@ namespace MideFen.Tests
             }
         }
 
-        private TaskPicture Picture(string taskId, string type, string path, bool? approve = null)
+        private TaskPicture Picture(string taskId, string type, string path, bool? approve = null, string name = "Front bumper")
         {
-            var picture = new TaskPicture { TaskId = taskId, PictureTypeId = type, PicturePath = path, PictureName = "Front bumper", PictureApprove = approve, isActive = true };
+            var picture = new TaskPicture { TaskId = taskId, PictureTypeId = type, PicturePath = path, PictureName = name, PictureApprove = approve, isActive = true };
             var saved = new TaskLogic().saveTaskPicture(picture, _auth);
             Assert.Equal("200", saved.StatusCode);
             picture.PictureId = saved.Result;
@@ -119,22 +121,66 @@ namespace MideFen.Tests
             var task = Seed.ClaimTask(_surveyor);
             Picture(task.taskId, "CLM01", "zip/a.jpg");
             Picture(task.taskId, "PT01", "zip/b.jpg");
-            var files = new Dictionary<string, byte[]> { { "/zip/a.jpg", new byte[] { 1, 2, 3 } }, { "/zip/b.jpg", new byte[] { 4, 5 } } };
+            var files = new Dictionary<string, byte[]> { { "/zip/a.jpg", new byte[] { 1 } }, { "/zip/b.jpg", new byte[] { 2 } }, { "/winapp/zip/a.jpg", new byte[] { 3 } }, { "/winapp/zip/b.jpg", new byte[] { 4 } } };
 
-            var saved = new MemoryStream();
+            Dictionary<string, string> zip, afterDesktopDownload;
             using (PictureHost(files))
-            using (var created = new DownloadPicture(task.taskId).CreateZip())
-                created.Save(saved);
+            {
+                zip = ZipEntries(new DownloadPicture(task.taskId).CreateZip());
+                // Once the desktop tool has the pictures, they are read from its host.
+                new TaskLogic().SetTaskDownloadSuccess(task.taskId);
+                afterDesktopDownload = ZipEntries(new DownloadPicture(task.taskId).CreateZip());
+            }
+            // The car's registration without spaces or dashes names the folder and the files; a folder per picture type.
+            Assert.Equal(new Dictionary<string, string> { { "1AB1234/CLM01/1AB1234_CLM01_01.jpg", "\u0001" }, { "1AB1234/PT01/1AB1234_PT01_02.jpg", "\u0002" } }, zip);
+            Assert.Equal(new Dictionary<string, string> { { "1AB1234/CLM01/1AB1234_CLM01_01.jpg", "\u0003" }, { "1AB1234/PT01/1AB1234_PT01_02.jpg", "\u0004" } }, afterDesktopDownload);
+            Assert.Equal("1AB1234.zip", new DownloadPicture(task.taskId).getArchiveName());
+        }
+
+        [Fact]
+        public void CreateZipOfAnInspectionNamesPicturesByTheirPart()
+        {
+            Seed.TaskRunning();
+            var inspection = new Task
+            {
+                taskId = TaskLogic.NEWID, taskTypeId = TaskLogic.TASK_TYPE_INS, InsTaskTypeId = TaskLogic.TASK_TYPE_INS, taskOwnerId = _surveyor.acc_id, taskProcessId = TaskLogic.StatusOpenTask,
+                informerName = "Informer", informerTel = "0811111111", insId = "IN0999",
+                CarInfo = new CarInfo { carRegis = "2 QR-45" }, Inspection = new Inspection { ispRef1 = "REF1" },
+            };
+            var taskId = new TaskLogic().saveTask(inspection, _auth, null).Result.Task.taskId;
+            Picture(taskId, "PT04", "i/st.jpg", true);
+            Picture(taskId, "PT04", "i/st-pending.jpg");
+            Picture(taskId, "PT01", "i/ot.jpg", true, "Radio");
+            Picture(taskId, "PT03", "i/dm.jpg", true, "Front bumper");
+            Picture(taskId, "PT02", "i/doc.jpg", true, "Document");
+            Picture(taskId, "PT05", "i/sign.jpg", null, "Signature");
+            var files = new[] { "st", "ot", "dm", "doc", "sign" }.ToDictionary(n => "/i/" + n + ".jpg", n => System.Text.Encoding.ASCII.GetBytes(n));
+
+            Dictionary<string, string> all, damageOnly;
+            using (PictureHost(files))
+            {
+                all = ZipEntries(new DownloadPicture(taskId).CreateZip());
+                damageOnly = ZipEntries(new DownloadPicture(taskId).CreateZip(new[] { "PT03" }));
+            }
+            // Registration without spaces and dashes, the inspection's reference, the part (ST, OT, the damaged part's code, 35 for the rest), a number.
+            Assert.Equal(new Dictionary<string, string>
+            {
+                { "2QR45/2QR45_REF1_ST_01.jpg", "st" },
+                { "2QR45/2QR45_REF1_OT_01.jpg", "ot" },
+                { "2QR45/2QR45_REF1_01_01.jpg", "dm" },
+                { "2QR45/2QR45_REF1_35_01.jpg", "doc" },
+                { "2QR45/2QR45_REF1_35_02.jpg", "sign" },
+            }, all);
+            Assert.Equal(new Dictionary<string, string> { { "2QR45/2QR45_REF1_01_01.jpg", "dm" } }, damageOnly);
+        }
+
+        private static Dictionary<string, string> ZipEntries(Ionic.Zip.ZipFile created)
+        {
+            var saved = new MemoryStream();
+            using (created) created.Save(saved);
             saved.Position = 0;
             using (var zip = Ionic.Zip.ZipFile.Read(saved))
-            {
-                // The car's registration without spaces or dashes names the folder and the files.
-                var entries = zip.Entries.Where(e => !e.IsDirectory).ToDictionary(e => e.FileName, e => { var s = new MemoryStream(); e.Extract(s); return s.ToArray(); });
-                Assert.Equal(new byte[] { 1, 2, 3 }, entries["1AB1234/CLM01/1AB1234_CLM01_01.jpg"]);
-                Assert.Equal(new byte[] { 4, 5 }, entries["1AB1234/PT01/1AB1234_PT01_02.jpg"]);
-                Assert.Equal(2, entries.Count);
-                Assert.Equal("1AB1234.zip", new DownloadPicture(task.taskId).getArchiveName());
-            }
+                return zip.Entries.Where(e => !e.IsDirectory).ToDictionary(e => e.FileName, e => { var s = new MemoryStream(); e.Extract(s); return System.Text.Encoding.ASCII.GetString(s.ToArray()); });
         }
 
         [Fact]
