@@ -79,6 +79,7 @@ namespace MideFen.Tests
 
             Assert.True(new CarDamageLogic().DeleteCarDamage(onInsured.Result, AccId).Result);
             Assert.Empty(new TaskLogic().GetCarInsurer(_task.taskId).Result.CarInsurerDamages);
+            Assert.Equal("403", new CarDamageLogic().DeleteCarDamage(onInsured.Result, AccId).StatusCode);
 
             Assert.Equal("403", new TaskLogic().AddCarDamage("NO-TASK", 5, "M", null, "x", AccId).StatusCode);
         }
