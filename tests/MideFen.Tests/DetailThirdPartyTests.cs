@@ -104,7 +104,7 @@ namespace MideFen.Tests
             });
             SEICStandIn.Shared.AddTask(new TaskAssignment { taskId = "SEIC-11", taskTypeId = "INS", taskProcessId = "1001" });
 
-            var listed = new TaskLogic().GetTaskAssignment(new Dictionary<string, string> { { "taskTypeId", "DRY" } });
+            var listed = new TaskLogic().GetTaskAssignment(new Dictionary<string, string> { { "taskTypeId", "DRY" }, { "carRegis", "7NP-3" } });
             Assert.Equal(1, listed.recordsTotal);
             Assert.Equal("C-10", Assert.Single(listed.data).policyClaimNo);
             Assert.Equal("SEIC-10", listed.data[0].taskId);
