@@ -25,7 +25,7 @@ namespace MideFen.Tests
         public void TaskReportListsSentTasksOfTheCallersCompany()
         {
             var surveyor = Seed.Account();
-            var other = Seed.Account();
+            var other = Seed.Account(newCompany: true);
             var sent = Seed.ClaimTask(surveyor, t => t.taskProcessId = TaskLogic.StatusSendTask);
             Seed.ClaimTask(surveyor);
             var othersSent = Seed.ClaimTask(other, t => t.taskProcessId = TaskLogic.StatusSendTask);

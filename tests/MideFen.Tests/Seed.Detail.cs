@@ -9,11 +9,18 @@ namespace MideFen.Tests
 {
     public static partial class Seed
     {
-        /// <summary>A signed-up account (its department's company is the task owner's company).</summary>
-        public static AccountProfile Account()
+        /// <summary>
+        /// A signed-up account, in the department of this database's first company (made on first use) or,
+        /// with newCompany, of a company of its own. Company codes are few (3 letters), so they are spent sparingly.
+        /// </summary>
+        public static AccountProfile Account(bool newCompany = false)
         {
-            var department = CompanyWithDepartment();
-            var name = Unique("user");
+            Department department = null;
+            if (!newCompany)
+                using (var context = new MyContext())
+                    department = new Repository<Department>(context).GetQuery().OrderBy(d => d.createDate).FirstOrDefault();
+            if (department == null) department = CompanyWithDepartment();
+            var name = "user" + Guid.NewGuid().ToString("N").Substring(0, 8);
             var signUp = new AccountProfileLogic().SignUp(new APIAccountSignupRequest { Username = name, Password = "secret", FirstName = "Somchai", LastName = name, Gender = "M", Tel = "0800000000", ReferenceCode = department.deptId });
             if (signUp.StatusCode != "200") throw new InvalidOperationException("SignUp " + signUp.Message);
             return new AccountProfileLogic().getAccountProfileById(signUp.Result.AccId);
@@ -67,7 +74,7 @@ namespace MideFen.Tests
                     context.SaveChanges();
                 }
             }
-            var saved = new InsurerLogic().saveInsurer(new Insurer { InsName = Unique("Insurer"), isActive = true }, null);
+            var saved = new InsurerLogic().saveInsurer(new Insurer { InsName = "Insurer " + Guid.NewGuid().ToString("N").Substring(0, 8), isActive = true }, null);
             if (saved.StatusCode != "200" || string.IsNullOrEmpty(saved.Result)) throw new InvalidOperationException("saveInsurer " + saved.Message);
             return saved.Result;
         }
