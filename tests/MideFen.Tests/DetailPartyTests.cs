@@ -18,7 +18,7 @@ namespace MideFen.Tests
 
         public DetailPartyTests()
         {
-            _surveyor = Seed.Account();
+            _surveyor = Seed.DetailAccount();
             _task = Seed.ClaimTask(_surveyor);
         }
 

@@ -22,7 +22,7 @@ namespace MideFen.Tests
 
         public DetailPictureTests()
         {
-            _surveyor = Seed.Account();
+            _surveyor = Seed.DetailAccount();
             _auth = new Authentication { acc_id = _surveyor.acc_id.ToString(), first_name = "Somchai", last_name = "S" };
             using (var context = new MyContext())
             {

@@ -24,8 +24,8 @@ namespace MideFen.Tests
         [Fact]
         public void TaskReportListsSentTasksOfTheCallersCompany()
         {
-            var surveyor = Seed.Account();
-            var other = Seed.Account(newCompany: true);
+            var surveyor = Seed.DetailAccount();
+            var other = Seed.DetailAccount(newCompany: true);
             var sent = Seed.ClaimTask(surveyor, t => t.taskProcessId = TaskLogic.StatusSendTask);
             Seed.ClaimTask(surveyor);
             var othersSent = Seed.ClaimTask(other, t => t.taskProcessId = TaskLogic.StatusSendTask);
@@ -47,7 +47,7 @@ namespace MideFen.Tests
         [Fact]
         public void TaskByIdAndItsCommentsInTheirOrder()
         {
-            var surveyor = Seed.Account();
+            var surveyor = Seed.DetailAccount();
             var task = Seed.ClaimTask(surveyor);
             new TaskCommentLogic().saveTaskComment(new TaskComment { task_Id = task.taskId, commentDesc = "first", comment_type_id = "1" }, Auth(surveyor));
             new TaskCommentLogic().saveTaskComment(new TaskComment { task_Id = task.taskId, commentDesc = "second", comment_type_id = "1" }, Auth(surveyor));
@@ -61,10 +61,10 @@ namespace MideFen.Tests
         [Fact]
         public void MonitorTaskCountsEachSurveyorsTasksAndFinishedOnesPerDay()
         {
-            var surveyor = Seed.Account();
+            var surveyor = Seed.DetailAccount();
             Seed.ClaimTask(surveyor, t => { t.assignAccId = surveyor.acc_id; t.taskProcessId = TaskLogic.StatusApproveImage; });
             Seed.ClaimTask(surveyor, t => { t.assignAccId = surveyor.acc_id; t.taskProcessId = TaskLogic.StatusStartTask; });
-            Seed.ClaimTask(Seed.Account(), t => t.taskProcessId = TaskLogic.StatusStartTask);
+            Seed.ClaimTask(Seed.DetailAccount(), t => t.taskProcessId = TaskLogic.StatusStartTask);
             var yesterday = DateTime.Today.AddDays(-1).ToString("dd/MM/yyyy");
 
             var report = new ReportLogic().GetMonitorTask(Auth(surveyor), null, yesterday, Today);
@@ -79,7 +79,7 @@ namespace MideFen.Tests
         [Fact]
         public void CompanyDepartmentAndSurveyDepartmentLists()
         {
-            var surveyor = Seed.Account();
+            var surveyor = Seed.DetailAccount();
             var company = Assert.Single(new ReportLogic().getCompanyList(surveyor.com_id, true));
             Assert.Empty(new ReportLogic().getCompanyList(surveyor.com_id, false));
             var department = Assert.Single(new ReportLogic().getDepartmentList(company.comId.ToString()));
@@ -142,8 +142,8 @@ namespace MideFen.Tests
         [Fact]
         public void CeoDashboardListsTodaysTasksWithTotalsByType()
         {
-            var surveyor = Seed.Account();
-            var insId = Seed.Insurer();
+            var surveyor = Seed.DetailAccount();
+            var insId = Seed.DetailInsurer();
             var claim = Seed.ClaimTask(surveyor, t => { t.CarInfo.policyInsurerId = insId; t.CarInfo.carRegis = "CEO-1"; t.assignAccId = surveyor.acc_id; t.taskProcessId = TaskLogic.StatusStartTask; });
             var second = Seed.ClaimTask(surveyor, t => { t.CarInfo.carRegis = "CEO-2"; });
 
@@ -173,7 +173,7 @@ namespace MideFen.Tests
         [Fact]
         public void KpiCountsEachUsersStepsPerDay()
         {
-            var surveyor = Seed.Account();
+            var surveyor = Seed.DetailAccount();
             Seed.ClaimTask(surveyor, t => t.taskProcessId = TaskLogic.StatusKeyData);
             Seed.ClaimTask(surveyor, t => t.taskProcessId = TaskLogic.StatusKeyData);
             Seed.ClaimTask(surveyor, t => t.taskProcessId = TaskLogic.StatusStartTask);

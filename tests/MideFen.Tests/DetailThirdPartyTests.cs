@@ -19,9 +19,9 @@ namespace MideFen.Tests
 
         public DetailThirdPartyTests()
         {
-            _surveyor = Seed.Account();
+            _surveyor = Seed.DetailAccount();
             SEICStandIn.Shared.Start();
-            Seed.TaskProcesses();
+            Seed.DetailTaskProcesses();
         }
 
         private string AccId { get { return _surveyor.acc_id.ToString(); } }
@@ -29,7 +29,7 @@ namespace MideFen.Tests
         [Fact]
         public void InsurerTransferListsFinishedTasksUntilSentWithSuccess()
         {
-            var insId = Seed.Insurer();
+            var insId = Seed.DetailInsurer();
             // A task the SEIC service handed on is told to it as accepted when saved.
             SEICStandIn.Shared.AddTask(new TaskAssignment { taskId = "SEIC-1" });
             SEICStandIn.Shared.AddTask(new TaskAssignment { taskId = "SEIC-2" });

@@ -13,7 +13,7 @@ namespace MideFen.Tests
         /// A signed-up account, in the department of this database's first company (made on first use) or,
         /// with newCompany, of a company of its own. Company codes are few (3 letters), so they are spent sparingly.
         /// </summary>
-        public static AccountProfile Account(bool newCompany = false)
+        public static AccountProfile DetailAccount(bool newCompany = false)
         {
             Department department = null;
             if (!newCompany)
@@ -64,7 +64,7 @@ namespace MideFen.Tests
         }
     
         /// <summary>An insurer saved through InsurerLogic.saveInsurer (its ids come from running type 2); returns its id.</summary>
-        public static string Insurer()
+        public static string DetailInsurer()
         {
             using (var context = new MyContext())
             {
@@ -80,7 +80,7 @@ namespace MideFen.Tests
         }
     
         /// <summary>The task process master rows (no logic class saves them).</summary>
-        public static void TaskProcesses()
+        public static void DetailTaskProcesses()
         {
             using (var context = new MyContext())
             {
