@@ -26,6 +26,7 @@ namespace MideFen.SqliteStandIn
             AddDependencyResolver(new InitializerResolver());
             SetModelStore(new StandInModelStore());
             AddInterceptor(new OffsetWithoutLimit());
+            SQLiteFunction.RegisterFunction(typeof(TruncateTimeFunction));
         }
 
         private class FactoryResolver : IDbProviderFactoryResolver
