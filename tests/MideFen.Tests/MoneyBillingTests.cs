@@ -17,17 +17,17 @@ namespace MideFen.Tests
         public void AddBillingByTaskIdBillsTheInsurerLinesOfTheCompany()
         {
             var department = Seed.CompanyWithDepartment();
-            var surveyor = Seed.Surveyor(department);
-            var rate = Seed.Rate(1, 300, 500);
-            var taskId = Seed.InspectionTask(surveyor, surveyor, "INSB");
-            Seed.Line(surveyor, taskId, 300, rate.ID);
-            Seed.Line(surveyor, taskId, 500, rate.ID, owner: BikeTransactionLogic.TransactionOwnerInsurer);
+            var surveyor = Seed.MoneySurveyor(department);
+            var rate = Seed.MoneyRate(1, 300, 500);
+            var taskId = Seed.MoneyInspectionTask(surveyor, surveyor, "INSB");
+            Seed.MoneyLine(surveyor, taskId, 300, rate.ID);
+            Seed.MoneyLine(surveyor, taskId, 500, rate.ID, owner: BikeTransactionLogic.TransactionOwnerInsurer);
             var comId = department.company.comId;
 
             Assert.Single(new BillingLogic().GetBillingByComIdInsId(comId, "INSB", true));
             Assert.Empty(new BillingLogic().GetBillingByComIdInsId(comId, "OTHER"));
 
-            Assert.True(new BillingLogic().AddBillingByTaskId(new[] { taskId }, Seed.Auth(surveyor, department)));
+            Assert.True(new BillingLogic().AddBillingByTaskId(new[] { taskId }, Seed.MoneyAuth(surveyor, department)));
 
             Assert.Empty(new BillingLogic().GetBillingByComIdInsId(comId, "INSB", true));
             var billed = new BillingLogic().GetBillingByComIdInsId(comId, "", false, Today, Today).Single();
@@ -40,15 +40,15 @@ namespace MideFen.Tests
         [Fact]
         public void InsertPaymentHistoryPaysTheUnpaidLinesAndTheDetailShowsThem()
         {
-            Seed.SurveyorRole();
+            Seed.MoneySurveyorRole();
             var department = Seed.CompanyWithDepartment();
-            var surveyor = Seed.Surveyor(department, "Somsak");
-            var rate = Seed.Rate(1, 300, 500);
-            var taskId = Seed.InspectionTask(surveyor, surveyor);
-            Seed.Step(taskId, surveyor, 1007, "0", "0");
-            Seed.Line(surveyor, taskId, 300, rate.ID);
-            Seed.Line(surveyor, taskId, 100, rate.ID, type: BikeTransactionLogic.TransactionTypeBonus);
-            Seed.Line(surveyor, taskId, 500, rate.ID, owner: BikeTransactionLogic.TransactionOwnerInsurer);
+            var surveyor = Seed.MoneySurveyor(department, "Somsak");
+            var rate = Seed.MoneyRate(1, 300, 500);
+            var taskId = Seed.MoneyInspectionTask(surveyor, surveyor);
+            Seed.MoneyStep(taskId, surveyor, 1007, "0", "0");
+            Seed.MoneyLine(surveyor, taskId, 300, rate.ID);
+            Seed.MoneyLine(surveyor, taskId, 100, rate.ID, type: BikeTransactionLogic.TransactionTypeBonus);
+            Seed.MoneyLine(surveyor, taskId, 500, rate.ID, owner: BikeTransactionLogic.TransactionOwnerInsurer);
 
             // The preview of what is owed.
             var owed = new PaymentHistoryLogic().GetPaymentDetail(surveyor.ToString(), "", Today, Today);
@@ -71,7 +71,7 @@ namespace MideFen.Tests
             Assert.Equal(300, line.ServiceRatePrice);
             Assert.Equal("Surveyor", detail.RoleName);
 
-            var auth = Seed.Auth(surveyor, department);
+            var auth = Seed.MoneyAuth(surveyor, department);
             var listed = new PaymentHistoryLogic().GetPaymentHistory(new PaymentLogicModel.PaymentHistorySearch { StartDate = Today, EndDate = Today, DepId = department.deptId }, auth);
             Assert.Equal(historyId, listed.Payments.Single().PaymentHistoryId);
             Assert.Empty(new PaymentHistoryLogic().GetPaymentHistory(new PaymentLogicModel.PaymentHistorySearch(), auth, true).Payments);
@@ -86,12 +86,12 @@ namespace MideFen.Tests
         public void InsertPaymentHistoryByTaskIdPaysEveryLineOfTheTasks()
         {
             var department = Seed.CompanyWithDepartment();
-            var surveyor = Seed.Surveyor(department);
-            var rate = Seed.Rate(1, 300, 500);
-            var surveyorLine = Seed.Line(surveyor, "T-BYTASK", 300, rate.ID);
-            var insurerLine = Seed.Line(surveyor, "T-BYTASK", 500, rate.ID, owner: BikeTransactionLogic.TransactionOwnerInsurer);
+            var surveyor = Seed.MoneySurveyor(department);
+            var rate = Seed.MoneyRate(1, 300, 500);
+            var surveyorLine = Seed.MoneyLine(surveyor, "T-BYTASK", 300, rate.ID);
+            var insurerLine = Seed.MoneyLine(surveyor, "T-BYTASK", 500, rate.ID, owner: BikeTransactionLogic.TransactionOwnerInsurer);
 
-            var result = new PaymentHistoryLogic().InsertPaymentHistoryByTaskId(new[] { new BikeTransaction { TaskID = "T-BYTASK" } }.ToList(), "cash", Seed.Auth(surveyor, department));
+            var result = new PaymentHistoryLogic().InsertPaymentHistoryByTaskId(new[] { new BikeTransaction { TaskID = "T-BYTASK" } }.ToList(), "cash", Seed.MoneyAuth(surveyor, department));
             Assert.Null(result.SystemErrorMessage);
 
             var history = new PaymentHistoryLogic().GetPaymentHistoryByAccId(surveyor.ToString()).Single();
@@ -111,12 +111,12 @@ namespace MideFen.Tests
             var department = Seed.CompanyWithDepartment();
             var outsource = new Department { deptName = "Outsource", isActive = true, isOutSource = true, company = department.company };
             Assert.True(new DepartmentLogic().saveDepartment(outsource, null).Result);
-            var surveyor = Seed.Surveyor(outsource);
-            var inHouse = Seed.Surveyor(department);
-            var rate = Seed.Rate(1, 300, 500);
-            Seed.Line(surveyor, "T-OUT-1", 300, rate.ID);
-            Seed.Line(surveyor, "T-OUT-2", 100, rate.ID, type: BikeTransactionLogic.TransactionTypeBonus);
-            Seed.Line(inHouse, "T-IN-1", 300, rate.ID);
+            var surveyor = Seed.MoneySurveyor(outsource);
+            var inHouse = Seed.MoneySurveyor(department);
+            var rate = Seed.MoneyRate(1, 300, 500);
+            Seed.MoneyLine(surveyor, "T-OUT-1", 300, rate.ID);
+            Seed.MoneyLine(surveyor, "T-OUT-2", 100, rate.ID, type: BikeTransactionLogic.TransactionTypeBonus);
+            Seed.MoneyLine(inHouse, "T-IN-1", 300, rate.ID);
 
             var owed = new BikeTransactionLogic().GetBikeTransactionOutSource(department.company.comId);
             Assert.Equal(2, owed.Count);
@@ -139,9 +139,9 @@ namespace MideFen.Tests
         public void CancelPaymentTakesTheLinesOutOfPayment()
         {
             var department = Seed.CompanyWithDepartment();
-            var surveyor = Seed.Surveyor(department);
-            var rate = Seed.Rate(1, 300, 500);
-            var line = Seed.Line(surveyor, "T-CANCEL", 300, rate.ID);
+            var surveyor = Seed.MoneySurveyor(department);
+            var rate = Seed.MoneyRate(1, 300, 500);
+            var line = Seed.MoneyLine(surveyor, "T-CANCEL", 300, rate.ID);
 
             // Outside the dates nothing is cancelled.
             Assert.True(new PaymentHistoryLogic().CancelPayment(new[] { surveyor.ToString() }, "01/01/2001", "31/01/2001", "Admin").Result);

@@ -14,11 +14,11 @@ namespace MideFen.Tests
         public void SaveBikeTransactionUpsertsUnpaidLinesAndTheLookupsFindThem()
         {
             var department = Seed.CompanyWithDepartment();
-            var surveyor = Seed.Surveyor(department);
-            var rate = Seed.Rate(1, 300, 500);
-            var taskId = Seed.InspectionTask(surveyor, surveyor);
-            var first = Seed.Line(surveyor, taskId, 300, rate.ID);
-            Seed.Line(surveyor, taskId, 500, rate.ID, owner: BikeTransactionLogic.TransactionOwnerInsurer);
+            var surveyor = Seed.MoneySurveyor(department);
+            var rate = Seed.MoneyRate(1, 300, 500);
+            var taskId = Seed.MoneyInspectionTask(surveyor, surveyor);
+            var first = Seed.MoneyLine(surveyor, taskId, 300, rate.ID);
+            Seed.MoneyLine(surveyor, taskId, 500, rate.ID, owner: BikeTransactionLogic.TransactionOwnerInsurer);
 
             // The same account, task, owner and type updates the unpaid line, here to paid.
             var paid = new BikeTransaction { AccID = surveyor, TaskID = taskId, Price = 400, ServiceRateID = rate.ID, Status = 200, TransactionOwner = "sur", TransactionType = "normal", PaymentStatus = 1 };
@@ -39,11 +39,11 @@ namespace MideFen.Tests
         public void BikeTransactionsForPaymentAreTheUnpaidSurveyorLinesOfTheDates()
         {
             var department = Seed.CompanyWithDepartment();
-            var surveyor = Seed.Surveyor(department);
-            var rate = Seed.Rate(1, 300, 500);
-            Seed.Line(surveyor, "T-PAY-1", 300, rate.ID);
-            Seed.Line(surveyor, "T-PAY-1", 500, rate.ID, owner: BikeTransactionLogic.TransactionOwnerInsurer);
-            Seed.Line(surveyor, "T-PAY-2", 250, rate.ID);
+            var surveyor = Seed.MoneySurveyor(department);
+            var rate = Seed.MoneyRate(1, 300, 500);
+            Seed.MoneyLine(surveyor, "T-PAY-1", 300, rate.ID);
+            Seed.MoneyLine(surveyor, "T-PAY-1", 500, rate.ID, owner: BikeTransactionLogic.TransactionOwnerInsurer);
+            Seed.MoneyLine(surveyor, "T-PAY-2", 250, rate.ID);
 
             var logic = new BikeTransactionLogic();
             var today = DateTime.Now.ToString("dd/MM/yyyy");
@@ -57,16 +57,16 @@ namespace MideFen.Tests
         public void CalCulationBonusPaysTheVolumeBonusAndTheSpecialDay()
         {
             var department = Seed.CompanyWithDepartment();
-            var surveyor = Seed.Surveyor(department);
-            var rate = Seed.Rate(11, 300, 500, bonusCount: 2, bonusPrice: 100);
+            var surveyor = Seed.MoneySurveyor(department);
+            var rate = Seed.MoneyRate(11, 300, 500, bonusCount: 2, bonusPrice: 100);
             using (var context = new MyContext())
             {
                 new Repository<SpecialDay>(context).Add(new SpecialDay { SpecialDayCode = DateTime.Now.DayOfWeek.ToString().ToLower(), SpecialDayPrice = 50, SpecialDayType = "weekend", ConfigID = 11 });
                 context.SaveChanges();
             }
-            var taskId = Seed.InspectionTask(surveyor, surveyor);
-            Seed.Line(surveyor, "T-EARLIER", 300, rate.ID);
-            Seed.Line(surveyor, taskId, 300, rate.ID);
+            var taskId = Seed.MoneyInspectionTask(surveyor, surveyor);
+            Seed.MoneyLine(surveyor, "T-EARLIER", 300, rate.ID);
+            Seed.MoneyLine(surveyor, taskId, 300, rate.ID);
 
             // As the task's save runs it: on the task's context, saved with the task.
             using (var context = new MyContext())
@@ -90,15 +90,15 @@ namespace MideFen.Tests
         public void UpdateDistanceByTaskIdRepricesTheSurveyorLine()
         {
             var department = Seed.CompanyWithDepartment();
-            var surveyor = Seed.Surveyor(department);
-            var rate = Seed.Rate(1, 300, 500, overDistance: 20, priceRate: 10);
-            var flat = Seed.Rate(BikeTransactionLogic.PriceRateConfigIDNotInAroundCapital, 300, 500);
-            var auth = Seed.Auth(surveyor, department);
-            var taskId = Seed.InspectionTask(surveyor, surveyor);
-            var bikeTaskId = Seed.InspectionTask(surveyor, surveyor, isBike: true);
-            Seed.Line(surveyor, taskId, 300, rate.ID);
-            Seed.Line(surveyor, taskId, 500, rate.ID, owner: BikeTransactionLogic.TransactionOwnerInsurer);
-            Seed.Line(surveyor, bikeTaskId, 300, flat.ID);
+            var surveyor = Seed.MoneySurveyor(department);
+            var rate = Seed.MoneyRate(1, 300, 500, overDistance: 20, priceRate: 10);
+            var flat = Seed.MoneyRate(BikeTransactionLogic.PriceRateConfigIDNotInAroundCapital, 300, 500);
+            var auth = Seed.MoneyAuth(surveyor, department);
+            var taskId = Seed.MoneyInspectionTask(surveyor, surveyor);
+            var bikeTaskId = Seed.MoneyInspectionTask(surveyor, surveyor, isBike: true);
+            Seed.MoneyLine(surveyor, taskId, 300, rate.ID);
+            Seed.MoneyLine(surveyor, taskId, 500, rate.ID, owner: BikeTransactionLogic.TransactionOwnerInsurer);
+            Seed.MoneyLine(surveyor, bikeTaskId, 300, flat.ID);
 
             // 24.6 km rounds to 25: 300 + (25 - 20) x 10.
             var result = new BikeTransactionLogic().UpdateDistanceByTaskId(taskId, 24.6, rate.ID, 0, auth);

@@ -64,7 +64,7 @@ namespace MideFen.Tests
         [Fact]
         public void GetCurrentPointOfMonthReadsTheMonthOfTheLevelType()
         {
-            var member = Seed.Surveyor(Seed.CompanyWithDepartment());
+            var member = Seed.MoneySurveyor(Seed.CompanyWithDepartment());
             Month(member, Now, 450, 2, 12.346, insPoints: 150, insLevel: 8);
 
             // An empty level type comes from the member's role: a surveyor is a claim member.
@@ -82,9 +82,9 @@ namespace MideFen.Tests
         public void GetCurrentRankingOfMembersRanksTheMonthAndHighlightsTheCaller()
         {
             var department = Seed.CompanyWithDepartment();
-            var first = Seed.Surveyor(department);
-            var second = Seed.Surveyor(department);
-            var unranked = Seed.Surveyor(department, "Unranked");
+            var first = Seed.MoneySurveyor(department);
+            var second = Seed.MoneySurveyor(department);
+            var unranked = Seed.MoneySurveyor(department, "Unranked");
             Month(first, Now, 9000, 2, 90);
             Month(second, Now, 8000, 2, 80, insPoints: 190, insLevel: 8);
             Month(unranked, LastMonth, 9500, 2, 95);
@@ -105,7 +105,7 @@ namespace MideFen.Tests
         [Fact]
         public void GetPointOfMonthsPagesThePastMonths()
         {
-            var member = Seed.Surveyor(Seed.CompanyWithDepartment());
+            var member = Seed.MoneySurveyor(Seed.CompanyWithDepartment());
             Month(member, Now, 100, 2, 10);
             Month(member, LastMonth, 200, 2, 20);
             Month(member, Now.AddMonths(-2), 300, 2, 30);
@@ -129,7 +129,7 @@ namespace MideFen.Tests
         [Fact]
         public void TaskPointsOfTheMonthAndOfATaskWithItsEvents()
         {
-            var member = Seed.Surveyor(Seed.CompanyWithDepartment());
+            var member = Seed.MoneySurveyor(Seed.CompanyWithDepartment());
             var month = Month(member, Now, 450, 2, 12.3);
             Point(month, "T-POINT-1", "INS", true);
             Point(month, "T-POINT-2", "CC", true, 9);
@@ -154,7 +154,7 @@ namespace MideFen.Tests
         [Fact]
         public void GetSurveyorPointSummaryTotalsTheMonth()
         {
-            var member = Seed.Surveyor(Seed.CompanyWithDepartment());
+            var member = Seed.MoneySurveyor(Seed.CompanyWithDepartment());
             var month = Month(member, Now, 450, 2, 12.3);
             Point(month, "T-SUM-1", "CC", true);
             Point(month, "T-SUM-2", "INS", true);
@@ -175,7 +175,7 @@ namespace MideFen.Tests
         [Fact]
         public void GetSurveyorPointReportListsTheMonthsOfTheDates()
         {
-            var member = Seed.Surveyor(Seed.CompanyWithDepartment());
+            var member = Seed.MoneySurveyor(Seed.CompanyWithDepartment());
             var old = new DateTime(2001, 3, 1);
             Month(member, old, 123, 2, 1);
             Month(member, old.AddMonths(1), 124, 2, 1);

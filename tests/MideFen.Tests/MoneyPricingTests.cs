@@ -28,17 +28,17 @@ namespace MideFen.Tests
         {
             double lat = 1 + System.Threading.Interlocked.Increment(ref _place), lng = 150;
             GoogleMapsStandIn.Shared.AddPlace(lat + 0.25, lng, province, amphur, district);
-            var taskId = Seed.InspectionTask(surveyor, surveyor, insId);
-            Seed.Step(taskId, surveyor, 1003, lat.ToString(), lng.ToString(), DateTime.Now.AddMinutes(-30));
-            Seed.Step(taskId, surveyor, 1004, (lat + 0.25).ToString(), lng.ToString(), DateTime.Now.AddMinutes(-1));
+            var taskId = Seed.MoneyInspectionTask(surveyor, surveyor, insId);
+            Seed.MoneyStep(taskId, surveyor, 1003, lat.ToString(), lng.ToString(), DateTime.Now.AddMinutes(-30));
+            Seed.MoneyStep(taskId, surveyor, 1004, (lat + 0.25).ToString(), lng.ToString(), DateTime.Now.AddMinutes(-1));
             return new TaskLogic().GetTaskById(taskId);
         }
 
         [Fact]
         public void CalculationPricesByTheDistrictOfTheArrival()
         {
-            var surveyor = Seed.Surveyor(Seed.CompanyWithDepartment());
-            var wide = Seed.Rate(1, 300, 500, overDistance: 20, priceRate: 10, districtWide: true);
+            var surveyor = Seed.MoneySurveyor(Seed.CompanyWithDepartment());
+            var wide = Seed.MoneyRate(1, 300, 500, overDistance: 20, priceRate: 10, districtWide: true);
             var district = new RegionLogic().getDistrict(wide.AmphurCode).Single();
             var own = new ServiceRate { ProvinceCode = wide.ProvinceCode, AmphurCode = wide.AmphurCode, DistrictCode = district.districtCode, ConfigId = 1, SurveyorRate = 400, InsurerRate = 600, IsActive = true };
             Assert.True(new ServiceRateLogic().saveServiceRate(own, null).Result.Success);
@@ -54,15 +54,15 @@ namespace MideFen.Tests
             Assert.Equal(new object[] { wide.ID, 380f, "" }, new object[] { p.ServiceRateId, p.SurveyorPrice, p.DistrictCode });
 
             // A task with no arrival is a 500.
-            var started = new TaskLogic().GetTaskById(Seed.InspectionTask(surveyor, surveyor));
+            var started = new TaskLogic().GetTaskById(Seed.MoneyInspectionTask(surveyor, surveyor));
             Assert.Equal(500, new PricingLogic(started).Calculation().StatusCode);
         }
 
         [Fact]
         public void CalculationNewLogicPricesByTheProvinceOfTheArrival()
         {
-            var surveyor = Seed.Surveyor(Seed.CompanyWithDepartment());
-            var rate = Seed.Rate(1, 300, 500, overDistance: 20, priceRate: 10, provinceName: "NewLogicProvince");
+            var surveyor = Seed.MoneySurveyor(Seed.CompanyWithDepartment());
+            var rate = Seed.MoneyRate(1, 300, 500, overDistance: 20, priceRate: 10, provinceName: "NewLogicProvince");
 
             var p = new PricingLogic(TaskArrivedAt(surveyor, "NewLogicProvince", "A", "D")).CalculationNewLogic();
             Assert.Equal(200, p.StatusCode);
@@ -77,12 +77,12 @@ namespace MideFen.Tests
         [Fact]
         public void ApprovingTheTaskPricesItIntoPaymentLines()
         {
-            var surveyor = Seed.Surveyor(Seed.CompanyWithDepartment());
-            var rate = Seed.Rate(1, 300, 500, overDistance: 20, priceRate: 10, provinceName: "ApproveProvince");
+            var surveyor = Seed.MoneySurveyor(Seed.CompanyWithDepartment());
+            var rate = Seed.MoneyRate(1, 300, 500, overDistance: 20, priceRate: 10, provinceName: "ApproveProvince");
             var task = TaskArrivedAt(surveyor, "ApproveProvince", "A", "D");
 
             task.taskProcessId = 1007;
-            var saved = new TaskLogic().saveTask(task, Seed.Auth(surveyor, Seed.CompanyWithDepartment()), null, null, null, "700", "9", new TaskLogicModel.TaskMailModel { IsSendMail = "0" });
+            var saved = new TaskLogic().saveTask(task, Seed.MoneyAuth(surveyor, Seed.CompanyWithDepartment()), null, null, null, "700", "9", new TaskLogicModel.TaskMailModel { IsSendMail = "0" });
             Assert.True(saved.Result.Success, saved.Message);
 
             var logic = new BikeTransactionLogic();
@@ -95,8 +95,8 @@ namespace MideFen.Tests
         [Fact]
         public void CalculationForInsurerTakesTheRateOfTheInsurersGroup()
         {
-            var surveyor = Seed.Surveyor(Seed.CompanyWithDepartment());
-            var rate = Seed.Rate(1, 300, 500, provinceName: "InsurerProvince", amphurName: "InsurerAmphur");
+            var surveyor = Seed.MoneySurveyor(Seed.CompanyWithDepartment());
+            var rate = Seed.MoneyRate(1, 300, 500, provinceName: "InsurerProvince", amphurName: "InsurerAmphur");
             int groupId;
             using (var context = new MyContext())
             {
@@ -119,17 +119,17 @@ namespace MideFen.Tests
         [Fact]
         public void CalculationDistanceBetweenStartAndArrivedIsTheRoadDistance()
         {
-            var surveyor = Seed.Surveyor(Seed.CompanyWithDepartment());
+            var surveyor = Seed.MoneySurveyor(Seed.CompanyWithDepartment());
             Assert.Equal(27.799, new PricingLogic(TaskArrivedAt(surveyor, "P", "A", "D")).CalculationDistanceBetweenStartAndArrived(), 3);
 
-            var started = new TaskLogic().GetTaskById(Seed.InspectionTask(surveyor, surveyor));
+            var started = new TaskLogic().GetTaskById(Seed.MoneyInspectionTask(surveyor, surveyor));
             Assert.Equal(0, new PricingLogic(started).CalculationDistanceBetweenStartAndArrived());
         }
 
         [Fact]
         public void GetPriceRateConfigListsTheConfigs()
         {
-            Seed.Rate(21, 300, 500, bonusCount: 7);
+            Seed.MoneyRate(21, 300, 500, bonusCount: 7);
             Assert.Equal(7, new PricingLogic().getPriceRateConfig().Single(c => c.ConfigId == 21).BonusCount);
         }
     }

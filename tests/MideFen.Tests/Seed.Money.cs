@@ -17,7 +17,7 @@ namespace MideFen.Tests
         private static string MoneyUnique(string prefix) { return prefix + System.Threading.Interlocked.Increment(ref _money).ToString("D3"); }
 
         /// <summary>A surveyor signed up into the department; returns the account id.</summary>
-        public static Guid Surveyor(Department department, string firstName = "Surveyor")
+        public static Guid MoneySurveyor(Department department, string firstName = "Surveyor")
         {
             var request = new APIAccountSignupRequest { Username = MoneyUnique("sur"), Password = "secret", FirstName = firstName, LastName = "S", Gender = "M", Tel = "0800000000", ReferenceCode = department.deptId };
             var signUp = new AccountProfileLogic().SignUp(request);
@@ -26,20 +26,20 @@ namespace MideFen.Tests
         }
 
         /// <summary>The surveyor role (103) SignUp gives, as master data with its fixed id.</summary>
-        public static void SurveyorRole()
+        public static void MoneySurveyorRole()
         {
             using (var context = new MyContext())
                 if (!new Repository<Role>(context).GetQuery().Any(r => r.roleId == 103))
                     context.Database.ExecuteSqlCommand("INSERT INTO Role (role_id, role_name, isActive) VALUES (@p0, @p1, 1)", 103, "Surveyor");
         }
 
-        public static Authentication Auth(Guid accId, Department department)
+        public static Authentication MoneyAuth(Guid accId, Department department)
         {
             return new Authentication { acc_id = accId.ToString(), first_name = "Admin", last_name = "A", com_id = department.company.comId, dev_id = department.deptId };
         }
 
         /// <summary>A province, amphur and district (master data), a price config and one active service rate there.</summary>
-        public static ServiceRate Rate(int configId, double surveyorRate, double insurerRate, int overDistance = 20, double priceRate = 10, int bonusCount = 10, int bonusPrice = 100, string provinceName = null, string amphurName = null, bool districtWide = false)
+        public static ServiceRate MoneyRate(int configId, double surveyorRate, double insurerRate, int overDistance = 20, double priceRate = 10, int bonusCount = 10, int bonusPrice = 100, string provinceName = null, string amphurName = null, bool districtWide = false)
         {
             var province = MoneyUnique("P");
             var amphur = MoneyUnique("A");
@@ -61,7 +61,7 @@ namespace MideFen.Tests
         }
 
         /// <summary>An inspection task owned by the owner and assigned to the surveyor, created by TaskLogic.saveTask.</summary>
-        public static string InspectionTask(Guid ownerId, Guid surveyorId, string insId = null, bool isBike = false)
+        public static string MoneyInspectionTask(Guid ownerId, Guid surveyorId, string insId = null, bool isBike = false)
         {
             using (var context = new MyContext())
             {
@@ -98,14 +98,14 @@ namespace MideFen.Tests
         }
 
         /// <summary>A process step logged by the surveyor at a point, as the phone reports it.</summary>
-        public static void Step(string taskId, Guid accId, int taskProcessId, string lat, string lng, DateTime? at = null)
+        public static void MoneyStep(string taskId, Guid accId, int taskProcessId, string lat, string lng, DateTime? at = null)
         {
             var log = new TaskProcessLog { taskId = taskId, accId = accId, taskProcessId = taskProcessId, latitude = lat, longitude = lng, createDate = at ?? DateTime.Now, createBy = "Surveyor" };
             if (!new TaskProcessLogic().CreateTaskProcessLog(log).Result) throw new InvalidOperationException("CreateTaskProcessLog");
         }
 
         /// <summary>A successful unpaid payment line saved by BikeTransactionLogic.</summary>
-        public static BikeTransaction Line(Guid accId, string taskId, double price, int serviceRateId, string owner = "sur", string type = "normal", int isCalculationBonus = 0)
+        public static BikeTransaction MoneyLine(Guid accId, string taskId, double price, int serviceRateId, string owner = "sur", string type = "normal", int isCalculationBonus = 0)
         {
             var line = new BikeTransaction { Token = Guid.NewGuid(), AccID = accId, TaskID = taskId, Price = price, Distance = 5, ServiceRateID = serviceRateId, Status = 200, TransactionOwner = owner, TransactionType = type, IsCalculationBonus = isCalculationBonus };
             if (!new BikeTransactionLogic().SaveBikeTransaction(line).Result) throw new InvalidOperationException("SaveBikeTransaction");
