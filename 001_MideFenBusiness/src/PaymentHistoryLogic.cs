@@ -568,12 +568,12 @@ namespace MideFen.Business
                     // One database transaction spans every account, so a single failure undoes all
                     // the payments made in this call.
                     dbContextTransaction.Commit();
+                    Result.Result = true;
                 }
                 catch (Exception ex)
                 {
                     dbContextTransaction.Rollback();
 
-                    // Result.Result is false only on failure; a success leaves it at its default.
                     Result.Result = false;
                     Result.SystemErrorMessage = ex.Message;
                 }
@@ -727,6 +727,7 @@ namespace MideFen.Business
                         repo.SaveChanges();
                     }
                     dbTran.Commit();
+                    Result.Result = true;
                 }
                 catch (Exception ex)
                 {

@@ -92,7 +92,7 @@ namespace MideFen.Tests
             var insurerLine = Seed.MoneyLine(surveyor, "T-BYTASK", 500, rate.ID, owner: BikeTransactionLogic.TransactionOwnerInsurer);
 
             var result = new PaymentHistoryLogic().InsertPaymentHistoryByTaskId(new[] { new BikeTransaction { TaskID = "T-BYTASK" } }.ToList(), "cash", Seed.MoneyAuth(surveyor, department));
-            Assert.Null(result.SystemErrorMessage);
+            Assert.True(result.Result, result.SystemErrorMessage);
 
             var history = new PaymentHistoryLogic().GetPaymentHistoryByAccId(surveyor.ToString()).Single();
             Assert.Equal(300, history.TotalPrice);
@@ -128,7 +128,7 @@ namespace MideFen.Tests
             // The front end posts the lines back by token with the outsource price.
             var posted = owed.Select(l => new BikeTransaction { Token = l.Token, PriceOutsource = l.Price - 50 }).ToList();
             var result = new PaymentHistoryLogic().InsertPaymentOutsourceHistory(posted, "transfer");
-            Assert.Null(result.SystemErrorMessage);
+            Assert.True(result.Result, result.SystemErrorMessage);
 
             var history = new PaymentHistoryLogic().GetPaymentHistoryByAccId(surveyor.ToString()).Single();
             Assert.Equal(new[] { 250.0, 50.0, 300.0 }, new[] { history.BasePrice, history.BonusPrice, history.TotalPrice });
