@@ -145,6 +145,10 @@ namespace MideFen.Tests
             Assert.Equal(new[] { "On time:0", "Photos:3" }, history.TaskEvents.Select(e => e.EventList.EventName + ":" + e.Point));
             Assert.Null(logic.GetAPITaskPointForTaskHistoryByTaskId("T-POINT-3", member));
 
+            var api = logic.ConvertTaskPointToAPITaskPoint(logic.GetTaskPointByTaskId("T-POINT-2", member));
+            Assert.Equal(new object[] { "T-POINT-2", member.ToString(), month.ID, "Good", "Silver", Now.ToString("yyyy-MM-dd HH:mm:ss") },
+                new object[] { api.TaskID, api.MemberID, api.PointOfMonthID, api.TaskRate.RateName, api.LevelOfMember.LevelName, api.CreateDate });
+
             var policies = new List<APIPolicyInfo> { new APIPolicyInfo { TaskID = "T-POINT-2" }, new APIPolicyInfo { TaskID = "T-NONE" } };
             logic.GetTaskPointByAPIPolicyInfo(policies, member);
             Assert.Equal(50, policies[0].TaskPoint.BonusTotal);
