@@ -83,7 +83,7 @@ namespace MideFen.Tests
             foreach (var template in expected)
             {
                 var to = "insurer-" + Guid.NewGuid().ToString("N") + "@example.test";
-                Send(taskId, new TaskLogicModel.TaskMailModel { TemplateId = template[0], TopicMail = "Topic " + template[0] + " " + run, ContentMail = "Note <b>", toEmails = to + ",,second@example.test", toCCs = "cc@example.test" });
+                Send(taskId, new TaskLogicModel.TaskMailModel { TemplateId = template[0], TopicMail = "Topic " + template[0] + " " + run, ContentMail = "Note <b>", toEmails = to + ", ,second@example.test", toCCs = "cc@example.test" });
 
                 var mail = MailsTo(to).Single();
                 Assert.Contains("Subject: Topic " + template[0] + " " + run, mail.Headers);

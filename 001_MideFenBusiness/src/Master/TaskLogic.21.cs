@@ -154,7 +154,7 @@ namespace MideFen.Business.Master
                     string[] toEmailsArr = toEmails.Split(',');
                     foreach (string str in toEmailsArr)
                     {
-                        if (!string.IsNullOrEmpty(str))
+                        if (!string.IsNullOrWhiteSpace(str))
                         {
                             mailSetting.ToUsers.Add(str.Trim());
                         }
