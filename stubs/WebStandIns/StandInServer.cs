@@ -16,14 +16,6 @@ namespace MideFen.WebStandIns
         // prefix like "http://127.0.0.1:18081/"
         public string Prefix { get; }
 
-        // Under Mono the first URL or HTML encoding by System.Web.HttpUtility asks the web configuration for the encoder,
-        // which swaps ConfigurationManager over to the (empty) web configuration: every later read of appSettings, such as
-        // Configurator.Initialize(), then gives null. Setting the encoder it would pick anyway keeps the settings readable.
-        static StandInServer()
-        {
-            System.Web.Util.HttpEncoder.Current = System.Web.Util.HttpEncoder.Default;
-        }
-
         protected StandInServer(string prefix)
         {
             Prefix = prefix.EndsWith("/") ? prefix : prefix + "/";
