@@ -143,7 +143,7 @@ namespace MideFen.Tests
         public void CeoDashboardListsTodaysTasksWithTotalsByType()
         {
             var surveyor = Seed.DetailAccount();
-            var insId = Seed.DetailInsurer();
+            var insId = Seed.SavedInsurer("Insurer " + Guid.NewGuid().ToString("N").Substring(0, 8)).InsID;
             var claim = Seed.ClaimTask(surveyor, t => { t.CarInfo.policyInsurerId = insId; t.CarInfo.carRegis = "CEO-1"; t.assignAccId = surveyor.acc_id; t.taskProcessId = TaskLogic.StatusStartTask; });
             var second = Seed.ClaimTask(surveyor, t => { t.CarInfo.carRegis = "CEO-2"; });
 

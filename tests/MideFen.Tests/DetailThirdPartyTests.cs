@@ -29,7 +29,7 @@ namespace MideFen.Tests
         [Fact]
         public void InsurerTransferListsFinishedTasksUntilSentWithSuccess()
         {
-            var insId = Seed.DetailInsurer();
+            var insId = Seed.SavedInsurer("Insurer " + Guid.NewGuid().ToString("N").Substring(0, 8)).InsID;
             // A task the SEIC service handed on is told to it as accepted when saved.
             SEICStandIn.Shared.AddTask(new TaskAssignment { taskId = "SEIC-1" });
             SEICStandIn.Shared.AddTask(new TaskAssignment { taskId = "SEIC-2" });

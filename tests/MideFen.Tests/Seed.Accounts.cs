@@ -7,10 +7,10 @@ namespace MideFen.Tests
 {
     public static partial class Seed
     {
-        /// <summary>An account signed up through the mobile sign-up with the department's code; its username is returned.</summary>
-        public static Guid SignedUpAccount(Department department, string username, string password = "secret")
+        /// <summary>An account signed up through the mobile sign-up with the department's code; its account id is returned.</summary>
+        public static Guid SignedUpAccount(Department department, string username, string password = "secret", string firstName = "First", string lastName = "Last")
         {
-            var request = new APIAccountSignupRequest { Username = username, Password = password, FirstName = "First", LastName = "Last", Gender = "M", Tel = "0800000000", ReferenceCode = department.deptId };
+            var request = new APIAccountSignupRequest { Username = username, Password = password, FirstName = firstName, LastName = lastName, Gender = "M", Tel = "0800000000", ReferenceCode = department.deptId };
             var result = new AccountProfileLogic().SignUp(request);
             if (result.StatusCode != "200") throw new InvalidOperationException("SignUp " + result.StatusCode + " " + result.SystemErrorMessage);
             return new Guid(result.Result.AccId);

@@ -21,9 +21,8 @@ namespace MideFen.Tests
                     department = new Repository<Department>(context).GetQuery().OrderBy(d => d.createDate).FirstOrDefault();
             if (department == null) department = CompanyWithDepartment();
             var name = "user" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            var signUp = new AccountProfileLogic().SignUp(new APIAccountSignupRequest { Username = name, Password = "secret", FirstName = "Somchai", LastName = name, Gender = "M", Tel = "0800000000", ReferenceCode = department.deptId });
-            if (signUp.StatusCode != "200") throw new InvalidOperationException("SignUp " + signUp.Message);
-            return new AccountProfileLogic().getAccountProfileById(signUp.Result.AccId);
+            var accId = SignedUpAccount(department, name, firstName: "Somchai", lastName: name);
+            return new AccountProfileLogic().getAccountProfileById(accId.ToString());
         }
 
         /// <summary>The running number of task ids (type 7), as StartTests seeds running rows.</summary>
@@ -61,22 +60,6 @@ namespace MideFen.Tests
             var saved = new TaskLogic().saveTask(task, auth);
             if (saved.Result == null || saved.Result.Task == null) throw new InvalidOperationException("saveTask " + saved.Message);
             return saved.Result.Task;
-        }
-    
-        /// <summary>An insurer saved through InsurerLogic.saveInsurer (its ids come from running type 2); returns its id.</summary>
-        public static string DetailInsurer()
-        {
-            using (var context = new MyContext())
-            {
-                if (!new Repository<Running>(context).Find(r => r.ID == 2).Any())
-                {
-                    new Repository<Running>(context).Add(new Running { ID = 2, Running_type = 2, Prefix = "IN", LengthNumber = 4, isActive = true });
-                    context.SaveChanges();
-                }
-            }
-            var saved = new InsurerLogic().saveInsurer(new Insurer { InsName = "Insurer " + Guid.NewGuid().ToString("N").Substring(0, 8), isActive = true }, null);
-            if (saved.StatusCode != "200" || string.IsNullOrEmpty(saved.Result)) throw new InvalidOperationException("saveInsurer " + saved.Message);
-            return saved.Result;
         }
     
         /// <summary>The task process master rows (no logic class saves them).</summary>

@@ -19,10 +19,7 @@ namespace MideFen.Tests
         /// <summary>A surveyor signed up into the department; returns the account id.</summary>
         public static Guid MoneySurveyor(Department department, string firstName = "Surveyor")
         {
-            var request = new APIAccountSignupRequest { Username = MoneyUnique("sur"), Password = "secret", FirstName = firstName, LastName = "S", Gender = "M", Tel = "0800000000", ReferenceCode = department.deptId };
-            var signUp = new AccountProfileLogic().SignUp(request);
-            if (signUp.StatusCode != "200") throw new InvalidOperationException("SignUp " + signUp.Message);
-            return Guid.Parse(signUp.Result.AccId);
+            return SignedUpAccount(department, MoneyUnique("sur"), firstName: firstName, lastName: "S");
         }
 
         /// <summary>The surveyor role (103) SignUp gives, as master data with its fixed id.</summary>

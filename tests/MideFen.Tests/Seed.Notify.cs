@@ -34,14 +34,13 @@ namespace MideFen.Tests
         public static Guid Surveyor(Department department, params string[] deviceTypes)
         {
             var name = Unique("surveyor");
-            var signUp = new AccountProfileLogic().SignUp(new APIAccountSignupRequest { Username = name, Password = "secret", FirstName = name, LastName = "S", Gender = "M", Tel = "0800000000", ReferenceCode = department.deptId });
-            if (signUp.Result == null) throw new InvalidOperationException("SignUp " + signUp.Message + signUp.SystemErrorMessage);
+            var accId = SignedUpAccount(department, name, firstName: name, lastName: "S");
             foreach (var deviceType in deviceTypes.Length == 0 ? new[] { "ad" } : deviceTypes)
             {
-                var device = new AccountProfileLogic().Subscribe(new APIDevice { accId = signUp.Result.AccId, appId = "4", deviceType = deviceType, token = deviceType + "-token-" + signUp.Result.AccId, manufaturer = "m", model = "m", os_version = "1", appVersion = "1" });
+                var device = new AccountProfileLogic().Subscribe(new APIDevice { accId = accId.ToString(), appId = "4", deviceType = deviceType, token = deviceType + "-token-" + accId, manufaturer = "m", model = "m", os_version = "1", appVersion = "1" });
                 if (device.StatusCode == "500" || device.StatusCode == "405") throw new InvalidOperationException("Subscribe " + device.Message + device.SystemErrorMessage);
             }
-            return new Guid(signUp.Result.AccId);
+            return accId;
         }
 
         /// <summary>A new claim task saved by the owner through TaskLogic.saveTask; its id.</summary>

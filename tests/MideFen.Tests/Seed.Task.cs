@@ -35,10 +35,11 @@ namespace MideFen.Tests
                 logic.saveTaskType(new TaskType { taskTypeId = type, taskTypeName = type, sort = 1, isActive = true }, null);
         }
 
-        public static string Insurer()
+        /// <summary>The comments stored for a task.</summary>
+        public static System.Collections.Generic.List<TaskComment> TaskComments(string taskId)
         {
-            var result = new InsurerLogic().saveInsurer(new Insurer { InsName = "Insurer", isActive = true }, null);
-            return result.Result;
+            using (var context = new MyContext())
+                return new Repository<TaskComment>(context).Find(c => c.task_Id == taskId).ToList();
         }
 
         private static int _taskNext;
@@ -60,9 +61,8 @@ namespace MideFen.Tests
                 department = CompanyWithDepartment();
                 if (!ownCompany) _taskDepartments[database] = department;
             }
-            var signUp = new AccountProfileLogic().SignUp(new APIAccountSignupRequest { Username = TaskUnique("u"), Password = "secret", FirstName = first, LastName = "S", Gender = "M", Tel = "0800000000", ReferenceCode = department.deptId });
-            if (signUp.Result == null) throw new InvalidOperationException("SignUp " + signUp.Message + signUp.SystemErrorMessage);
-            return new Authentication { acc_id = signUp.Result.AccId, first_name = first, last_name = "S", com_id = department.company.comId, dev_id = department.deptId, Role = new Role { roleId = 103 } };
+            var accId = SignedUpAccount(department, TaskUnique("u"), firstName: first, lastName: "S");
+            return new Authentication { acc_id = accId.ToString(), first_name = first, last_name = "S", com_id = department.company.comId, dev_id = department.deptId, Role = new Role { roleId = 103 } };
         }
 
         public static Task NewTask(Authentication owner, string type, string insId, Guid? assign = null)

@@ -20,13 +20,7 @@ namespace MideFen.Tests
             Seed.TaskMasters();
             owner = Seed.Account();
             surveyor = Seed.Account("Surveyor");
-            insId = Seed.Insurer();
-        }
-
-        private static List<TaskComment> Comments(string taskId)
-        {
-            using (var context = new MyContext())
-                return new Repository<TaskComment>(context).Find(c => c.task_Id == taskId).ToList();
+            insId = Seed.SavedInsurer("Insurer").InsID;
         }
 
         [Fact]
@@ -46,7 +40,7 @@ namespace MideFen.Tests
             var bike = new TaskLogic().GetTaskById(toBike);
             Assert.Null(bike.assignAccId);
             Assert.True(bike.IsBike);
-            Assert.Single(Comments(toBike), c => c.comment_type_id == "4");
+            Assert.Single(Seed.TaskComments(toBike), c => c.comment_type_id == "4");
 
             // A section that is no account id rolls the whole batch back.
             calendars[0].SectionId = TaskLogic.CalendarSectionNoAssign;
@@ -86,7 +80,7 @@ namespace MideFen.Tests
             var saved = new TaskLogic().GetTaskById(taskId);
             Assert.Equal(new Guid(surveyor.acc_id), saved.assignAccId);
             Assert.False(saved.IsAutoAssignClaim);
-            Assert.Equal(TaskCommentLogic.TaskCommentTypeManualAssign, Comments(taskId).Single().comment_type_id);
+            Assert.Equal(TaskCommentLogic.TaskCommentTypeManualAssign, Seed.TaskComments(taskId).Single().comment_type_id);
         }
 
         [Fact]
@@ -103,7 +97,7 @@ namespace MideFen.Tests
             Assert.Equal(4, new TaskCommentLogic().getTaskCommentList(owner, taskId).Count);
             Assert.Equal("Call first", new TaskCommentLogic().getTaskCommentList(owner, taskId, id).Single().commentDesc);
             Assert.Equal("Call first", new TaskCommentLogic().GetTaskCommentsByCommentTypeIsNull(taskId).Result.TaskComments.Single().CommentDesc);
-            Assert.Contains("2.5", Comments(taskId).Single(c => c.comment_type_id == TaskCommentLogic.TaskCommentTypeAutoAssign).commentDesc);
+            Assert.Contains("2.5", Seed.TaskComments(taskId).Single(c => c.comment_type_id == TaskCommentLogic.TaskCommentTypeAutoAssign).commentDesc);
 
             new TaskCommentLogic().saveTaskComment(new TaskComment { comment_Id = id, task_Id = taskId, commentDesc = "Call twice", isActive = true }, owner);
             Assert.Equal("Call twice", new TaskCommentLogic().getTaskCommentList(owner, taskId, id).Single().commentDesc);
@@ -118,7 +112,7 @@ namespace MideFen.Tests
             var result = new TaskCommentLogic().AddTaskCommentByAPI(taskId, surveyor.acc_id, "On my way");
             Assert.Equal("On my way", result.Result.CommentDesc);
             Assert.Equal(surveyor.acc_id, result.Result.AccId);
-            Assert.Equal("Surveyor S", Comments(taskId).Single().createBy);
+            Assert.Equal("Surveyor S", Seed.TaskComments(taskId).Single().createBy);
             Assert.Equal("500", new TaskCommentLogic().AddTaskCommentByAPI(taskId, Guid.NewGuid().ToString(), "x").StatusCode);
         }
 
@@ -132,7 +126,7 @@ namespace MideFen.Tests
             new TaskLogic().CheckAndInsertCommentWhenChangeData(newTask, oldTask, owner);
             new TaskLogic().CheckAndInsertCommentWhenChangeData(newTask, newTask, owner);
 
-            var comment = Comments(taskId).Single();
+            var comment = Seed.TaskComments(taskId).Single();
             Assert.Equal("9", comment.comment_type_id);
             Assert.Contains("Old Name", comment.commentDesc);
             Assert.Contains("New Name", comment.commentDesc);

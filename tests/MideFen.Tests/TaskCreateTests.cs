@@ -20,7 +20,7 @@ namespace MideFen.Tests
         {
             Seed.TaskMasters();
             owner = Seed.Account();
-            insId = Seed.Insurer();
+            insId = Seed.SavedInsurer("Insurer").InsID;
         }
 
         [Fact]

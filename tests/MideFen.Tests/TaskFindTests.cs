@@ -22,7 +22,7 @@ namespace MideFen.Tests
             Seed.TaskMasters();
             owner = Seed.Account();
             surveyor = Seed.Account("Surveyor");
-            insId = Seed.Insurer();
+            insId = Seed.SavedInsurer("Insurer").InsID;
         }
 
         /// <summary>The grid's request as DataTables posts it: every column, with its search text.</summary>
@@ -172,7 +172,7 @@ namespace MideFen.Tests
         [Fact]
         public void InsurerUsersSeeTheTasksOfTheirInsurer()
         {
-            var otherInsurer = Seed.Insurer();
+            var otherInsurer = Seed.SavedInsurer("Insurer").InsID;
             var ours = Seed.SavedTask(owner, "INS", insId);
             var theirs = Seed.SavedTask(owner, "INS", otherInsurer);
             var ourClaim = Seed.SavedTask(owner, "DRY", insId);

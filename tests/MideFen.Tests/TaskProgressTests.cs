@@ -21,7 +21,7 @@ namespace MideFen.Tests
             owner = Seed.Account();
             surveyor = Seed.Account("Surveyor");
             stranger = Seed.Account("Stranger");
-            insId = Seed.Insurer();
+            insId = Seed.SavedInsurer("Insurer").InsID;
         }
 
         private static APITaskProcessLog Log(string taskId, Authentication by, int process)

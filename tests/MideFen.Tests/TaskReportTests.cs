@@ -21,13 +21,7 @@ namespace MideFen.Tests
             Seed.TaskMasters();
             owner = Seed.Account();
             surveyor = Seed.Account("Surveyor");
-            insId = Seed.Insurer();
-        }
-
-        private static List<TaskComment> Comments(string taskId)
-        {
-            using (var context = new MyContext())
-                return new Repository<TaskComment>(context).Find(c => c.task_Id == taskId).ToList();
+            insId = Seed.SavedInsurer("Insurer").InsID;
         }
 
         [Fact]
@@ -110,7 +104,7 @@ namespace MideFen.Tests
             var summary = new APISummaryOfCase { TaskId = taskId, AccidentDetail = "Side swipe", CopyDialy = true, RecoveryAmount = 1500, AccidentDate = "2026-12-01 09:30:00", SchedulePlance = "Junction", ResultCaseId = "1003", IsCarAct = true };
 
             Assert.True(new TaskLogic().SaveSummaryOfCase(summary, surveyor.acc_id).Result);
-            Assert.Empty(Comments(taskId).Where(c => c.comment_type_id == "9"));
+            Assert.Empty(Seed.TaskComments(taskId).Where(c => c.comment_type_id == "9"));
             summary.AccidentDate = "2026-12-02 10:00:00";
             Assert.True(new TaskLogic().SaveSummaryOfCase(summary, surveyor.acc_id).Result);
 
@@ -120,7 +114,7 @@ namespace MideFen.Tests
             Assert.True(read.CopyDialy);
             Assert.Equal("Junction", read.SchedulePlance);
             Assert.Equal("1003", read.ResultCaseId);
-            Assert.Single(Comments(taskId), c => c.comment_type_id == "9");
+            Assert.Single(Seed.TaskComments(taskId), c => c.comment_type_id == "9");
             Assert.Equal("403", new TaskLogic().GetSummaryOfCase("unknown").StatusCode);
             Assert.Equal("403", new TaskLogic().SaveSummaryOfCase(new APISummaryOfCase { TaskId = "unknown" }, surveyor.acc_id).StatusCode);
         }
