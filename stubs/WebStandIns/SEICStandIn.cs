@@ -1,4 +1,4 @@
-// Stand-in for the SEIC task service SEICAPI calls (setting telnefenAPI): tasks kept in memory, status updates recorded, header SecretKey checked.
+// Stand-in for the SEIC task service SEICAPI and the full report's transfer check call (setting telnefenAPI): tasks kept in memory, status updates recorded, header SecretKey checked.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -59,13 +59,20 @@ namespace MideFen.WebStandIns
 
         protected override void Handle(HttpListenerContext context, string body)
         {
+            string[] parts = context.Request.Url.AbsolutePath.Trim('/').Split('/').Select(Uri.UnescapeDataString).ToArray();
+            // taskintegrate/checktaskfortransfer/{id}, sent without the key: a BaseResult<bool>, true when the task is held
+            if (parts.Length == 3 && parts[0] == "taskintegrate" && parts[1] == "checktaskfortransfer" && context.Request.HttpMethod == "GET")
+            {
+                bool held = Tasks().Any(t => (string)t["taskId"] == parts[2]);
+                Reply(context, 200, JsonConvert.SerializeObject(new BaseResult<bool> { Result = held }));
+                return;
+            }
             if (context.Request.Headers["SecretKey"] != Configurator.TELNEFENSecretKey)
             {
                 Reply(context, 401, "{\"message\":\"invalid secret key\"}");
                 return;
             }
             // taskintegrate/tasks[/{id}[/status]]
-            string[] parts = context.Request.Url.AbsolutePath.Trim('/').Split('/').Select(Uri.UnescapeDataString).ToArray();
             if (parts.Length < 2 || parts[0] != "taskintegrate" || parts[1] != "tasks" || parts.Length > 4 || (parts.Length == 4 && parts[3] != "status"))
             {
                 Reply(context, 404, "{}");

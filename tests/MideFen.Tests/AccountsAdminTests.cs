@@ -148,17 +148,19 @@ namespace MideFen.Tests
         {
             var department = Seed.CompanyWithDepartment();
             foreach (var name in new[] { "Anna", "Bill", "Carl" }) Seed.SavedAccount(department, name.ToLower() + "grid", 4, name);
-            Seed.SavedAccount(Seed.CompanyWithDepartment(), "dangrid", 4, "Dan");
+            var otherDepartment = Seed.CompanyWithDepartment();
+            Seed.SavedAccount(otherDepartment, "dangrid", 4, "Dan");
             var comId = department.company.comId;
 
-            var page = new AccountProfileLogic().getAccountProfilesByCondition(Grid(null, null, "1", comId.ToString(), 1, 1), Guid.Empty);
+            var page = new AccountProfileLogic().getAccountProfilesByCondition(Grid(null, null, "1", comId.ToString(), 1, 1), comId);
             Assert.Equal(3, page.draw);
             Assert.Equal(3, page.recordsTotal);
             Assert.Equal("Bill Last", Assert.Single(page.data).first_name);
             Assert.Equal(comId.ToString(), page.data[0].com_id);
-            var found = new AccountProfileLogic().getAccountProfilesByCondition(Grid("car", department.deptId, "1", null, 0, 10), Guid.Empty);
+            var found = new AccountProfileLogic().getAccountProfilesByCondition(Grid("car", department.deptId, "1", null, 0, 10), comId);
             Assert.Equal("Carl Last", Assert.Single(found.data).first_name);
-            Assert.Empty(new AccountProfileLogic().getAccountProfilesByCondition(Grid(null, null, "0", comId.ToString(), 0, 10), Guid.Empty).data);
+            Assert.Empty(new AccountProfileLogic().getAccountProfilesByCondition(Grid(null, null, "0", comId.ToString(), 0, 10), comId).data);
+            Assert.Equal("Dan Last", Assert.Single(new AccountProfileLogic().getAccountProfilesByCondition(Grid(null, null, "1", null, 0, 10), otherDepartment.company.comId).data).first_name);
 
             var task = new TaskLogic().getAccountProfilesByCondition(Grid("an", null, "1", null, 0, 10), comId);
             Assert.Equal("Anna Last", Assert.Single(task.data).first_name);

@@ -140,7 +140,8 @@ namespace MideFen.Tests
 
             listed.WoundedAge = "31";
             Assert.True(new TaskLogic().SaveWounded(listed, AccId).Result);
-            Assert.Equal("31", new TaskLogic().GetWounded(listed.WoundedId).Result.Wounded.WoundedAge);
+            var got = new TaskLogic().GetWounded(listed.WoundedId).Result.Wounded;
+            Assert.Equal(new[] { "31", "Somsak" }, new[] { got.WoundedAge, got.WoundedName });
 
             Assert.True(new TaskLogic().DeleteWounded(listed.WoundedId, AccId).Result);
             Assert.Empty(new TaskLogic().GetWoundeds(_task.taskId).Result.Woundeds);
@@ -219,11 +220,10 @@ namespace MideFen.Tests
         public void SurveyorChargeLogicAddsEditsAndDeletes()
         {
             var added = new SurveyorChargeLogic().AddEditSurveyorCharge(new SurveyorCharge { TaskId = _task.taskId, ServiceTypeId = 4, ServiceDesc = "Parking", Total = 40 }, "Web User").Result;
-            new SurveyorChargeLogic().AddEditSurveyorCharge(new SurveyorCharge { SurveyorChargeId = added.SurveyorChargeId, TaskId = _task.taskId, ServiceTypeId = 4, ServiceDesc = "Parking", Total = 60 }, "Web User");
+            new SurveyorChargeLogic().AddEditSurveyorCharge(new SurveyorCharge { SurveyorChargeId = added.SurveyorChargeId, TaskId = _task.taskId, ServiceTypeId = 2, ServiceDesc = "Parking", Total = 60 }, "Web User");
             var charge = new SurveyorChargeLogic().GetSurveyorChargeById(added.SurveyorChargeId);
-            // An edit is always saved as service type 1.
             Assert.Equal(60, charge.Total);
-            Assert.Equal(1, charge.ServiceTypeId);
+            Assert.Equal(2, charge.ServiceTypeId);
 
             Assert.True(new SurveyorChargeLogic().DeleteSurveyorCharge(added.SurveyorChargeId, Auth).Result);
             Assert.Null(new SurveyorChargeLogic().DeleteSurveyorCharge(added.SurveyorChargeId, Auth).Result);

@@ -22,19 +22,25 @@ namespace MideFen.Tests
             var accId = Seed.SignedUpAccount(Seed.CompanyWithDepartment(), "driver");
 
             Assert.Equal("200", new CarLogic().CarDuplicate(Car(accId, "1AB 123")).StatusCode);
-            Assert.Equal("200", new CarLogic().AddCarInfo(Car(accId, "1AB 123")).StatusCode);
+            var silver = new CarLogic().saveCarColor(new MideFen.DataAccess.Entity.CarColor { carColorName = "Silver", isActive = true });
+            var gold = new CarLogic().saveCarColor(new MideFen.DataAccess.Entity.CarColor { carColorName = "Gold", isActive = true });
+            var first = Car(accId, "1AB 123");
+            first.carColorID = silver;
+            Assert.Equal("200", new CarLogic().AddCarInfo(first).StatusCode);
             Assert.Equal("400", new CarLogic().CarDuplicate(Car(accId, "1AB 123")).StatusCode);
             var carId = new CarLogic().getCar(accId.ToString(), "1AB 123", "10").Single().carId;
 
             var info = new CarLogic().GetCarInfo(carId);
             Assert.Equal("200", info.StatusCode);
             var car = info.Result.carList;
-            Assert.Equal(new object[] { "1AB 123", "Bangkok", "Toyota", "Vios", "Sedan", 2019, "I001" }, new object[] { car.carRegis, car.carRegisProvice.provinceName, car.carBrand.carBrandName, car.carModel.carModelName, car.carType.CarTypeName, car.carYear, car.insurerId });
+            Assert.Equal(new object[] { "1AB 123", "Bangkok", "Toyota", "Vios", "Sedan", 2019, "I001", "Silver" }, new object[] { car.carRegis, car.carRegisProvice.provinceName, car.carBrand.carBrandName, car.carModel.carModelName, car.carType.CarTypeName, car.carYear, car.insurerId, car.carColor.colorName });
 
             var edit = Car(accId, "1AB 999", "I002");
             edit.carID = carId;
+            edit.carColorID = gold;
             Assert.Equal("200", new CarLogic().EditCarInfo(edit).StatusCode);
-            Assert.Equal("1AB 999", new CarLogic().GetCarInfo(carId).Result.carList.carRegis);
+            var edited = new CarLogic().GetCarInfo(carId).Result.carList;
+            Assert.Equal(new[] { "1AB 999", "Gold" }, new[] { edited.carRegis, edited.carColor.colorName });
             Assert.Equal("First Last", new CarLogic().getCar(accId.ToString(), "1AB 999", "10").Single().updateBy);
 
             Assert.Equal("200", new CarLogic().AddCarInfo(Car(accId, "2CD 456")).StatusCode);

@@ -29,8 +29,8 @@ namespace MideFen.Tests
                                               new object[] { 7, "Ins Bronze", 0, 100, 0, "INS" }, new object[] { 8, "Ins Gold", 101, 200, 50, "INS" } })
                     context.Database.ExecuteSqlCommand("INSERT INTO LevelOfMember (LevelOfMemberID, LevelName, MinPoint, MaxPoint, BonusOfLevel, LevelType, isActive) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6)",
                         level[0], level[1], level[2], level[3], level[4], level[5], level.Length > 6 ? 0 : 1);
-                foreach (var e in new[] { new object[] { 1, "On time", 3 }, new object[] { 6, "Late", 2 }, new object[] { 9, "Photos", 1 } })
-                    context.Database.ExecuteSqlCommand("INSERT INTO EventList (EventID, EventName, EventPoint, EventTaskProcessID, isActive, Sort) VALUES (@p0, @p1, @p2, 0, 1, @p3)", e[0], e[1], 5, e[2]);
+                foreach (var e in new[] { new object[] { 1, "On time", 3, "FRS" }, new object[] { 6, "Late", 2, "FRS" }, new object[] { 9, "Photos", 1, "INS" } })
+                    context.Database.ExecuteSqlCommand("INSERT INTO EventList (EventID, EventName, EventPoint, EventTaskProcessID, isActive, Sort, TaskTypeId) VALUES (@p0, @p1, @p2, 0, 1, @p3, @p4)", e[0], e[1], 5, e[2], e[3]);
                 new Repository<TaskRate>(context).Add(new TaskRate { RateName = "Good", MinPoint = 8, MaxPoint = 10, IsActive = true });
                 context.SaveChanges();
             }
@@ -109,9 +109,10 @@ namespace MideFen.Tests
             Month(member, Now, 100, 2, 10);
             Month(member, LastMonth, 200, 2, 20);
             Month(member, Now.AddMonths(-2), 300, 2, 30);
+            Month(member, Now.AddYears(-1), 400, 2, 40);
 
             var page = new SurveyorPointLogic().GetPointOfMonths(new APIHistoryPointOfMonthRequest { AccId = member.ToString(), PageSize = 1 }).Result;
-            Assert.Equal(new[] { 2, 1, 2 }, new[] { page.TotalRecord, page.ThisPage, page.NextPage });
+            Assert.Equal(new[] { 3, 1, 2 }, new[] { page.TotalRecord, page.ThisPage, page.NextPage });
             Assert.Equal(200, page.PointOfMonths.Single().PointTotal);
 
             var since = new SurveyorPointLogic().GetPointOfMonths(new APIHistoryPointOfMonthRequest { AccId = member.ToString(), Criteria = Now.AddMonths(-1).AddDays(-1) }).Result;
@@ -144,6 +145,7 @@ namespace MideFen.Tests
             // Every active event in sort order: the task's own with its points, others at 0, and event 6 left out.
             Assert.Equal(new[] { "On time:0", "Photos:3" }, history.TaskEvents.Select(e => e.EventList.EventName + ":" + e.Point));
             Assert.Null(logic.GetAPITaskPointForTaskHistoryByTaskId("T-POINT-3", member));
+            Assert.Equal(new[] { "Photos" }, logic.GetEventList("INS").Select(e => e.EventName));
 
             var api = logic.ConvertTaskPointToAPITaskPoint(logic.GetTaskPointByTaskId("T-POINT-2", member));
             Assert.Equal(new object[] { "T-POINT-2", member.ToString(), month.ID, "Good", "Silver", Now.ToString("yyyy-MM-dd HH:mm:ss") },
@@ -183,9 +185,11 @@ namespace MideFen.Tests
             var old = new DateTime(2001, 3, 1);
             Month(member, old, 123, 2, 1);
             Month(member, old.AddMonths(1), 124, 2, 1);
+            Month(member, new DateTime(2000, 12, 1), 122, 2, 1);
 
             var rows = new SurveyorPointLogic().GetSurveyorPointReport(new Authentication(), new SurveyorPointReportModel { StartDate = "01/03/2001", EndDate = "31/03/2001" });
             Assert.Equal(new[] { 123 }, rows.Select(r => r.PointTotal));
+            Assert.Equal(new[] { 122 }, new SurveyorPointLogic().GetSurveyorPointReport(new Authentication(), new SurveyorPointReportModel { StartDate = "01/12/2000", EndDate = "28/02/2001" }).Select(r => r.PointTotal));
             Assert.Throws<FormatException>(() => new SurveyorPointLogic().GetSurveyorPointReport(new Authentication(), new SurveyorPointReportModel { StartDate = "2001-03-01", EndDate = "2001-03-31" }));
         }
     }

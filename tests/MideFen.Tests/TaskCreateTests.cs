@@ -78,6 +78,7 @@ namespace MideFen.Tests
             Assert.Equal(taskId, copy.RefTaskId);
             Assert.Equal("1AB234", copy.CarInfo.carRegis);
             Assert.NotNull(copy.Inspection);
+            Assert.Equal(new TaskLogic().GetTaskById(taskId).taskProcessId, copy.TaskProcessLogs.Single().taskProcessId);
             var callCenterCopy = new TaskLogic().GetTaskById(callCenterCopyId);
             Assert.Equal("FRS", callCenterCopy.taskTypeId);
             Assert.Equal(1001, callCenterCopy.TaskProcessLogs.Single().taskProcessId);

@@ -35,6 +35,11 @@ namespace MideFen.Tests
             report.CarInfo.policyNo = "P-1";
             report.AccidentDate = new DateTime(2026, 12, 1, 9, 30, 0);
             report.SummaryOfCase = new SummaryOfCase { AccidentDetail = "Hit a post", RecieveEmail = true, OriginalDocument = false, IsScanDoc = false };
+            MideFen.WebStandIns.SEICStandIn.Shared.Start();
+            MideFen.WebStandIns.SEICStandIn.Shared.AddTask(new MideFen.Intergration.APIResponse.TaskAssignment { taskId = "SEIC-FULL" });
+            report.telnefenTaskRef = "SEIC-NONE";
+            Assert.Equal("รหัสส่งงานประกันภัยไม่ถูกต้อง", new TaskLogic().UpdateFullReport(report, surveyor).Message);
+            report.telnefenTaskRef = "SEIC-FULL";
 
             var result = new TaskLogic().UpdateFullReport(report, surveyor);
 
@@ -42,7 +47,7 @@ namespace MideFen.Tests
             var saved = new TaskLogic().GetTaskById(taskId);
             Assert.Equal(TaskLogic.StatusSendTask, saved.taskProcessId);
             Assert.True(saved.IsHeavyDamage);
-            Assert.Equal("P-1", saved.CarInfo.policyNo);
+            Assert.Equal(new[] { "P-1", "SEIC-FULL" }, new[] { saved.CarInfo.policyNo, saved.telnefenTaskRef });
             Assert.Equal("Hit a post", saved.SummaryOfCase.AccidentDetail);
             Assert.NotNull(saved.SummaryOfCase.RecieveEmailDate);
             Assert.Contains(saved.TaskProcessLogs, l => l.taskProcessId == TaskLogic.StatusSendTask && l.accId == new Guid(surveyor.acc_id));

@@ -335,6 +335,7 @@ namespace MideFen.Business.Master
                 objList.Add(ddp.Search.Value);
             }
             var predicate = ExpressionBuilder.True<AccountProfile>();
+            predicate = predicate.And(p => p.com_id == compId);
 
             if (objList[3] != "0" && objList[3] != null && objList[3] != "")
             {

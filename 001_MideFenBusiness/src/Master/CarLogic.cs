@@ -221,6 +221,7 @@ namespace MideFen.Business.Master
                 item.insurerId = result.insurerId;
                 item.carEngine = result.carEngine;
                 item.carChassis = result.carChassis;
+                item.carColorId = result.carColorID;
 
                 var acc = AccountLogic.getAccountProfileById(result.accID);
                 item.createDate = DateTime.Now;
@@ -260,6 +261,7 @@ namespace MideFen.Business.Master
                     item.insurerId = result.insurerId;
                     item.carEngine = result.carEngine;
                     item.carChassis = result.carChassis;
+                    item.carColorId = result.carColorID;
                     item.updateDate=DateTime.Now;
                     var acc = AccountLogic.getAccountProfileById(result.accID);
                     item.updateBy = acc.first_name + " " + acc.last_name;

@@ -83,8 +83,7 @@ namespace MideFen.Business.Master
                     SurveyorCharge surveyorCharge = task.SurveyorCharges.Find(t => t.SurveyorChargeId == model.SurveyorChargeId);
                     if (surveyorCharge != null)
                     {
-                        // Every saved edit is forced to service type 1 whatever the model holds.
-                        surveyorCharge.ServiceTypeId = 1;
+                        surveyorCharge.ServiceTypeId = model.ServiceTypeId;
                         surveyorCharge.ServiceDesc = model.ServiceDesc;
                         surveyorCharge.Quantity = model.Quantity;
                         surveyorCharge.UnitPrice = model.UnitPrice;

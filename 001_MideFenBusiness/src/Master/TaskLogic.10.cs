@@ -195,9 +195,8 @@ namespace MideFen.Business.Master
                     #region Log
                     //log
                     var _itemTaskProcessLog = new DataAccess.Entity.TaskProcessLog();
-                    // The log row is written against the source task id and its current stage,
-                    // unlike the call-centre copy, which logs under the new id.
-                    _itemTaskProcessLog.taskId = item.taskId;
+                    // The log row is written against the new task id and the source's current stage.
+                    _itemTaskProcessLog.taskId = newTaskId;
                     _itemTaskProcessLog.latitude = "0";
                     _itemTaskProcessLog.longitude = "0";
                     _itemTaskProcessLog.createDate = DateTime.Now;

@@ -498,6 +498,7 @@ namespace MideFen.Business.Master
                 result.WoundedHospitalName = item.WoundedHospitalName;
                 result.WoundedId = item.WoundedId.ToString();
                 result.WoundedIdCard = item.WoundedIdCard;
+                result.WoundedName = item.WoundedName;
                 result.WoundedTel = item.WoundedTel;
                 result.WoundedType = ConvertWoundedTypeToSyncWoundedType(item.WoundedType);
                 result.WoundedNameInfo = new APIPersonInfo();

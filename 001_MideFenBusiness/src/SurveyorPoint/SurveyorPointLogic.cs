@@ -229,10 +229,8 @@ namespace MideFen.Business.SurveyorPoint
             int month = nowDate.Month;
 
             Guid memberId = Guid.Parse(request.AccId);
-            // Excludes every row whose PointMonth equals the current month, in any year. The first
-            // branch also drops other-year rows whose year differs but month matches, so the
-            // history holds only past months that differ from today's month number.
-            query = query.Where(t => t.MemberID == memberId && ((t.PointYear != year && t.PointMonth != month) || (t.PointYear == year && t.PointMonth != month)));
+            // Excludes only the current month of the current year.
+            query = query.Where(t => t.MemberID == memberId && (t.PointYear != year || t.PointMonth != month));
 
             if (request.Criteria.HasValue)
             {
@@ -782,7 +780,7 @@ namespace MideFen.Business.SurveyorPoint
         public List<EventList> GetEventList(string taskTypeId)
         {
             Repository<EventList> repository = new Repository<EventList>(_context);
-            var query = repository.GetQuery().Where(t => t.IsActive == true).OrderByDescending(t => t.Sort);
+            var query = repository.GetQuery().Where(t => t.IsActive == true && t.TaskTypeId == taskTypeId).OrderByDescending(t => t.Sort);
             List<EventList> eventLists = query.ToList();
             return eventLists;
         }
@@ -993,12 +991,10 @@ namespace MideFen.Business.SurveyorPoint
             DateTime sDate = DateTime.ParseExact(model.StartDate, "dd/MM/yyyy", System.Globalization.CultureInfo.CurrentCulture);
             DateTime eDate = DateTime.ParseExact(model.EndDate + " 23:59", "dd/MM/yyyy HH:mm", System.Globalization.CultureInfo.CurrentCulture);
 
-            // Year and month are filtered separately, not as one date. A range from 01/11/2023 to
-            // 28/02/2024 keeps only months 2 through 11, and this drops November, December and
-            // January. The day parts of both dates and the time on eDate play no part in the
-            // filter.
-            query = query.Where(t => t.PointYear >= sDate.Year && t.PointYear <= eDate.Year);
-            query = query.Where(t => t.PointMonth >= sDate.Month && t.PointMonth <= eDate.Month);
+            // Year and month are filtered as one month period; the day parts of both dates and the
+            // time on eDate play no part in the filter.
+            int sPeriod = sDate.Year * 12 + sDate.Month, ePeriod = eDate.Year * 12 + eDate.Month;
+            query = query.Where(t => t.PointYear * 12 + t.PointMonth >= sPeriod && t.PointYear * 12 + t.PointMonth <= ePeriod);
 
             query = query.OrderBy(sortCriteria);
 
