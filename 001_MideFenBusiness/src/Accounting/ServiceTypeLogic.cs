@@ -87,7 +87,8 @@ namespace MideFen.Business.Accounting
 
             var serviceType = repo.GetQuery().Where(t => t.IsActive && t.ServiceTypeId == serviceTypeId).FirstOrDefault();
 
-            result.Result = serviceType.Sort;
+            if (serviceType != null)
+                result.Result = serviceType.Sort;
             return result;
         }
 
