@@ -306,8 +306,8 @@ namespace MideFen.Business
                 // here must match surveyors[i]. If the distance lookup gives nothing, every
                 // surveyor gets 9999 km, and the filter below then drops them all. Example: a
                 // value of 12345 metres becomes 12.3 km.
-                surveyors[i].Distance = (distanceDatas != null && distanceDatas.Distances != null) ? Math.Round(Convert.ToDouble(distanceDatas.Distances[i].value) / 1000.0, 1) : 9999;
-                surveyors[i].DistanceText = (distanceDatas != null && distanceDatas.Distances != null) ? Math.Round(Convert.ToDouble(distanceDatas.Distances[i].value) / 1000.0, 1) + " กม." : "-";
+                surveyors[i].Distance = (distanceDatas != null && distanceDatas.Distances != null && i < distanceDatas.Distances.Count) ? Math.Round(Convert.ToDouble(distanceDatas.Distances[i].value) / 1000.0, 1) : 9999;
+                surveyors[i].DistanceText = (distanceDatas != null && distanceDatas.Distances != null && i < distanceDatas.Distances.Count) ? Math.Round(Convert.ToDouble(distanceDatas.Distances[i].value) / 1000.0, 1) + " กม." : "-";
             }
             //get filter by max distance only,so surveyor break 20 kM
             surveyors = surveyors.Where(t => t.Distance <= _maxDistance).ToList();
