@@ -76,13 +76,13 @@ namespace MideFen.Business
                     {
                         
                       
-                        if (Configurator.ClaimdiSecurityKey == null)
+                        if (existingSecret.user_secret == null)
                         {                            
                             
                             res = CreateToken(user_key, app_key, password);
                         }
                         else {                            
-                            res.Result = Configurator.ClaimdiSecurityKey;
+                            res.Result = existingSecret.user_secret;
                         }
                        
                     }
