@@ -130,10 +130,10 @@ namespace MideFen.Business
                                 SpecialDayId = specialDay.SpecialDayID,
                                 Status = 200
                             };
-                            // Special-day lines are only added here, not saved; they reach the
-                            // database only with the SaveChanges inside the volume bonus branch,
-                            // or with a later save on the shared context.
+                            // Special-day lines are added and saved here, so they reach the
+                            // database whether or not the volume bonus branch runs.
                             repo.Add(saveBikeTransactionSpecialDay);
+                            repo.SaveChanges();
                         }
                     }
                 }
