@@ -12,8 +12,8 @@ namespace MideFen.Business {
 	using Ionic.Zip;
 
 	public class DownloadPicture {
-		private static string _taskId;
-		private static MideFen.DataAccess.Object.Authentication _auth;
+		private string _taskId;
+		private MideFen.DataAccess.Object.Authentication _auth;
 		private bool _isWinAppDownloadImage = false;
 		public DownloadPicture(string id, MideFen.DataAccess.Object.Authentication auth = null) {
 			_taskId = id;
@@ -76,6 +76,7 @@ namespace MideFen.Business {
 				}
 			} catch {
 				//List<PictureList> condition not to cause null. 
+				throw;
 			}
 
 			return zip;
@@ -115,7 +116,6 @@ namespace MideFen.Business {
 							imgKey = "ST";
 							if (!String.Equals(compareCurrentPictureType, picture.PictureTypeId)) {
 								compareCurrentPictureType = picture.PictureTypeId;
-								seqNumberPictureListTypeST = 0;
 							}
 							seqNumberPictureListTypeST++;
 							zip = addEntryZipFile(zip, seqNumberPictureListTypeST, picture.PicturePath, imgKey, carLicenseNo);
@@ -199,6 +199,7 @@ namespace MideFen.Business {
 				}
 			} catch {
 				//List<PictureList> condition not to cause null. 
+				throw;
 			}
 			return zip;
 		}
@@ -273,7 +274,7 @@ namespace MideFen.Business {
 			}
 		}
 
-		private static APITaskList getTaskList() {
+		private APITaskList getTaskList() {
 			var taskLogic = new TaskLogic();
 
 			var taskList = new APITaskList();
@@ -348,7 +349,6 @@ namespace MideFen.Business {
 									imgKey = "ST";
 									if (!String.Equals(compareCurrentPictureType, picture.PictureTypeId)) {
 										compareCurrentPictureType = picture.PictureTypeId;
-										seqNumberPictureListTypeST = 0;
 									}
 									seqNumberPictureListTypeST++;
 									zip = addEntryZipFile(zip, seqNumberPictureListTypeST, picture.PicturePath, imgKey, carLicenseNo);
@@ -442,7 +442,7 @@ namespace MideFen.Business {
 
 					}
 				} catch {
-
+					throw;
 				}
 			}
 
