@@ -185,7 +185,7 @@ namespace MideFen.Business.Master
                     {
                         res.Result.Add(new APISurveyor
                         {
-                            AccId = "61E2257E-3681-465B-BE49-CD68494396B7",
+                            AccId = item.accId.ToString(),
                             Latitude = item.latitude,
                             Longitude = item.longitude,
                             IsWorking = taskLogci.CheckOnWorking(item.accId)
@@ -595,6 +595,7 @@ namespace MideFen.Business.Master
                     result.Message = "Please insert Username";
                 }
                 if (result.StatusCode.Equals("200")
+                    && string.IsNullOrEmpty(facebook)
                     && ((string.IsNullOrEmpty(user) || string.IsNullOrEmpty(pass))))
                 {
                     result.StatusCode = "405";
@@ -608,7 +609,7 @@ namespace MideFen.Business.Master
                     var repoAccPro = new Repository<AccountProfile>(this._context);
                     if (!string.IsNullOrEmpty(facebook))
                     {
-                        account = repoAccPro.Find(x => x.facebook_id == facebook).FirstOrDefault();
+                        account = repoAccPro.Find(x => x.facebook_id == facebook && x.isActive).FirstOrDefault();
                     }
                     else
                     {
@@ -700,7 +701,7 @@ namespace MideFen.Business.Master
                     return result;
                 }
                 var repoAccPro = new Repository<AccountProfile>(this._context);
-                var account = repoAccPro.Find(x => x.facebook_id == request.FacebookId).FirstOrDefault();
+                var account = repoAccPro.Find(x => x.facebook_id == request.FacebookId && x.isActive).FirstOrDefault();
 
                 if (account != null)
                 {
@@ -924,10 +925,14 @@ namespace MideFen.Business.Master
             {
                 int passLegth = 6;
                 string password = RandomPassword.Generate(passLegth);
+                AccountProfile acc = getAccountProfileById(uuid);
+                if (acc != null && string.IsNullOrEmpty(acc.email))
+                {
+                    throw new Exception("Email User not found !!!");
+                }
                 result = ChangePassword(uuid, password);
                 if (result.StatusCode.Equals("200"))
                 {
-                    AccountProfile acc = getAccountProfileById(uuid);
                     int port = 0;
                     int.TryParse(Configurator.MailPort, out port);
                     bool enableSSL = true;
@@ -1091,6 +1096,7 @@ namespace MideFen.Business.Master
                                     ,CONVERT(varchar(10),(sum(DATEDIFF(minute,start_date,end_Date)) % 60)) as MinuteOnline
                                     from [dbo].[Online_Log] O
                                     where  DATEPART(MM, O.update_date) = DATEPART(MM, GETDATE())
+                                    and DATEPART(YYYY, O.update_date) = DATEPART(YYYY, GETDATE())
                                     and O.acc_id= @acc_id
                                     group by O.acc_id ";
             var queryResult = _context.Database.SqlQuery<APIAccountInfoTimeOnline>(sql, new System.Data.SqlClient.SqlParameter("acc_id", accId));
