@@ -131,9 +131,9 @@ namespace MideFen.Business.Master
                 // (matching company, no department list), or its department list contains the
                 // account's dev_id, or its topic is "news".
                 whereQueryDepPath = whereQueryDepPath.Or(t => ((t.CompanyId == account.com_id) && (string.IsNullOrEmpty(t.DepId))));
-                // Contains is a substring test on the comma list, so dev_id "1" also matches a
-                // list holding "12".
-                whereQueryDepPath = whereQueryDepPath.Or(t => (t.DepId.Contains(account.dev_id)));
+                // The comma list and dev_id are both wrapped in commas, so dev_id "1" matches only
+                // a whole "1" entry and not a list holding "12".
+                whereQueryDepPath = whereQueryDepPath.Or(t => (("," + t.DepId + ",").Contains("," + account.dev_id + ",")));
                 whereQueryDepPath = whereQueryDepPath.Or(t => (t.Topic=="news"));
                 query = query.Where(whereQueryDepPath);
 
@@ -192,15 +192,18 @@ namespace MideFen.Business.Master
                         obj.UpdateDate = DateTime.Now;
                         repository.Add(obj);
 
-                        // The content URL is built from the highest existing Id plus one, before
-                        // SaveChanges assigns the real key. If the max Id is 41, the URL ends in
-                        // "/42". An empty table gives "/1". This loads every announcement row to
-                        // find that maximum.
+                        // A provisional content URL is built from the highest existing Id plus one,
+                        // then replaced with the real key once SaveChanges assigns it. This loads
+                        // every announcement row to find that maximum.
                         var announ = GetAnnouncement();
 
                         var id = announ.Count() > 0 ? announ.Max(t => t.Id) : 0;
 
                         obj.ContentUrl = Configurator.Host + "Announcement/AnnouncementNews/" + (id + 1);
+
+                        repository.SaveChanges();
+
+                        obj.ContentUrl = Configurator.Host + "Announcement/AnnouncementNews/" + obj.Id;
 
                         repository.SaveChanges();
                     }
@@ -568,7 +571,7 @@ namespace MideFen.Business.Master
 
                 Expression<Func<Announcement, bool>> whereQueryDepPath = ExpressionBuilder.False<Announcement>();
                 whereQueryDepPath = whereQueryDepPath.Or(t => ((t.CompanyId == account.com_id) && (string.IsNullOrEmpty(t.DepId))));
-                whereQueryDepPath = whereQueryDepPath.Or(t => (t.DepId.Contains(account.dev_id)));
+                whereQueryDepPath = whereQueryDepPath.Or(t => (("," + t.DepId + ",").Contains("," + account.dev_id + ",")));
                 whereQueryDepPath = whereQueryDepPath.Or(t => (t.Topic == "news"));
                 query = query.Where(whereQueryDepPath);
 
