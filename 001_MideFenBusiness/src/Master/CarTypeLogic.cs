@@ -106,7 +106,7 @@ namespace MideFen.Business.Master
             else
             {
                 // Unlike the full sync, this branch does not filter IsActive, so a changed row
-                // with a null IsActive makes .Value throw.
+                // with a null IsActive is sent as inactive.
                 return data
                     .Where(x => (x.UpdateDate ?? x.CreateDate) > lastSyncedDateTime.Value)
                     .OrderBy(x => x.UpdateDate ?? x.CreateDate)
@@ -115,7 +115,7 @@ namespace MideFen.Business.Master
                          CapacityCode = t.CapacityCode,
                          CapacityName = t.CapacityName,
                          CapacitySubCode = t.CapacitySubCode,
-                         isActive = t.IsActive.Value,
+                         isActive = t.IsActive == true,
                          Sort = t.Sort.HasValue ? t.Sort.Value : 99
                      })
                      .ToList();
