@@ -39,8 +39,8 @@ namespace MideFen.Business.Master
         }
 
         /// <summary>
-        /// With no sync time every active type is returned unsorted; with one, only active types
-        /// changed strictly after it are returned, oldest change first.
+        /// With no sync time every active type is returned unsorted; with one, every type
+        /// changed strictly after it is returned, inactive ones included, oldest change first.
         /// </summary>
         public List<SyncLicenseCardType> GetLicenseCardTypes(DateTime? lastSyncedDateTime)
         {
@@ -59,9 +59,9 @@ namespace MideFen.Business.Master
             }
             else
             {
-                // Types deactivated since the last sync are filtered out, so the app is never told
+                // Types deactivated since the last sync are included, so the app is told
                 // they became inactive.
-                return repo.GetQuery().Where(x => (x.UpdateDate ?? x.CreateDate) > lastSyncedDateTime.Value && x.IsActive == true)
+                return repo.GetQuery().Where(x => (x.UpdateDate ?? x.CreateDate) > lastSyncedDateTime.Value)
                         .OrderBy(x => x.UpdateDate ?? x.CreateDate)
                         .Select(t => new SyncLicenseCardType()
                         {
