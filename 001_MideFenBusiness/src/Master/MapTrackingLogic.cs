@@ -71,10 +71,10 @@ namespace MideFen.Business.Master
                     var whereSearchClause = ExpressionBuilder.False<MapTrackingModel>();
                     whereSearchClause = whereSearchClause.Or(p => param.Search.Value == null);
                     // Name, phone and department are matched case-insensitively as substrings; a
-                    // null in any of these fields throws, which ends up in the catch below.
-                    whereSearchClause = whereSearchClause.Or(p => p.SurveyName.ToLower().Contains(param.Search.Value.ToString().ToLower()));
-                    whereSearchClause = whereSearchClause.Or(p => p.Tel.ToLower().Contains(param.Search.Value.ToString().ToLower()));
-                    whereSearchClause = whereSearchClause.Or(p => p.DepName.ToLower().Contains(param.Search.Value.ToString().ToLower()));
+                    // null in any of these fields is treated as empty.
+                    whereSearchClause = whereSearchClause.Or(p => (p.SurveyName ?? "").ToLower().Contains(param.Search.Value.ToString().ToLower()));
+                    whereSearchClause = whereSearchClause.Or(p => (p.Tel ?? "").ToLower().Contains(param.Search.Value.ToString().ToLower()));
+                    whereSearchClause = whereSearchClause.Or(p => (p.DepName ?? "").ToLower().Contains(param.Search.Value.ToString().ToLower()));
 
                     whereSeachClause = whereSeachClause.And(whereSearchClause);
                 }
@@ -100,10 +100,9 @@ namespace MideFen.Business.Master
 
                 int recordsTotal = Result.rowCount;
 
-                // Online is counted only in the returned rows, while offline is worked out from
-                // rowCount. Example: rowCount 50 and 10 rows on this page with 6 online gives
-                // online 6 and offline 44.
-                int online = List.Where(t=> t.IsAvailable == true).Count();
+                // Online is counted over all filtered rows, not only this page, and offline is
+                // worked out from rowCount.
+                int online = data.Where(whereSeachClause).Count(t => t.IsAvailable == true);
 
                 int offline = recordsTotal - online;
 
