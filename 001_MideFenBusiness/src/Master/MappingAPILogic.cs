@@ -31,15 +31,17 @@ namespace MideFen.Business.Master
         public List<AccidentLocation> GetAccidentLocation(AccidentLocationSearch model)
         {
             List<AccidentLocation> result = new List<AccidentLocation>();
-            // Any failure in the procedure call is swallowed, so callers get an empty list and
-            // cannot tell a failed lookup from a range with no accidents.
+            // Any failure in the procedure call is passed on to the caller, so an empty list
+            // only ever means a range with no accidents.
             try
             {
                 var query = _context.Proc_GetAccidentLocation(model.StartDate, model.EndDate, model.StartTime, model.EndTime);
                 result = query.ToList();
             }
             catch (Exception ex)
-            { }
+            {
+                throw;
+            }
             return result;
         }
     }
