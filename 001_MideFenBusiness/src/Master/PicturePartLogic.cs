@@ -76,7 +76,7 @@ namespace MideFen.Business.Master
                 // The comparison is strict, so a row stamped exactly at lastSyncedDateTime is not
                 // returned again. Rows come oldest change first rather than in display order.
                 return repo.GetQuery()
-                    .Where(x => (x.updateDate ?? x.createDate) > lastSyncedDateTime.Value && x.IsActive==true && x.PicturePartGroup == DamageGroupName)
+                    .Where(x => (x.updateDate ?? x.createDate) > lastSyncedDateTime.Value && x.PicturePartGroup == DamageGroupName)
                     .Where(predicate)
                     .OrderBy(x => (x.updateDate ?? x.createDate))
                     .Select(t => new SyncDamagePart()
@@ -158,7 +158,7 @@ namespace MideFen.Business.Master
             else // data update
             {
                 return repo.GetQuery()
-                    .Where(x => (x.updateDate ?? x.createDate) > lastSyncedDateTime.Value && x.IsActive == true && x.PicturePartGroup == AccessoryGroupName)
+                    .Where(x => (x.updateDate ?? x.createDate) > lastSyncedDateTime.Value && x.PicturePartGroup == AccessoryGroupName)
                     .OrderBy(x => (x.updateDate ?? x.createDate))
                     .Select(t => new SyncAccessoryPart()
                     {
