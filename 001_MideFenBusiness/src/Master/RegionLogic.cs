@@ -68,7 +68,7 @@ namespace MideFen.Business.Master
             }
             provice = provice
 
-               .Where(t => t.isActive == true && t.isAddress.Value == true)
+               .Where(t => t.isActive == true && t.isAddress == true)
                .OrderByDescending(s => s.sort)
                .ThenBy(s => s.provinceName, StringComparer.Create(new System.Globalization.CultureInfo("th-TH"), false)).ToList() ?? null;
 
@@ -83,7 +83,7 @@ namespace MideFen.Business.Master
             List<Province> provice = getAllProvice();
             provice = provice
 
-               .Where(t => t.isActive == true && t.isCarRegis.Value == true)
+               .Where(t => t.isActive == true && t.isCarRegis == true)
                .OrderByDescending(s => s.sort)
                .ThenBy(s => s.provinceName, StringComparer.Create(new System.Globalization.CultureInfo("th-TH"), false)).ToList() ?? null;
             return provice;
