@@ -914,10 +914,9 @@ namespace MideFen.Business.Master
             switch (rangeType)
             {
                 case "week":
-                    // The week starts on Sunday, counted from the current time of day, not from
-                    // midnight. Example: on a Wednesday at 10:00 it goes back 3 days to Sunday at
-                    // 10:00 and ends 7 days later, minus 1 second.
-                    startDate = dt.AddDays(-(int)dt.DayOfWeek);
+                    // The week starts on Sunday at midnight. Example: on a Wednesday at 10:00 it
+                    // goes back 3 days to Sunday at 00:00 and ends 7 days later, minus 1 second.
+                    startDate = dt.Date.AddDays(-(int)dt.DayOfWeek);
                     endDate = startDate.AddDays(7).AddSeconds(-1);
                     break;
                 case "month":
