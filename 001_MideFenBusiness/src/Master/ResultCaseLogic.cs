@@ -59,7 +59,7 @@ namespace MideFen.Business.Master
             if (!lastSyncedDateTime.HasValue)
                 return resultCases.Where(t => t.isActive).Select(t => new SyncResultCase { ResultCaseId = t.ResultCaseId, ResultCaseName = t.ResultCaseName, Sort = t.Sort, isActive = t.isActive }).ToList();
             else
-                return resultCases.Where(x => (x.updateDate ?? x.createDate) > lastSyncedDateTime.Value && x.isActive).OrderBy(x => x.updateDate ?? x.createDate).Select(t => new SyncResultCase { ResultCaseId = t.ResultCaseId, ResultCaseName = t.ResultCaseName, Sort = t.Sort, isActive = t.isActive }).ToList();
+                return resultCases.Where(x => (x.updateDate ?? x.createDate) > lastSyncedDateTime.Value).OrderBy(x => x.updateDate ?? x.createDate).Select(t => new SyncResultCase { ResultCaseId = t.ResultCaseId, ResultCaseName = t.ResultCaseName, Sort = t.Sort, isActive = t.isActive }).ToList();
         }
 
         #endregion
