@@ -76,9 +76,8 @@ namespace MideFen.Business.Master
         {
             List<ServiceRate> listServiceRate = new List<ServiceRate>();
             listServiceRate = GetServiceRateQuery(ProvinceCode, AmphurCode, DistrictCode);
-            // A null DistrictCode does not equal "", so this filter only runs when the district is
-            // exactly the empty string.
-            if (AmphurPrice && DistrictCode == "")
+            // This filter runs when the district is null or the empty string.
+            if (AmphurPrice && string.IsNullOrEmpty(DistrictCode))
             {
                 listServiceRate = listServiceRate.Where(t => t.DistrictCode == null || t.DistrictCode == "").ToList();
             }
@@ -134,11 +133,11 @@ namespace MideFen.Business.Master
                 {
                     Repository<ServiceRate> repo = new Repository<ServiceRate>(_context);
                     // The first lookup matches the codes as given; the second also requires a
-                    // district-free row when the district is "".
+                    // district-free row when the district is null or "".
                     ServiceRate serviceRate = GetServiceRate(obj.ProvinceCode, obj.AmphurCode, obj.DistrictCode).FirstOrDefault();
                     ServiceRate svRateDefault = GetServiceRate(obj.ProvinceCode, obj.AmphurCode, obj.DistrictCode, true).FirstOrDefault();
-                    // A new row is added only when neither lookup finds an existing rate.
-                    if (serviceRate == null && svRateDefault == null)
+                    // A new row is added only when the district-aware lookup finds no existing rate.
+                    if (svRateDefault == null)
                     {
                         obj.createBy = userName;
                         obj.createDate = System.DateTime.Now;
