@@ -224,10 +224,11 @@ namespace MideFen.Business.Master
                            validationError.PropertyName, validationError.ErrorMessage));
                     }
                 }
+                newTaskId = "";
             }
             catch (Exception) { throw; }
 
-            // Returns the generated id, or empty when the source task was not found.
+            // Returns the generated id, or empty when the source task was not found or not saved.
             return newTaskId;
         }
 
@@ -368,9 +369,8 @@ namespace MideFen.Business.Master
                     #endregion carInfo
 
                     #region  Inspection
-                    // The null goes on the source task, not the copy; the copy's Inspection is
-                    // never set, so it is saved without one.
-                    item.Inspection = null;
+                    // The copy is saved without an Inspection; the source task's is left as it is.
+                    item2.Inspection = null;
                     #endregion
 
                     repo.Add(item2);
@@ -405,6 +405,7 @@ namespace MideFen.Business.Master
                            validationError.PropertyName, validationError.ErrorMessage));
                     }
                 }
+                newTaskId = "";
             }
             catch (Exception) { throw; }
 
