@@ -157,11 +157,13 @@ namespace MideFen.Business.Master
             var enddate = param.GetSearchValueByColumnName("endDate");
 
             // With neither date given, both default to today, so an unfiltered dashboard shows
-            // only today's tasks. If only one is given, the other stays empty and ParseExact below
-            // throws.
-            if (string.IsNullOrEmpty(startdate) && string.IsNullOrEmpty(enddate))
+            // only today's tasks. If only one is given, the other defaults to today.
+            if (string.IsNullOrEmpty(startdate))
             {
                 startdate = DateTime.Now.ToString("dd/MM/yyyy");
+            }
+            if (string.IsNullOrEmpty(enddate))
+            {
                 enddate = DateTime.Now.ToString("dd/MM/yyyy");
             }
 
