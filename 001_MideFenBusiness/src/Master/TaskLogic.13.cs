@@ -426,7 +426,10 @@ namespace MideFen.Business.Master
                 taskModify.CarInfo.CarDriverLicenseCardIssuedDate = task.CarInfo.CarDriverLicenseCardIssuedDate;
                 taskModify.CarInfo.CarDriverLicenseCardExpireDate = task.CarInfo.CarDriverLicenseCardExpireDate;
 
-                    task.Na.SummaryDamageInsurerCar = apiCarInsurer.SummaryDamageInsurerCar;
+                    if (task.Na != null)
+                    {
+                        task.Na.SummaryDamageInsurerCar = apiCarInsurer.SummaryDamageInsurerCar;
+                    }
                     // A damage total of 50000 or more marks the task as heavy damage. A lower
                     // total never clears a flag already set.
                     if (apiCarInsurer.SummaryDamageInsurerCar >= 50000)
