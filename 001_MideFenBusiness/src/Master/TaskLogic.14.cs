@@ -106,6 +106,11 @@ namespace MideFen.Business.Master
                         }
 
                         c.SummaryDamageCar = apiCarParty.SummaryDamageCar;
+                        int maxHeavyDamage = 50000;
+                        if (apiCarParty.SummaryDamageCar >= maxHeavyDamage)
+                        {
+                            task.IsHeavyDamage = true;
+                        }
                         c.UpdateDate = DateTime.Now;
                         c.UpdateBy = userBy;
 
