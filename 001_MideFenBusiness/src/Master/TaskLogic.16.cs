@@ -248,9 +248,8 @@ namespace MideFen.Business.Master
 
                     if (carParty.CarPartyDamages != null)
                     {
-                        // The party's damage list is passed through as loaded, without an IsActive
-                        // filter at this level.
-                        apiCarPerton.CarPartyDamages = ConvertCarDamageToAPICarInsurerDamages(carParty.CarPartyDamages);
+                        // Only active party damages are sent, matching the insurer car path.
+                        apiCarPerton.CarPartyDamages = ConvertCarDamageToAPICarInsurerDamages(carParty.CarPartyDamages.Where(t => t.IsActive == true).ToList());
                     }
 
                     apiCarPerton.CarPartyDriver = ConvertCarPartyToAPICarInsurerDriver(carParty);
