@@ -29,7 +29,8 @@ namespace MideFen.Business.Master
             {
                 APITaskFullReportForTransferDataToThirdParty objinfo = new APITaskFullReportForTransferDataToThirdParty();
 
-                objinfo.CarActNo = objTask.CarInfo.actNo;
+                if (objTask.CarInfo != null)
+                    objinfo.CarActNo = objTask.CarInfo.actNo;
                 objinfo.CarBrand = objTask.CarInfo != null && objTask.CarInfo.carBrand != null ? new APICarBrand()
                 {
                     carBrandId = objTask.CarInfo.carBrand.carBrandId,
@@ -423,7 +424,7 @@ namespace MideFen.Business.Master
             objInfo.TaskId = taskData.taskId;
             // This stays null when the task has no Na record.
             objInfo.SummaryDamageInsurerCar = taskData.Na == null ? (double?)null : taskData.Na.SummaryDamageInsurerCar;
-            if (taskData.CarInfo.CarInsurerDamages != null)
+            if (taskData.CarInfo != null && taskData.CarInfo.CarInsurerDamages != null)
             {
                 // Only damages with IsActive set to true are sent; a null IsActive counts as
                 // inactive.
