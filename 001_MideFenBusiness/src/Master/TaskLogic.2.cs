@@ -32,13 +32,13 @@ namespace MideFen.Business.Master
             IQueryable<Task> queryable = repoTask.GetQuery();
             Expression<Func<Task, bool>> exp = ExpressionBuilder.True<Task>();
             Expression<Func<Task, bool>> baseWhereClaim = ExpressionBuilder.True<Task>();
+            Expression<Func<Task, bool>> expProcess = ExpressionBuilder.True<Task>();
             List<string> insIdIsUat = new List<string>();
             InsurerLogic logicInsurer = new InsurerLogic();
 
             if (auth != null && auth.Role.roleId != 1)
             {
-                string InsId = param.GetSearchValueByColumnName("InsId");
-                exp = exp.And(t => t.taskOwner.com_id == auth.com_id || t.assignComId == auth.com_id || t.IsSendToClaimdiApp == true || t.insId == InsId);
+                exp = exp.And(t => t.taskOwner.com_id == auth.com_id || t.assignComId == auth.com_id || t.IsSendToClaimdiApp == true);
             }
 
             if (auth != null && (surveyorRole_id.Contains(auth.Role.roleId) || (auth.Role.roleName.ToLower().IndexOf("surveyor") >= 0)))
@@ -125,7 +125,7 @@ namespace MideFen.Business.Master
                     groupId = groupIdInProcess;
                 else if (groupIdStr == "beginSubmit")
                 {
-                    exp = exp.And(p => p.IsSendInformationClaim != null && p.IsSendInformationClaim == true);
+                    expProcess = expProcess.And(p => p.IsSendInformationClaim != null && p.IsSendInformationClaim == true);
                     groupId = groupIdBeginSubmit;
                 }
                 else if (groupIdStr == "finishJob")
@@ -153,7 +153,7 @@ namespace MideFen.Business.Master
             }
 
             if (!groupId.Contains(0))
-                exp = exp.And(p => groupId.Contains(p.taskProcessId));
+                expProcess = expProcess.And(p => groupId.Contains(p.taskProcessId));
 
 
             var taskid = param.GetSearchValueByColumnName("taskId");
@@ -217,7 +217,7 @@ namespace MideFen.Business.Master
             //sorting
             SortingCriteria sorting = GetTaskSurveyBySortingCriteria(param);
             //data search            
-            var data = result.GetResultFuncOrderBy(param, queryable, exp, orderByFunc, sorting).Select(t => new TaskDataTables()
+            var data = result.GetResultFuncOrderBy(param, queryable, exp.And(expProcess), orderByFunc, sorting).Select(t => new TaskDataTables()
             {
                 taskId = t.taskId,
                 InsName = t.Insurers != null && !string.IsNullOrEmpty(t.Insurers.InsName) ? t.Insurers.InsName : "-",
