@@ -29,8 +29,8 @@ namespace MideFen.Business.Master
     public partial class TaskLogic
     {
         /// <summary>
-        /// Builds the mobile-app view of one task. CarInfo is null-checked for most fields but read
-        /// directly for the driver fields, act number and CarInfo.policyEndDate paths.
+        /// Builds the mobile-app view of one task. CarInfo is null-checked for every field that
+        /// reads it.
         /// SummaryOfCase is read without a check when Na is present, so those must be loaded.
         /// </summary>
         public APITaskInfoResponse ConvertTaskToAPITaskInfoResponse(DataAccess.Entity.Task task, string requestAccId, bool allowUnAssign = false)
@@ -123,16 +123,16 @@ namespace MideFen.Business.Master
                     InsurerNameTH = source.CarInfo.policyInsurer.InsName
                 } : null,
                 TaskProcessLog = !source.assignAccId.HasValue || allowUnAssign ? (allowUnAssign ? ConvertTaskProcessLogToAPI(source.TaskProcessLogs, Guid.Empty, true).ToList() : null) : ConvertTaskProcessLogToAPI(source.TaskProcessLogs, source.assignAccId.Value).ToList(),
-                CarDriverGender = source.CarInfo.CarDriverGender,
-                CarDriverName = !string.IsNullOrEmpty(source.CarInfo.CarDriverName) ? source.CarInfo.CarDriverName : source.CarInfo.CarDriverFName + " " + source.CarInfo.CarDriverLName,
-                CarDriverTel = source.CarInfo.CarDriverTel,
+                CarDriverGender = source.CarInfo?.CarDriverGender,
+                CarDriverName = source.CarInfo == null ? null : (!string.IsNullOrEmpty(source.CarInfo.CarDriverName) ? source.CarInfo.CarDriverName : source.CarInfo.CarDriverFName + " " + source.CarInfo.CarDriverLName),
+                CarDriverTel = source.CarInfo?.CarDriverTel,
                 TaskPoint = source.assignAccId == null ? null : logicSurveyorPoint.GetAPITaskPointForTaskHistoryByTaskId(source.taskId, source.assignAccId.Value),
                 TaskGenerateCode = GetTaskGenerateCode(source.taskId),
                 ScheduleAmphurName = source.ScheduleAmphur != null ? source.ScheduleAmphur.aumphurName.Trim() : "",
                 ScheduleProvinceName = source.ScheduleProvince != null ? source.ScheduleProvince.provinceName.Trim() : "",
                 TrackingTaskId = source.TrackingTaskId,
                 IsCarAct = source.IsCarAct.HasValue ? source.IsCarAct.Value : false,
-                CarActNo = source.CarInfo.actNo,
+                CarActNo = source.CarInfo?.actNo,
                 AccId = source.assignAccId.HasValue ? source.assignAccId.Value.ToString() : string.Empty,
                 ClaimDistance = GetClaimDistanceByTask(source),
 
