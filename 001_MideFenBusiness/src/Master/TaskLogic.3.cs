@@ -73,7 +73,7 @@ namespace MideFen.Business.Master
                 roleName = (t.Role != null) ? t.Role.roleName : "-",
                 isActive = (t.isActive) ? "ใช้งาน" : "ไม่ใช้งาน",
                 updateDate = t.updateDate.ToString(),
-                lastOnline = t.updateDate.Value.TimeAgo().ToString(),
+                lastOnline = t.updateDate.HasValue ? t.updateDate.Value.TimeAgo().ToString() : "-",
                 dev_id = t.dev_id
             }).ToList();
 
