@@ -32,9 +32,9 @@ namespace MideFen.Business.Master
             if (isCheckAccidentDate)
             {
                 // The new date is read with .Value once the old one is known to be non-null. When
-                // the new task has no accident date, the values differ, so the block is entered
-                // and the read throws.
+                // the new task has no accident date, the block is skipped.
                 if (oldTask.AccidentDate != null
+                && newTask.AccidentDate != null
                 && oldTask.AccidentDate != newTask.AccidentDate)
                 {
                     sb_old.Append("วันเวลาที่เกิดเหตุ : ");
