@@ -187,6 +187,7 @@ namespace MideFen.Business.Master
 
             // PageIndex is zero-based while page is one-based.
             PagingCriteria p = new PagingCriteria() { PageIndex = page - 1, PageSize = size };
+            response.total_record = _context.Proc_GetTasks_Surveyor(AccId, TaskTypeId, TaskProcessId, Latitude, Longitude, LastSyncedDateTime).Count();
             if (size * page > response.total_record)
             {
                 response.next_page = page;
