@@ -47,7 +47,7 @@ namespace MideFen.Business.Master
             // The full load returns active rows unordered. With a time, a row's change time is
             // UpdateDate, or CreateDate if it was never updated. Rows come oldest change first, so
             // the last item holds the newest change time. A row made inactive since the last sync
-            // is not returned.
+            // is returned with isActive false.
             if (lastSyncedDateTime == null)
                 return repo.GetQuery().Where(t => t.IsActive == true)
                         .Select(t => new SyncWoundedAccidentType
@@ -59,7 +59,7 @@ namespace MideFen.Business.Master
                         }).ToList();
             else
                 return repo.GetQuery()
-                        .Where(x => (x.UpdateDate ?? x.CreateDate) > lastSyncedDateTime && x.IsActive == true).OrderBy(x => x.UpdateDate ?? x.CreateDate)
+                        .Where(x => (x.UpdateDate ?? x.CreateDate) > lastSyncedDateTime).OrderBy(x => x.UpdateDate ?? x.CreateDate)
                         .Select(t => new SyncWoundedAccidentType
                         {
                             SyncWoundedAccidentTypeId = t.WoundedAccidentTypeId,
