@@ -95,7 +95,7 @@ namespace MideFen.Business
 
                 var repo = new Repository<TemplateNaResult>(_context);
                 var rt = repo.GetQuery().Where(t => t.ID == templateID && t.isActive == true).FirstOrDefault();
-                var template = rt.TemplateFormat;
+                var template = rt != null ? rt.TemplateFormat : null;
 
                 if (template != null)
                 {
