@@ -30,11 +30,11 @@ namespace MideFen.Business
                 foreach (Task t in lstResult)
                 {
                     DateTime dt = t.scheduleDate.HasValue ? t.scheduleDate.Value : dtNow;
-                    // The cast truncates toward zero, so any schedule from one to just under two
-                    // days after today counts as "tomorrow". For example, a task scheduled
-                    // tomorrow at 15:00 gives 1.625 days, which becomes 1. A missing scheduleDate
-                    // gives 0, so that task is never held here.
-                    if ((int)(dt - dtNow).TotalDays == 1 && t.taskProcessId == 1001)
+                    // Process 1001 tasks scheduled a day or more after today are held here; the
+                    // second pass notifies them the day before. The cast truncates toward zero, so
+                    // a task scheduled tomorrow at 15:00 gives 1.625 days, which becomes 1. A
+                    // missing scheduleDate gives 0, so that task is never held here.
+                    if ((int)(dt - dtNow).TotalDays >= 1 && t.taskProcessId == 1001)
                     {
                     }
                     else

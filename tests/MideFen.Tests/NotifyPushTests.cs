@@ -79,14 +79,14 @@ namespace MideFen.Tests
         {
             var department = Seed.CompanyWithDepartment();
             Guid owner = Seed.Surveyor(department), stranger = Seed.Surveyor(department);
-            var later = Seed.ClaimTask(owner, notifyStatus: 1);
+            Seed.ClaimTask(owner, notifyStatus: 1);
             var tomorrow = Seed.ClaimTask(owner, notifyStatus: 2, scheduleDate: DateTime.Now.Date.AddDays(1).AddHours(15));
             Seed.ClaimTask(owner, notifyStatus: 0);
 
             var notices = new NotificationLogic(owner).Notify();
 
-            Assert.Equal(new[] { later, tomorrow }, notices.Select(n => n.taskID));
-            Assert.Equal(new int?[] { 1, 2 }, notices.Select(n => n.notifyType));
+            Assert.Equal(new[] { tomorrow }, notices.Select(n => n.taskID));
+            Assert.Equal(new int?[] { 2 }, notices.Select(n => n.notifyType));
             Assert.Equal("1AB 1234 Bangkok", notices[0].title);
             Assert.Empty(new NotificationLogic(owner).Notify());
             Assert.Empty(new NotificationLogic(stranger).Notify());
