@@ -181,10 +181,10 @@ namespace MideFen.Business.Utility
                     }
                     PushData.Type = PushType;
                     PushData.TotalAssign = TotalAssign;
-                    PushData.TaskActionId = tmp.taskActionId;
-                    string TaskActionName = tmp.taskAction.taskActionName;
+                    PushData.TaskActionId = tmp != null ? tmp.taskActionId : 0;
+                    string TaskActionName = tmp != null && tmp.taskAction != null ? tmp.taskAction.taskActionName : "";
                     PushData.TaskActionName = TaskActionName;
-                    PushData.SchedulePlace = tmp.schedulePlance;
+                    PushData.SchedulePlace = tmp != null ? tmp.schedulePlance : null;
                     PushNotification gc = new PushNotification();
                     string NotifyType = PushType.ToString();
                     gc.Badge = Badge;
@@ -290,10 +290,10 @@ namespace MideFen.Business.Utility
                         }
                     }
                     model.TotalAssign = TotalAssign;
-                    model.TaskActionId = tmp.taskActionId;
-                    string TaskActionName = tmp.taskAction.taskActionName;
+                    model.TaskActionId = tmp != null ? tmp.taskActionId : 0;
+                    string TaskActionName = tmp != null && tmp.taskAction != null ? tmp.taskAction.taskActionName : "";
                     model.TaskActionName = TaskActionName;
-                    model.SchedulePlace = tmp.schedulePlance;
+                    model.SchedulePlace = tmp != null ? tmp.schedulePlance : null;
                     // Type is fixed to AutoAssign here, and the multicast send reads it for tType.
                     model.Type = FCMNotification.EPushType.AutoAssign;
                     System.Threading.Tasks.Task.Run(() =>
