@@ -31,7 +31,8 @@ namespace MideFen.Business.Utility
                     // re-connect
                     try
                     {
-                        _client.Disconnect();
+                        try { _client.Disconnect(); }
+                        catch (Exception dex) { logger.Warn("disconnect MQTTNotification", dex); }
                         _client = new MqttClient(MqttBrokerAddress, MqttPort, false, MqttSslProtocols.None, null, null);
                         _client.Connect(clientId, UserName, Password);
                     }
