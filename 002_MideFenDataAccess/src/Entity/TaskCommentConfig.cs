@@ -30,10 +30,11 @@ namespace MideFen.DataAccess.Entity
             this.HasRequired(t => t.account)
                .WithMany()
                .HasForeignKey(f => f.accId);
-            // One-to-zero-or-one: the TaskReasons row shares this comment's key, so it cannot
-            // exist without the comment.
+            // Optional: a comment may point to one TaskReasons row through ReasonId, and
+            // a TaskReasons row may be used by many comments.
             this.HasOptional(t => t.TaskReasons)
-             .WithRequired();
+             .WithMany()
+             .HasForeignKey(f => f.ReasonId);
             
             this.HasKey(t => t.comment_Id);
         }
