@@ -892,7 +892,7 @@ namespace MideFen.DataAccess
             // two such comments share that timestamp, both join and the task appears twice.
             // CancelBy and CancelDate fall back to the task's update fields when no comment
             // exists.
-            string query = @" SELECT t.task_id as TaskId,car_regis as CarRegis,P.PROVINCE_NAME as CarProvince,Ins_name as InsName,schedule_plance as SchedulePlance,isnull(comment_desc,'') as CommentDesc,isnull(tc.create_by,t.update_by) as CreateBy ,t.create_by as CancelBy, isnull(tc.create_date,t.update_date) as CancelDate, t.create_date as CreateDate,tt.task_type_name as TaskTypeName
+            string query = @" SELECT t.task_id as TaskId,car_regis as CarRegis,P.PROVINCE_NAME as CarProvince,Ins_name as InsName,schedule_plance as SchedulePlance,isnull(comment_desc,'') as CommentDesc,t.create_by as CreateBy ,isnull(tc.create_by,t.update_by) as CancelBy, isnull(tc.create_date,t.update_date) as CancelDate, t.create_date as CreateDate,tt.task_type_name as TaskTypeName
                                                      FROM task t join CarInfo c on t.task_id= c.task_id
 						                                            left join
 						                                            (select * from TaskComment a where  comment_type_id=2 and create_date =(
