@@ -43,6 +43,8 @@ namespace MideFen.DataAccess.Object
         {
             Task t = (Task)obj;
             string s = t.taskId;
+            this.obj = obj;
+            this.AccountProfile = AccountProfile;
         }
     }
     /// <summary>
