@@ -87,8 +87,8 @@ namespace MideFen.DataAccess.SurveyorPointEntity
             this.HasRequired(mp => mp.LevelOfMember)
                 .WithMany()
                 .HasForeignKey(f => f.LevelOfMemberID);
-            // Configured as required while its key LevelOfMemberIDINS is a nullable int.
-            this.HasRequired(mp => mp.LevelOfMemberINS)
+            // Configured as optional since its key LevelOfMemberIDINS is a nullable int.
+            this.HasOptional(mp => mp.LevelOfMemberINS)
                 .WithMany()
                 .HasForeignKey(f => f.LevelOfMemberIDINS);
             // Task points link to their month through PointOfMonthID, which is a nullable int on
