@@ -27,9 +27,9 @@ namespace MideFen.Business.Master
         }
 
         /// <summary>
-        /// A null time returns every active province in cache order. Otherwise it returns only
-        /// active rows created or updated strictly after that time, oldest change first, so a
-        /// client can resume from the last row it received.
+        /// A null time returns every active province in cache order. Otherwise it returns every
+        /// row created or updated strictly after that time, inactive ones included, oldest change
+        /// first, so a client can resume from the last row it received.
         /// </summary>
         public List<SyncProvince> GetProvinces(DateTime? lastSyncedDateTime)
         {
@@ -51,7 +51,7 @@ namespace MideFen.Business.Master
                         isCarRegis = t.isCarRegis != null ? t.isCarRegis.Value : false
                     }).ToList();
             else
-                return provinces.Where(x => (x.updateDate ?? x.createDate) > lastSyncedDateTime.Value && x.isActive == true).OrderBy(x => (x.updateDate ?? x.createDate))
+                return provinces.Where(x => (x.updateDate ?? x.createDate) > lastSyncedDateTime.Value).OrderBy(x => (x.updateDate ?? x.createDate))
                     .Select(t => new SyncProvince
                     {
                         ProvinceCode = t.provinceCode,

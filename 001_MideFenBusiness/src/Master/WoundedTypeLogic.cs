@@ -53,9 +53,9 @@ namespace MideFen.Business.Master
 
 
         /// <summary>
-        /// Sync from the cache. A null time gives all active rows. Otherwise it gives active rows
+        /// Sync from the cache. A null time gives all active rows. Otherwise it gives every row
         /// changed after that time, oldest first, where the change time is UpdateDate or else
-        /// CreateDate. Rows made inactive are not returned. A null TypeUse is sent as 0.
+        /// CreateDate. Rows made inactive are returned with isActive false. A null TypeUse is sent as 0.
         /// </summary>
         public List<SyncWoundedType> GetWoundedTypes(DateTime? lastSyncedDateTime)
         {
@@ -73,7 +73,7 @@ namespace MideFen.Business.Master
                         }).ToList();
             else
                 return lst
-                        .Where(x => (x.UpdateDate ?? x.CreateDate) > lastSyncedDateTime && x.IsActive)
+                        .Where(x => (x.UpdateDate ?? x.CreateDate) > lastSyncedDateTime)
                         .OrderBy(x => x.UpdateDate ?? x.CreateDate)
                         .Select(t => new SyncWoundedType
                         {
