@@ -30,6 +30,16 @@ namespace MideFen.Tests
             Assert.Equal(signUp.Result.AccId, signIn.Result.accid);
             Assert.Equal("403", new AccountProfileLogic().signInByFacebookId(new APISigninByFacebook { FacebookId = "fb-2" }).StatusCode);
             Assert.Equal("405", new AccountProfileLogic().signInByFacebookId(new APISigninByFacebook()).StatusCode);
+            Assert.Equal(signUp.Result.AccId, new AccountProfileLogic().signIn(facebook: "fb-1").Result.AccId.ToString());
+
+            // A deactivated account no longer signs in with its Facebook id.
+            using (var context = new MyContext())
+            {
+                new Repository<AccountProfile>(context).Find(a => a.facebook_id == "fb-1").Single().isActive = false;
+                context.SaveChanges();
+            }
+            Assert.Equal("403", new AccountProfileLogic().signInByFacebookId(new APISigninByFacebook { FacebookId = "fb-1" }).StatusCode);
+            Assert.Equal("403", new AccountProfileLogic().signIn(facebook: "fb-1").StatusCode);
         }
 
         [Fact]
@@ -93,6 +103,7 @@ namespace MideFen.Tests
             {
                 new Repository<AppSecret>(context).Add(new AppSecret { user_key = "user", app_id = "app", password = "pw", isCreate = true });
                 new Repository<AppSecret>(context).Add(new AppSecret { user_key = "fixed", app_id = "app", password = "pw", isCreate = false, user_secret = "fixed-secret" });
+                new Repository<AppSecret>(context).Add(new AppSecret { user_key = "second", app_id = "app", password = "pw", isCreate = true });
                 context.SaveChanges();
             }
 
@@ -102,6 +113,10 @@ namespace MideFen.Tests
             Assert.False(new AuthenToken().VerifyToken("other"));
             Assert.Equal(created.Result, new AuthenToken().GetToken("user", "app", "pw").Result);
             Assert.Equal("fixed-secret", new AuthenToken().GetToken("fixed", "app", "pw").Result);
+            // Another user gets a token of its own, not the one created last.
+            var second = new AuthenToken().GetToken("second", "app", "pw").Result;
+            Assert.NotEqual(created.Result, second);
+            Assert.True(new AuthenToken().VerifyToken(second));
 
             Assert.Null(new AuthenToken().CreateToken("user", "app", "wrong").Result);
             Assert.Equal("401", new AuthenToken().GetToken("user", "app", "wrong").StatusCode);

@@ -82,6 +82,11 @@ namespace MideFen.Tests
             Assert.Equal(configId, new ServiceRateLogic().GetServiceRateByProvinceCodeIsActive("10").ConfigId);
             Assert.Null(new ServiceRateLogic().GetServiceRateByProvinceCodeIsActive("50"));
 
+            // An amphur-level rate with no district is added beside the district-level one, not written over it.
+            Assert.True(new ServiceRateLogic().saveServiceRate(new ServiceRate { ProvinceCode = "10", AmphurCode = "1001", InsurerRate = 350, SurveyorRate = 250, ConfigId = configId }, admin).Result.Success);
+            Assert.Equal(500, new ServiceRateLogic().GetServiceRate("10", "1001", "100101").Single().InsurerRate);
+            Assert.Equal(350, new ServiceRateLogic().GetServiceRate("10", "1001", null, true).Single().InsurerRate);
+
         }
 
         [Fact]

@@ -89,6 +89,7 @@ namespace MideFen.Tests
             var ofDepartment = Save("Department", Guid.NewGuid(), "X1," + department.deptId, topic: "dep");
             var forEveryone = Save("Everyone", topic: "news");
             Save("Other company", Guid.NewGuid(), topic: "other");
+            Save("Other department", Guid.NewGuid(), department.deptId + "2", topic: "dep");
             Save("Not sent", department.company.comId, topic: "company", isSend: false);
             Save("Not due", department.company.comId, topic: "company", sendInDays: 1);
 

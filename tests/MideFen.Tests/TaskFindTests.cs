@@ -118,6 +118,10 @@ namespace MideFen.Tests
             Assert.Equal(1, result.fillTask);
             var manager = new Authentication { acc_id = owner.acc_id, com_id = owner.com_id, Role = new Role { roleId = 2, roleName = "Manager" } };
             Assert.Equal(2, new TaskLogic().GetTaskSurveyByCondition(Grid("createDate", DTOrderDir.DESC, "TaskProcessId", "all"), manager).recordsTotal);
+            // A manager of another company sees none of them, whichever insurer is searched for.
+            var stranger = Seed.Account("Stranger", true);
+            var outsider = new Authentication { acc_id = stranger.acc_id, com_id = stranger.com_id, Role = new Role { roleId = 2, roleName = "Manager" } };
+            Assert.Equal(0, new TaskLogic().GetTaskSurveyByCondition(Grid("createDate", DTOrderDir.DESC, "TaskProcessId", "all", "InsId", insId), outsider).recordsTotal);
         }
 
         [Fact]
