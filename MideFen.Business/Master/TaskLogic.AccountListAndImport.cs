@@ -106,7 +106,7 @@ namespace MideFen.Business.Master
                     // SingleOrDefault gives null when no company matches, so the first GetNewID
                     // call would throw and the whole import is rolled back.
                     var _company = new CompanyLogic(_context).getCompany(authen.com_id, true).SingleOrDefault();
-                    TaskProcessLogic _taskLogic = new TaskProcessLogic(_context);
+                    TaskProcessLogic _taskProcessLogic = new TaskProcessLogic(_context);
                     foreach (var task in obj)
                     {
                         // Generate Running ID
@@ -126,7 +126,7 @@ namespace MideFen.Business.Master
                         taskLog.taskProcessId = task.taskProcessId;
                         // The log is created through the same context inside the open transaction,
                         // so a later failure rolls it back along with the tasks.
-                        var resultAddProcessLog = _taskLogic.CreateTaskProcessLog(taskLog);
+                        var resultAddProcessLog = _taskProcessLogic.CreateTaskProcessLog(taskLog);
 
                         // Add Task
                         _repTask.Add(task);

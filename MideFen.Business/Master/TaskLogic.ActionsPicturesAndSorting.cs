@@ -329,11 +329,11 @@ namespace MideFen.Business.Master
         {
             // Returns null, not an empty criteria, when param.Order has no entries; callers must
             // check for null before applying the sort.
-            SortingCriteria strCriteria = null;
+            SortingCriteria sortingCriteria = null;
             //Sorting
             if (param.Order.Count() > 0)
             {
-                strCriteria = new Library.SortingCriteria();
+                sortingCriteria = new Library.SortingCriteria();
                 foreach (var aOrder in param.Order)
                 {
                     string sortOrder = param.SortOrder;
@@ -342,37 +342,37 @@ namespace MideFen.Business.Master
                     // two. Direction is descending only when the Dir text contains "DESC".
                     if (aOrder.Column == 16) sortOrder = "notifyStatus";
                     else if (aOrder.Column == 4) sortOrder = "scheduleDate";
-                    strCriteria.Add(new Library.SortBy()
+                    sortingCriteria.Add(new Library.SortBy()
                     {
                         Name = sortOrder,
                         Direction = aOrder.Dir.ToString().Contains("DESC") ? Library.SortDirection.Descending : Library.SortDirection.Ascending
                     });
                 }
             }
-            return strCriteria;
+            return sortingCriteria;
         }
 
         public SortingCriteria GetTaskSurveyBySortingCriteria(Library.Datatables.DTParameters param)
         {
-            SortingCriteria strCriteria = null;
+            SortingCriteria sortingCriteria = null;
             //Sorting
             if (param.Order.Count() > 0)
             {
-                strCriteria = new Library.SortingCriteria();
+                sortingCriteria = new Library.SortingCriteria();
                 foreach (var aOrder in param.Order)
                 {
                     string sortOrder = param.SortOrder;
                     if (aOrder.Column == 20) sortOrder = "IsHeavyDamage";
                     else if (aOrder.Column == 8) sortOrder = "createDate";
                     else if (aOrder.Column == 22) sortOrder = "IsCarAct";
-                    strCriteria.Add(new Library.SortBy()
+                    sortingCriteria.Add(new Library.SortBy()
                     {
                         Name = sortOrder,
                         Direction = aOrder.Dir.ToString().Contains("DESC") ? Library.SortDirection.Descending : Library.SortDirection.Ascending
                     });
                 }
             }
-            return strCriteria;
+            return sortingCriteria;
         }
     }
 }

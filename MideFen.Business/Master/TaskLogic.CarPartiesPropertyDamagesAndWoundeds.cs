@@ -24,8 +24,8 @@ namespace MideFen.Business.Master
             try
             {
 
-                AccountProfile a = new AccountProfileLogic(_context).getAccountProfileById(accId);
-                String userBy = a.first_name + " " + a.last_name;
+                AccountProfile accountProfile = new AccountProfileLogic(_context).getAccountProfileById(accId);
+                String userBy = accountProfile.first_name + " " + accountProfile.last_name;
 
                 Repository<Task> repo = new Repository<Task>(_context);
                 Task task = repo.Find(t => t.taskId == apiCarParty.TaskId).FirstOrDefault();
@@ -81,8 +81,8 @@ namespace MideFen.Business.Master
                     else
                     {
                         Guid carPartyId = Guid.Parse(apiCarParty.CarPartyId);
-                        CarParty c = task.CarParties.Where(t => t.CarPartyId == carPartyId).First();
-                        c = ConvertAPICarToCarParty(c, apiCarParty.CarPartyInfo, apiCarParty.CarPartyDriver);
+                        CarParty existingCarParty = task.CarParties.Where(t => t.CarPartyId == carPartyId).First();
+                        existingCarParty = ConvertAPICarToCarParty(existingCarParty, apiCarParty.CarPartyInfo, apiCarParty.CarPartyDriver);
 
                         if (apiCarParty.CarPartyDamages != null)
                         {
@@ -90,7 +90,7 @@ namespace MideFen.Business.Master
                             {
                                 if (ca.CarDamageId == 0)
                                 {
-                                    c.CarPartyDamages.Add(new CarDamage()
+                                    existingCarParty.CarPartyDamages.Add(new CarDamage()
                                     {
                                         PicturePartId = ca.DamagePart.PicturePartId,
                                         DamageLevelCode = ca.DamageLevel.DamageLevelCode,
@@ -105,14 +105,14 @@ namespace MideFen.Business.Master
                             }
                         }
 
-                        c.SummaryDamageCar = apiCarParty.SummaryDamageCar;
+                        existingCarParty.SummaryDamageCar = apiCarParty.SummaryDamageCar;
                         int maxHeavyDamage = 50000;
                         if (apiCarParty.SummaryDamageCar >= maxHeavyDamage)
                         {
                             task.IsHeavyDamage = true;
                         }
-                        c.UpdateDate = DateTime.Now;
-                        c.UpdateBy = userBy;
+                        existingCarParty.UpdateDate = DateTime.Now;
+                        existingCarParty.UpdateBy = userBy;
 
 
                         task.updateDate = DateTime.Now;
@@ -169,8 +169,8 @@ namespace MideFen.Business.Master
             {
                 Repository<CarParty> repo = new Repository<CarParty>(_context);
 
-                AccountProfile a = new AccountProfileLogic(_context).getAccountProfileById(accId);
-                String userBy = a.first_name + " " + a.last_name;
+                AccountProfile accountProfile = new AccountProfileLogic(_context).getAccountProfileById(accId);
+                String userBy = accountProfile.first_name + " " + accountProfile.last_name;
 
                 CarParty carParty = repo.Find(t => t.CarPartyId.Equals(new Guid(carPartyId)) && t.IsActive).FirstOrDefault();
                 if (carParty != null)
@@ -207,49 +207,49 @@ namespace MideFen.Business.Master
         /// </summary>
         public BaseResult<APIPropertyDamages> GetPropertyDamages(String taskId)
         {
-            BaseResult<APIPropertyDamages> r = new BaseResult<APIPropertyDamages>();
+            BaseResult<APIPropertyDamages> result = new BaseResult<APIPropertyDamages>();
             Repository<Task> repo = new Repository<Task>(_context);
             var txQuery = repo.GetQuery().Where(t => t.taskId == taskId);
             Task task = txQuery.SingleOrDefault();
             if (task != null)
             {
-                r.Result = new APIPropertyDamages();
-                r.Result.PropertyDamages = ConvertTaskToAPIPropertyDamages(task);
+                result.Result = new APIPropertyDamages();
+                result.Result.PropertyDamages = ConvertTaskToAPIPropertyDamages(task);
             }
             else
             {
-                r.StatusCode = "403";
-                r.Message = "ไม่พบข้อมูลนี้ในระบบกรุณาลองใหม่อีกครั้ง";
-                return r;
+                result.StatusCode = "403";
+                result.Message = "ไม่พบข้อมูลนี้ในระบบกรุณาลองใหม่อีกครั้ง";
+                return result;
             }
-            return r;
+            return result;
         }
 
         public BaseResult<APIPropertyDamageResponse> GetPropertyDamage(String propertyDamageId)
         {
-            BaseResult<APIPropertyDamageResponse> r = new BaseResult<APIPropertyDamageResponse>();
+            BaseResult<APIPropertyDamageResponse> result = new BaseResult<APIPropertyDamageResponse>();
             Repository<PropertyDamage> repo = new Repository<PropertyDamage>(_context);
             Guid guidpropertyDamageId = Guid.Parse(propertyDamageId);
             var txQuery = repo.GetQuery().Where(t => t.PropertyDamageId == guidpropertyDamageId && t.IsActive == true);
             PropertyDamage propertyDamage = txQuery.SingleOrDefault();
             if (propertyDamage != null)
             {
-                r.Result = new APIPropertyDamageResponse();
-                r.Result.PropertyDamage = new APIPropertyDamage();
-                r.Result.PropertyDamage.TaskId = propertyDamage.TaskId;
-                r.Result.PropertyDamage.PropertyDamageAmount = propertyDamage.PropertyDamageAmount;
-                r.Result.PropertyDamage.PropertyDamageDescription = propertyDamage.PropertyDamageDescription;
-                r.Result.PropertyDamage.PropertyDamageId = propertyDamage.PropertyDamageId.ToString();
-                r.Result.PropertyDamage.PropertyDamageName = propertyDamage.PropertyDamageName;
-                r.Result.PropertyDamage.PropertyDamageOwnerAddress = propertyDamage.PropertyDamageOwnerAddress;
-                r.Result.PropertyDamage.PropertyDamageOwnerName = propertyDamage.PropertyDamageOwnerName;
-                r.Result.PropertyDamage.PropertyDamageOwnerTel = propertyDamage.PropertyDamageOwnerTel;
-                r.Result.PropertyDamage.PropertyDamageOwnerNameInfo = new APIPersonInfo();
-                r.Result.PropertyDamage.PropertyDamageOwnerNameInfo.FirstName = propertyDamage.PropertyDamageOwnerFirstName;
-                r.Result.PropertyDamage.PropertyDamageOwnerNameInfo.LastName = propertyDamage.PropertyDamageOwnerLastName;
+                result.Result = new APIPropertyDamageResponse();
+                result.Result.PropertyDamage = new APIPropertyDamage();
+                result.Result.PropertyDamage.TaskId = propertyDamage.TaskId;
+                result.Result.PropertyDamage.PropertyDamageAmount = propertyDamage.PropertyDamageAmount;
+                result.Result.PropertyDamage.PropertyDamageDescription = propertyDamage.PropertyDamageDescription;
+                result.Result.PropertyDamage.PropertyDamageId = propertyDamage.PropertyDamageId.ToString();
+                result.Result.PropertyDamage.PropertyDamageName = propertyDamage.PropertyDamageName;
+                result.Result.PropertyDamage.PropertyDamageOwnerAddress = propertyDamage.PropertyDamageOwnerAddress;
+                result.Result.PropertyDamage.PropertyDamageOwnerName = propertyDamage.PropertyDamageOwnerName;
+                result.Result.PropertyDamage.PropertyDamageOwnerTel = propertyDamage.PropertyDamageOwnerTel;
+                result.Result.PropertyDamage.PropertyDamageOwnerNameInfo = new APIPersonInfo();
+                result.Result.PropertyDamage.PropertyDamageOwnerNameInfo.FirstName = propertyDamage.PropertyDamageOwnerFirstName;
+                result.Result.PropertyDamage.PropertyDamageOwnerNameInfo.LastName = propertyDamage.PropertyDamageOwnerLastName;
                 if (propertyDamage.PropertyDamageOwnerTitle != null)
                 {
-                    r.Result.PropertyDamage.PropertyDamageOwnerNameInfo.Title =
+                    result.Result.PropertyDamage.PropertyDamageOwnerNameInfo.Title =
                         new SyncTitleName()
                         {
                             TitleCode = propertyDamage.PropertyDamageOwnerTitle.titleCode
@@ -257,10 +257,10 @@ namespace MideFen.Business.Master
                             TitleName = propertyDamage.PropertyDamageOwnerTitle.titleName
                         };
                 }
-                r.Result.PropertyDamage.PropertyDamageOwnerLocationPlace = new APILocationPlace();
+                result.Result.PropertyDamage.PropertyDamageOwnerLocationPlace = new APILocationPlace();
                 if (propertyDamage.PropertyDamageOwnerAmphur != null)
                 {
-                    r.Result.PropertyDamage.PropertyDamageOwnerLocationPlace.Amphur =
+                    result.Result.PropertyDamage.PropertyDamageOwnerLocationPlace.Amphur =
                         new SyncAmphur()
                         {
                             AmphurCode = propertyDamage.PropertyDamageOwnerAmphur.aumphurCode
@@ -270,7 +270,7 @@ namespace MideFen.Business.Master
                 }
                 if (propertyDamage.PropertyDamageOwnerDistrict != null)
                 {
-                    r.Result.PropertyDamage.PropertyDamageOwnerLocationPlace.District =
+                    result.Result.PropertyDamage.PropertyDamageOwnerLocationPlace.District =
                         new SyncDistrict()
                         {
                             DistrictCode = propertyDamage.PropertyDamageOwnerDistrict.districtCode
@@ -280,7 +280,7 @@ namespace MideFen.Business.Master
                 }
                 if (propertyDamage.PropertyDamageOwnerProvince != null)
                 {
-                    r.Result.PropertyDamage.PropertyDamageOwnerLocationPlace.Province =
+                    result.Result.PropertyDamage.PropertyDamageOwnerLocationPlace.Province =
                         new SyncProvince()
                         {
                             ProvinceCode = propertyDamage.PropertyDamageOwnerProvince.provinceCode
@@ -290,7 +290,7 @@ namespace MideFen.Business.Master
                 }
                 if (propertyDamage.PropertyDamageType != null)
                 {
-                    r.Result.PropertyDamage.PropertyDamageType =
+                    result.Result.PropertyDamage.PropertyDamageType =
                         new SyncWoundedType()
                         {
                             SyncWoundedTypeId = propertyDamage.PropertyDamageType.WoundedTypeId
@@ -301,11 +301,11 @@ namespace MideFen.Business.Master
             }
             else
             {
-                r.StatusCode = "403";
-                r.Message = "ไม่พบข้อมูลนี้ในระบบกรุณาลองใหม่อีกครั้ง";
-                return r;
+                result.StatusCode = "403";
+                result.Message = "ไม่พบข้อมูลนี้ในระบบกรุณาลองใหม่อีกครั้ง";
+                return result;
             }
-            return r;
+            return result;
         }
 
 
@@ -319,8 +319,8 @@ namespace MideFen.Business.Master
             try
             {
 
-                AccountProfile a = new AccountProfileLogic(_context).getAccountProfileById(accId);
-                String userBy = a.first_name + " " + a.last_name;
+                AccountProfile accountProfile = new AccountProfileLogic(_context).getAccountProfileById(accId);
+                String userBy = accountProfile.first_name + " " + accountProfile.last_name;
 
                 Repository<Task> repo = new Repository<Task>(_context);
                 Task task = repo.Find(t => t.taskId == apiPropertyDamage.TaskId).FirstOrDefault();
@@ -347,10 +347,10 @@ namespace MideFen.Business.Master
                     else
                     {
                         Guid propertyDamageId = Guid.Parse(apiPropertyDamage.PropertyDamageId);
-                        PropertyDamage c = task.PropertyDamages.Where(t => t.PropertyDamageId == propertyDamageId).First();
-                        c = ConvertAPIPropertyDamageToPropertyDamage(c, apiPropertyDamage);
-                        c.UpdateDate = DateTime.Now;
-                        c.UpdateBy = userBy;
+                        PropertyDamage existingPropertyDamage = task.PropertyDamages.Where(t => t.PropertyDamageId == propertyDamageId).First();
+                        existingPropertyDamage = ConvertAPIPropertyDamageToPropertyDamage(existingPropertyDamage, apiPropertyDamage);
+                        existingPropertyDamage.UpdateDate = DateTime.Now;
+                        existingPropertyDamage.UpdateBy = userBy;
 
                         task.updateDate = DateTime.Now;
                         task.updateBy = userBy;
@@ -406,8 +406,8 @@ namespace MideFen.Business.Master
             {
                 Repository<PropertyDamage> repo = new Repository<PropertyDamage>(_context);
 
-                AccountProfile a = new AccountProfileLogic(_context).getAccountProfileById(accId);
-                String userBy = a.first_name + " " + a.last_name;
+                AccountProfile accountProfile = new AccountProfileLogic(_context).getAccountProfileById(accId);
+                String userBy = accountProfile.first_name + " " + accountProfile.last_name;
 
                 Guid guidPropertyDamageId = Guid.Parse(propertyDamageId);
                 PropertyDamage propertyDamage = repo.Find(t => t.PropertyDamageId == guidPropertyDamageId && t.IsActive).FirstOrDefault();
@@ -447,46 +447,46 @@ namespace MideFen.Business.Master
         /// </summary>
         public BaseResult<APIWoundeds> GetWoundeds(String taskId)
         {
-            BaseResult<APIWoundeds> r = new BaseResult<APIWoundeds>();
+            BaseResult<APIWoundeds> result = new BaseResult<APIWoundeds>();
             Repository<Task> repo = new Repository<Task>(_context);
             var txQuery = repo.GetQuery().Where(t => t.taskId == taskId);
             Task task = txQuery.SingleOrDefault();
             if (task != null)
             {
-                r.Result = new APIWoundeds();
-                r.Result.Woundeds = ConvertTaskToAPIWoundeds(task);
+                result.Result = new APIWoundeds();
+                result.Result.Woundeds = ConvertTaskToAPIWoundeds(task);
             }
             else
             {
-                r.StatusCode = "403";
-                r.Message = "ไม่พบข้อมูลนี้ในระบบกรุณาลองใหม่อีกครั้ง";
-                return r;
+                result.StatusCode = "403";
+                result.Message = "ไม่พบข้อมูลนี้ในระบบกรุณาลองใหม่อีกครั้ง";
+                return result;
             }
-            return r;
+            return result;
         }
 
         public BaseResult<APIWoundedResponse> GetWounded(String woundedId)
         {
-            BaseResult<APIWoundedResponse> r = new BaseResult<APIWoundedResponse>();
+            BaseResult<APIWoundedResponse> result = new BaseResult<APIWoundedResponse>();
             Repository<Wounded> repo = new Repository<Wounded>(_context);
             Guid guidWoundedId = Guid.Parse(woundedId);
             var txQuery = repo.GetQuery().Where(t => t.WoundedId == guidWoundedId && t.IsActive==true);
             Wounded wounded = txQuery.SingleOrDefault();
             if (wounded != null)
             {
-                r.Result = new APIWoundedResponse();
+                result.Result = new APIWoundedResponse();
                 APIWounded d = new APIWounded();
-                r.Result.Wounded = new APIWounded();
+                result.Result.Wounded = new APIWounded();
                 d = ConvertWoundedToAPIWounded(wounded);
-                r.Result.Wounded = d;
+                result.Result.Wounded = d;
             }
             else
             {
-                r.StatusCode = "403";
-                r.Message = "ไม่พบข้อมูลนี้ในระบบกรุณาลองใหม่อีกครั้ง";
-                return r;
+                result.StatusCode = "403";
+                result.Message = "ไม่พบข้อมูลนี้ในระบบกรุณาลองใหม่อีกครั้ง";
+                return result;
             }
-            return r;
+            return result;
         }
 
         private APIWounded ConvertWoundedToAPIWounded(Wounded item)

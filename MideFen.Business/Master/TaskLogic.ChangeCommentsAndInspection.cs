@@ -195,10 +195,10 @@ namespace MideFen.Business.Master
                 // id.
                 if(newTask.CarInfo.CarDriverLicenseCardTypeId != null)
                 {
-                    DataAccess.Entity.LicenseCardType tmp = licenseCardTypeLogic.GetLicenseCardTypeByID(newTask.CarInfo.CarDriverLicenseCardTypeId.Value);
-                    if(tmp != null)
+                    DataAccess.Entity.LicenseCardType licenseCardType = licenseCardTypeLogic.GetLicenseCardTypeByID(newTask.CarInfo.CarDriverLicenseCardTypeId.Value);
+                    if(licenseCardType != null)
                     {
-                        newLicenseName = tmp.LicenseCardTypeName;
+                        newLicenseName = licenseCardType.LicenseCardTypeName;
                     }
                 }
 
@@ -269,20 +269,20 @@ namespace MideFen.Business.Master
                 {
                     Repository<DataAccess.Entity.Task> repoTask = new Repository<DataAccess.Entity.Task>(_context);
 
-                    var item = repoTask.Find(t => t.taskId == obj.taskId).FirstOrDefault();
+                    var storedTask = repoTask.Find(t => t.taskId == obj.taskId).FirstOrDefault();
                     // When no task matches, nothing is written, yet the result still reports
                     // success and the transaction commits.
-                    if (item != null)
+                    if (storedTask != null)
                     {
-                        item.taskProcessId = obj.taskProcessId;
-                        item.updateBy = username;
-                        item.updateDate = DateTime.Now;
-                        item.InsurerRemark = obj.InsurerRemark;
+                        storedTask.taskProcessId = obj.taskProcessId;
+                        storedTask.updateBy = username;
+                        storedTask.updateDate = DateTime.Now;
+                        storedTask.InsurerRemark = obj.InsurerRemark;
 
                         // Each review clears the notify state, so the task is picked up for
                         // notification again.
-                        item.isNotify = false;
-                        item.notifyStatus = 0;
+                        storedTask.isNotify = false;
+                        storedTask.notifyStatus = 0;
 
 
                         if (obj.TaskPicture != null && obj.TaskPicture.Count > 0)
@@ -292,7 +292,7 @@ namespace MideFen.Business.Master
                                 // SingleOrDefault throws if two pictures share an id. When the id
                                 // is not on the stored task it returns null, and the next line
                                 // then throws, which rolls back the whole save.
-                                var dbPicture = item.TaskPicture.Where(t => t.PictureId == picture.PictureId).SingleOrDefault();
+                                var dbPicture = storedTask.TaskPicture.Where(t => t.PictureId == picture.PictureId).SingleOrDefault();
 
                                 dbPicture.PictureInsurerApprove = picture.PictureInsurerApprove;
                                 dbPicture.PictureInsurerRemark = picture.PictureInsurerRemark;
@@ -300,7 +300,7 @@ namespace MideFen.Business.Master
                         }
 
                         //Task Process Log
-                        var data = new DataAccess.Entity.TaskProcessLog();
+                        var taskProcessLog = new DataAccess.Entity.TaskProcessLog();
                         var workTaskProcess = getAllTaskProcess("insurance");
                         // If the target process belongs to the "insurance" set, the log is
                         // attributed to the reviewing account. Otherwise it is attributed to the
@@ -311,38 +311,38 @@ namespace MideFen.Business.Master
                             // Guid.Parse throws on a malformed acc_id, and authen is dereferenced
                             // here without the null check used for username. Either failure rolls
                             // back the save.
-                            data.accId = Guid.Parse(authen.acc_id);
+                            taskProcessLog.accId = Guid.Parse(authen.acc_id);
                         }
                         else
                         {
-                            data.accId = item.assignAccId;
+                            taskProcessLog.accId = storedTask.assignAccId;
                         }
 
-                        data.taskId = obj.taskId;
+                        taskProcessLog.taskId = obj.taskId;
                         // No location is captured for an insurer review, so zero coordinates are
                         // stored as strings.
-                        data.latitude = "0";
-                        data.longitude = "0";
-                        data.createDate = DateTime.Now;
-                        data.createBy = username;
-                        data.taskProcessId = obj.taskProcessId;
+                        taskProcessLog.latitude = "0";
+                        taskProcessLog.longitude = "0";
+                        taskProcessLog.createDate = DateTime.Now;
+                        taskProcessLog.createBy = username;
+                        taskProcessLog.taskProcessId = obj.taskProcessId;
 
                         TaskProcessLogic taskProcessLogic = new TaskProcessLogic(_context);
-                        var response = taskProcessLogic.CreateTaskProcessLog(data);
+                        var response = taskProcessLogic.CreateTaskProcessLog(taskProcessLog);
 
 
                         // The references are copied only when at least one is non-null. Inside,
                         // both are assigned, so a null in one clears its stored value.
-                        // item.Inspection is assumed to be loaded.
+                        // storedTask.Inspection is assumed to be loaded.
                         if (obj.Inspection != null
                             && (obj.Inspection.ispRef1 != null
                             || obj.Inspection.ispRef2 != null))
                         {
                             //Inspection
-                            item.Inspection.ispRef1 = obj.Inspection.ispRef1;
-                            item.Inspection.ispRef2 = obj.Inspection.ispRef2;
-                            item.Inspection.updateBy = username;
-                            item.Inspection.updateDate = DateTime.Now;
+                            storedTask.Inspection.ispRef1 = obj.Inspection.ispRef1;
+                            storedTask.Inspection.ispRef2 = obj.Inspection.ispRef2;
+                            storedTask.Inspection.updateBy = username;
+                            storedTask.Inspection.updateDate = DateTime.Now;
                         }
 
                         // One SaveChanges call persists the task, picture and inspection edits

@@ -136,59 +136,59 @@ namespace MideFen.Business.Master
         /// CarDriverLName. Keep both methods in step when a field is added to the driver transfer
         /// object.
         /// </summary>
-        private APICarDriver ConvertCarPartyToAPICarInsurerDriver(CarParty carInfo)
+        private APICarDriver ConvertCarPartyToAPICarInsurerDriver(CarParty carParty)
         {
             APICarDriver dr = new APICarDriver()
             {
-                CarDriverAddress = carInfo.CarDriverAddress,
-                CarDriverAge = carInfo.CarDriverAge,
-                CarDriverBirthday = ConvertDatetimeToAPIFormat(carInfo.CarDriverBirthday),
-                CarDriverGender = carInfo.CarDriverGender,
-                CarDriverIdCard = carInfo.CarDriverIdCard,
-                CarDriverLicenseCard = carInfo.CarDriverLicenseCard,
-                CarDriverLicenseCardExpireDate = ConvertDatetimeToAPIFormat(carInfo.CarDriverLicenseCardExpireDate),
-                CarDriverLicenseCardIssuedDate = ConvertDatetimeToAPIFormat(carInfo.CarDriverLicenseCardIssuedDate),
-                CarDriverLicenseCardType = ConvertLicenseCardTypeToSyncLicenseCardType(carInfo.CarDriverLicenseCardType),
-                CarDriverName = carInfo.CarDriverName,
-                CarDriverRelation = carInfo.CarDriverRelation,
-                CarDriverTel = carInfo.CarDriverTel,
+                CarDriverAddress = carParty.CarDriverAddress,
+                CarDriverAge = carParty.CarDriverAge,
+                CarDriverBirthday = ConvertDatetimeToAPIFormat(carParty.CarDriverBirthday),
+                CarDriverGender = carParty.CarDriverGender,
+                CarDriverIdCard = carParty.CarDriverIdCard,
+                CarDriverLicenseCard = carParty.CarDriverLicenseCard,
+                CarDriverLicenseCardExpireDate = ConvertDatetimeToAPIFormat(carParty.CarDriverLicenseCardExpireDate),
+                CarDriverLicenseCardIssuedDate = ConvertDatetimeToAPIFormat(carParty.CarDriverLicenseCardIssuedDate),
+                CarDriverLicenseCardType = ConvertLicenseCardTypeToSyncLicenseCardType(carParty.CarDriverLicenseCardType),
+                CarDriverName = carParty.CarDriverName,
+                CarDriverRelation = carParty.CarDriverRelation,
+                CarDriverTel = carParty.CarDriverTel,
                 CarDriverNameInfo = new APIPersonInfo()
                 {
-                    FirstName = carInfo.CarDriverFirstName,
-                    LastName = carInfo.CarDriverLastName,
-                    Title = carInfo.CarDriverTitle == null ? null : new SyncTitleName()
+                    FirstName = carParty.CarDriverFirstName,
+                    LastName = carParty.CarDriverLastName,
+                    Title = carParty.CarDriverTitle == null ? null : new SyncTitleName()
                     {
-                        TitleCode = carInfo.CarDriverTitle.titleCode,
-                        TitleName = carInfo.CarDriverTitle.titleName,
+                        TitleCode = carParty.CarDriverTitle.titleCode,
+                        TitleName = carParty.CarDriverTitle.titleName,
 
                     }
                 }
             };
-            if (carInfo.CarDriverRelationship != null)
+            if (carParty.CarDriverRelationship != null)
             {
                 dr.CarDriverRelationship = new SyncRelationship()
                 {
-                    RelationshipCode = Convert.ToString(carInfo.CarDriverRelationship.RelCode),
-                    RelationshipName = carInfo.CarDriverRelationship.RelNameTh
+                    RelationshipCode = Convert.ToString(carParty.CarDriverRelationship.RelCode),
+                    RelationshipName = carParty.CarDriverRelationship.RelNameTh
                 };
             }
 
             dr.CarDriverLocation = new APILocationPlace()
             {
-                Amphur = carInfo.CarDriverAmphur == null ? null : new SyncAmphur()
+                Amphur = carParty.CarDriverAmphur == null ? null : new SyncAmphur()
                 {
-                    AmphurCode = carInfo.CarDriverAmphur.aumphurCode,
-                    AmphurName = carInfo.CarDriverAmphur.aumphurName,
+                    AmphurCode = carParty.CarDriverAmphur.aumphurCode,
+                    AmphurName = carParty.CarDriverAmphur.aumphurName,
                 },
-                Province = carInfo.CarDriverProvince == null ? null : new SyncProvince()
+                Province = carParty.CarDriverProvince == null ? null : new SyncProvince()
                 {
-                    ProvinceCode = carInfo.CarDriverProvince.provinceCode,
-                    ProvinceName = carInfo.CarDriverProvince.provinceName,
+                    ProvinceCode = carParty.CarDriverProvince.provinceCode,
+                    ProvinceName = carParty.CarDriverProvince.provinceName,
                 },
-                District = carInfo.CarDriverDistrict == null ? null : new SyncDistrict()
+                District = carParty.CarDriverDistrict == null ? null : new SyncDistrict()
                 {
-                    DistrictCode = carInfo.CarDriverDistrict.districtCode,
-                    DistrictName = carInfo.CarDriverDistrict.districtName,
+                    DistrictCode = carParty.CarDriverDistrict.districtCode,
+                    DistrictName = carParty.CarDriverDistrict.districtName,
                 }
             };
 
@@ -200,27 +200,27 @@ namespace MideFen.Business.Master
         /// property names. Both methods share the same converters, so a change to one converter
         /// affects insured and third-party cars alike.
         /// </summary>
-        private APICarInformation ConvertCarPartyToAPICarInformation(CarParty carInfo)
+        private APICarInformation ConvertCarPartyToAPICarInformation(CarParty carParty)
         {
             APICarInformation info = new APICarInformation()
             {
-                CarBrand = ConvertCarBrandToAPICarBrand(carInfo.CarBrand),
-                CarChassis = carInfo.CarChassis,
-                CarColor = ConvertCarColorToAPICarColor(carInfo.CarColor),
-                CarEngine = carInfo.CarEngine,
-                CarModel = ConvertCarModelToAPICarModel(carInfo.CarModel),
-                CarPolicyInsurer = ConvertInsurerToAPIInsurer(carInfo.PolicyInsurer),
-                CarPolicyNo = carInfo.PolicyNo,
-                CarPolicyOwner = carInfo.PolicyOwner,
-                CarPolicyType = carInfo.PolicyType,
-                CarRegis = carInfo.CarRegis,
-                CarRegisProvice = ConvertCarRegisProviceToAPIProvince(carInfo.CarRegisProvince),
-                CarType = ConvertCarTypeToAPICarType(carInfo.CarType),
-                PolicyDriverName1 = carInfo.PolicyDriver1,
-                PolicyDriverName2 = carInfo.PolicyDriver2,
-                PolicyEndDate = ConvertDatetimeToAPIFormat(carInfo.PolicyEndDate),
-                PolicyStartDate = ConvertDatetimeToAPIFormat(carInfo.PolicyStartDate),
-                CarCapacity = ConvertCarCapacityToSyncCarCapacity(carInfo.CarCapacity),
+                CarBrand = ConvertCarBrandToAPICarBrand(carParty.CarBrand),
+                CarChassis = carParty.CarChassis,
+                CarColor = ConvertCarColorToAPICarColor(carParty.CarColor),
+                CarEngine = carParty.CarEngine,
+                CarModel = ConvertCarModelToAPICarModel(carParty.CarModel),
+                CarPolicyInsurer = ConvertInsurerToAPIInsurer(carParty.PolicyInsurer),
+                CarPolicyNo = carParty.PolicyNo,
+                CarPolicyOwner = carParty.PolicyOwner,
+                CarPolicyType = carParty.PolicyType,
+                CarRegis = carParty.CarRegis,
+                CarRegisProvice = ConvertCarRegisProviceToAPIProvince(carParty.CarRegisProvince),
+                CarType = ConvertCarTypeToAPICarType(carParty.CarType),
+                PolicyDriverName1 = carParty.PolicyDriver1,
+                PolicyDriverName2 = carParty.PolicyDriver2,
+                PolicyEndDate = ConvertDatetimeToAPIFormat(carParty.PolicyEndDate),
+                PolicyStartDate = ConvertDatetimeToAPIFormat(carParty.PolicyStartDate),
+                CarCapacity = ConvertCarCapacityToSyncCarCapacity(carParty.CarCapacity),
             };
             return info;
         }
@@ -297,15 +297,15 @@ namespace MideFen.Business.Master
         /// </summary>
         private APICarType ConvertCarTypeToAPICarType(CarType carType)
         {
-            APICarType model = null;
+            APICarType apiCarType = null;
             if (carType != null)
             {
-                model = new APICarType();
-                model.CarTypeID = carType.carTypeID;
-                model.sort = carType.sort;
-                model.CarTypeName = carType.carTypeName;
+                apiCarType = new APICarType();
+                apiCarType.CarTypeID = carType.carTypeID;
+                apiCarType.sort = carType.sort;
+                apiCarType.CarTypeName = carType.carTypeName;
             }
-            return model;
+            return apiCarType;
         }
 
         /// <summary>
@@ -314,15 +314,15 @@ namespace MideFen.Business.Master
         /// </summary>
         private APIInsurer ConvertInsurerToAPIInsurer(Insurer insurer)
         {
-            APIInsurer model = null;
+            APIInsurer apiInsurer = null;
             if (insurer != null)
             {
-                model = new APIInsurer();
-                model.InsurerId = insurer.InsID;
-                model.InsurerNameEN = insurer.InsName_en;
-                model.InsurerNameTH = insurer.InsName;
+                apiInsurer = new APIInsurer();
+                apiInsurer.InsurerId = insurer.InsID;
+                apiInsurer.InsurerNameEN = insurer.InsName_en;
+                apiInsurer.InsurerNameTH = insurer.InsName;
             }
-            return model;
+            return apiInsurer;
         }
 
         /// <summary>
@@ -332,16 +332,16 @@ namespace MideFen.Business.Master
         /// </summary>
         private APIProvince ConvertCarRegisProviceToAPIProvince(Province carRegisProvince)
         {
-            APIProvince model = null;
+            APIProvince apiProvince = null;
             if (carRegisProvince != null)
             {
-                model = new APIProvince();
-                model.geoID = carRegisProvince.geoID;
-                model.provinceCode = carRegisProvince.provinceCode;
-                model.provinceName = carRegisProvince.provinceName;
-                model.sort = carRegisProvince.sort;
+                apiProvince = new APIProvince();
+                apiProvince.geoID = carRegisProvince.geoID;
+                apiProvince.provinceCode = carRegisProvince.provinceCode;
+                apiProvince.provinceName = carRegisProvince.provinceName;
+                apiProvince.sort = carRegisProvince.sort;
             }
-            return model;
+            return apiProvince;
         }
     }
 }

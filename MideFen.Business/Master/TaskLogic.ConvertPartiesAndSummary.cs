@@ -323,7 +323,7 @@ namespace MideFen.Business.Master
         /// </summary>
         private List<APICarPartyList> ConvertTaskToAPICarPartyList(Task task)
         {
-            List<APICarPartyList> carParty = new List<APICarPartyList>();
+            List<APICarPartyList> carParties = new List<APICarPartyList>();
             if (task.CarParties != null)
             {
                 // Only active parties are returned, oldest first by CreateDate, so the app sees
@@ -332,7 +332,7 @@ namespace MideFen.Business.Master
                 foreach (var p in task.CarParties.Where(t => t.IsActive).OrderBy(t => t.CreateDate).ToList())
                 {
                    
-                    carParty.Add(new APICarPartyList() { CarBrand = ConvertCarBrandToAPICarBrand(p.CarBrand),
+                    carParties.Add(new APICarPartyList() { CarBrand = ConvertCarBrandToAPICarBrand(p.CarBrand),
                         CarModel = ConvertCarModelToAPICarModel(p.CarModel),
                         CarPartyId = p.CarPartyId.ToString(),
                         CarRegis = p.CarRegis,
@@ -341,7 +341,7 @@ namespace MideFen.Business.Master
                 }
             }
            
-            return carParty;
+            return carParties;
 
         }
 

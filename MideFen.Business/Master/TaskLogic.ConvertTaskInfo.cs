@@ -158,7 +158,7 @@ namespace MideFen.Business.Master
                 {
                     var pricingLogic = new PricingLogic(task);
                     var distance = pricingLogic.CalculationDistanceBetweenStartAndArrived();
-                    claimDistance = Math.Round((double)distance, 2).ToString("#,##0.##") + " km.";
+                    claimDistance = Math.Round(distance, 2).ToString("#,##0.##") + " km.";
                 }
 
             }
@@ -218,8 +218,8 @@ namespace MideFen.Business.Master
             var cultureInfoTh = new CultureInfo("th-TH");
 
             string dialy = "คัดประจำวัน";
-            string confession = "รับหลักฐานจากคู่กรณี";
-            string evidence = "บันทึกยอมรับผิด";
+            string evidencePartyText = "รับหลักฐานจากคู่กรณี";
+            string documentConfessText = "บันทึกยอมรับผิด";
             string contactCard = "บัตรติดต่อ";
 
             var summaryOfCase = task.SummaryOfCase;
@@ -232,12 +232,12 @@ namespace MideFen.Business.Master
 
             if (summaryOfCase.EvidenceParty == true)
             {
-                docList.Add(confession);
+                docList.Add(evidencePartyText);
             }
 
             if (summaryOfCase.DocumentConfess == true)
             {
-                docList.Add(evidence);
+                docList.Add(documentConfessText);
             }
 
             if (summaryOfCase.ContactCard == true)
@@ -417,11 +417,11 @@ namespace MideFen.Business.Master
         /// </summary>
         private SyncAccidentType ConvertAccidentTypeToSyncAccidentType(AccidentTypeDAO accidentType)
         {
-            SyncAccidentType syncTaskAction = null;
+            SyncAccidentType syncAccidentType = null;
 
             if (accidentType != null)
             {
-                syncTaskAction = new SyncAccidentType
+                syncAccidentType = new SyncAccidentType
                 {
                     SyncAccidentTypeId = accidentType.AccidentTypeId,
                     Sort = accidentType.Sort,
@@ -429,7 +429,7 @@ namespace MideFen.Business.Master
                 };
             }
 
-            return syncTaskAction;
+            return syncAccidentType;
         }
 
         /// <summary>
@@ -511,7 +511,7 @@ namespace MideFen.Business.Master
         /// </summary>
         public BaseResult<string> GetPolicyClaimNo(string insurerId)
         {
-            var modifyStatus = new BaseResult<string>();
+            var result = new BaseResult<string>();
             try
             {
                 var logicGenerateID = new GenerateID(_context);
@@ -519,7 +519,7 @@ namespace MideFen.Business.Master
                 {
                     // 12 and the empty string are passed as given to the number generator for this
                     // insurer.
-                    modifyStatus.Result = logicGenerateID.GetClaimNo(12, insurerId, "");
+                    result.Result = logicGenerateID.GetClaimNo(12, insurerId, "");
                 }
 
 
@@ -528,12 +528,12 @@ namespace MideFen.Business.Master
             {
                 // On failure the caller gets an empty number with status "500" and the exception
                 // message, and the error is logged, so nothing is thrown.
-                modifyStatus.Result = "";
-                modifyStatus.StatusCode = "500";
-                modifyStatus.Message = ex.Message;
+                result.Result = "";
+                result.StatusCode = "500";
+                result.Message = ex.Message;
                 logger.Error(String.Format("Method = {0}", "GetPolicyClaimNo"), ex);
             }
-            return modifyStatus;
+            return result;
         }
 
     }

@@ -19,8 +19,8 @@ namespace MideFen.Business.Master
         /// </summary>
         public MideFen.Library.Datatables.DTResultDashboard<TaskDashboardDataTables> GetTaskDashboardByCondition(DTParameters param, Authentication auth, string controller = "dashboard")
         {
-            var obj = new Repository<DataAccess.Entity.Task>(_context);
-            var query = obj.GetQuery();
+            var taskRepository = new Repository<DataAccess.Entity.Task>(_context);
+            var query = taskRepository.GetQuery();
 
             var insurerlogic = new InsurerLogic();
 
@@ -65,11 +65,11 @@ namespace MideFen.Business.Master
             {
                 if (auth.Role.roleId != (int)RoleConstant.ROLE.SUPERADMIN)
                 {
-                    CompanyLogic cLogic = new CompanyLogic(_context);
-                    var response = cLogic.GetCompanyById(auth.com_id);
-                    if (response.companyTypeId == 1001)
+                    CompanyLogic companyLogic = new CompanyLogic(_context);
+                    var company = companyLogic.GetCompanyById(auth.com_id);
+                    if (company.companyTypeId == 1001)
                     {
-                        insIDs = response.subscribeInsurer.Select(t => t.insId).ToList();
+                        insIDs = company.subscribeInsurer.Select(t => t.insId).ToList();
 
                         predicate = ExpressionBuilder.And<Task>(predicate, t => insIDs.Contains(t.insId));
                     }

@@ -32,56 +32,56 @@ namespace MideFen.Business.Master
                 // when the id is generated.
                 var comp = new CompanyLogic(_context).getCompany(profile.com_id, true).SingleOrDefault();
 
-                var item = GetTaskById(taskId);
-                if (item != null)
+                var sourceTask = GetTaskById(taskId);
+                if (sourceTask != null)
                 {
 
                     var _curName = profile.first_name + " " + profile.last_name;
 
-                    var item2 = new DataAccess.Entity.Task();
+                    var newTask = new DataAccess.Entity.Task();
 
                     // The new id is built from the company code and the source task's type, so the
                     // copy keeps the source's type prefix.
-                    newTaskId = generateId.GetNewID(7, comp.com_code, item.taskTypeId);
+                    newTaskId = generateId.GetNewID(7, comp.com_code, sourceTask.taskTypeId);
 
-                    item2.taskId = newTaskId;
-                    item2.RefTaskId = taskId;
-                    item2.taskOwnerId = profile.acc_id;
-                    item2.createBy = _curName;
-                    item2.createDate = DateTime.Now;
-                    item2.updateBy = _curName;
-                    item2.updateDate = DateTime.Now;
-                    item2.cancelNote = item.cancelNote;
-                    item2.driverLicense = item.driverLicense;
-                    item2.driverName = item.driverName;
-                    item2.driverSex = item.driverSex;
-                    item2.driverTelNo = item.driverTelNo;
-                    item2.informer_tel2 = item.informer_tel2;
-                    item2.informer_tel3 = item.informer_tel3;
-                    item2.informerName = item.informerName;
-                    item2.informerTel = item.informerTel;
-                    item2.insId = item.insId;
-                    item2.InsurerRemark = item.InsurerRemark;
-                    item2.IsBike = item.IsBike;
-                    item2.isNotify = item.isNotify;
-                    item2.note = item.note;
-                    item2.notifyId = item.notifyId;
-                    item2.notifyStatus = item.notifyStatus;
-                    item2.scheduleDate = item.scheduleDate;
-                    item2.scheduleLatitude = item.scheduleLatitude;
-                    item2.scheduleLongitude = item.scheduleLongitude;
-                    item2.schedulePlance = item.schedulePlance;
-                    item2.taskActionId = item.taskActionId;
+                    newTask.taskId = newTaskId;
+                    newTask.RefTaskId = taskId;
+                    newTask.taskOwnerId = profile.acc_id;
+                    newTask.createBy = _curName;
+                    newTask.createDate = DateTime.Now;
+                    newTask.updateBy = _curName;
+                    newTask.updateDate = DateTime.Now;
+                    newTask.cancelNote = sourceTask.cancelNote;
+                    newTask.driverLicense = sourceTask.driverLicense;
+                    newTask.driverName = sourceTask.driverName;
+                    newTask.driverSex = sourceTask.driverSex;
+                    newTask.driverTelNo = sourceTask.driverTelNo;
+                    newTask.informer_tel2 = sourceTask.informer_tel2;
+                    newTask.informer_tel3 = sourceTask.informer_tel3;
+                    newTask.informerName = sourceTask.informerName;
+                    newTask.informerTel = sourceTask.informerTel;
+                    newTask.insId = sourceTask.insId;
+                    newTask.InsurerRemark = sourceTask.InsurerRemark;
+                    newTask.IsBike = sourceTask.IsBike;
+                    newTask.isNotify = sourceTask.isNotify;
+                    newTask.note = sourceTask.note;
+                    newTask.notifyId = sourceTask.notifyId;
+                    newTask.notifyStatus = sourceTask.notifyStatus;
+                    newTask.scheduleDate = sourceTask.scheduleDate;
+                    newTask.scheduleLatitude = sourceTask.scheduleLatitude;
+                    newTask.scheduleLongitude = sourceTask.scheduleLongitude;
+                    newTask.schedulePlance = sourceTask.schedulePlance;
+                    newTask.taskActionId = sourceTask.taskActionId;
 
                     // Comments stay with the source task and are not copied.
-                    item2.TaskComments = null;
+                    newTask.TaskComments = null;
 
-                    if (item.TaskPicture != null)
+                    if (sourceTask.TaskPicture != null)
                     {
-                        item2.TaskPicture = new List<TaskPicture>();
+                        newTask.TaskPicture = new List<TaskPicture>();
                         // Only photos with an insurer approval value are carried over; photos with
                         // none are left behind.
-                        var pictureInsurerApprove = item.TaskPicture.Where(t => t.PictureInsurerApprove != null);
+                        var pictureInsurerApprove = sourceTask.TaskPicture.Where(t => t.PictureInsurerApprove != null);
                         foreach (var p in pictureInsurerApprove)
                         {
                               // Each approved photo file is read from disk and uploaded again
@@ -93,7 +93,7 @@ namespace MideFen.Business.Master
                               // share one photo file.
                               string path = UploadImage.Upload(bytes, newTaskId, p.PictureTypeId, Configurator.ImageInspection, "ImageInspection/");
 
-                              item2.TaskPicture.Add(
+                              newTask.TaskPicture.Add(
                                     new TaskPicture
                                     {
                                         CreateBy = _curName,
@@ -122,37 +122,37 @@ namespace MideFen.Business.Master
                         }
                     }
 
-                    item2.taskProcessId = item.taskProcessId;
-                    item2.taskTypeId = item.taskTypeId;
-                    item2.updateBy = _curName;
-                    item2.updateDate = DateTime.Now;
+                    newTask.taskProcessId = sourceTask.taskProcessId;
+                    newTask.taskTypeId = sourceTask.taskTypeId;
+                    newTask.updateBy = _curName;
+                    newTask.updateDate = DateTime.Now;
                     // The copy gets no Na record in this variant.
-                    item2.Na = null;
+                    newTask.Na = null;
 
                     #region carInfo
 
                     // CarInfo is read without a null check; a source task without CarInfo throws
                     // here.
-                    item2.CarInfo = new DataAccess.Entity.CarInfo
+                    newTask.CarInfo = new DataAccess.Entity.CarInfo
                     {
-                        carBrandId = item.CarInfo.carBrandId,
-                        carChassis = item.CarInfo.carChassis,
-                        carColorId = item.CarInfo.carColorId,
-                        carEngine = item.CarInfo.carEngine,
-                        carMile = item.CarInfo.carMile,
-                        carModelId = item.CarInfo.carModelId,
-                        carRegis = item.CarInfo.carRegis,
-                        carRegisProvinceCode = item.CarInfo.carRegisProvinceCode,
-                        carTypeID = item.CarInfo.carTypeID,
-                        carYear = item.CarInfo.carYear,
-                        policyEndDate = item.CarInfo.policyEndDate,
-                        policyInsurer = item.CarInfo.policyInsurer,
-                        policyInsurerId = item.CarInfo.policyInsurerId,
-                        policyNo = item.CarInfo.policyNo,
-                        policyOwner = item.CarInfo.policyOwner,
-                        policyStartDate = item.CarInfo.policyStartDate,
-                        policyStatus = item.CarInfo.policyStatus,
-                        policyType = item.CarInfo.policyType,
+                        carBrandId = sourceTask.CarInfo.carBrandId,
+                        carChassis = sourceTask.CarInfo.carChassis,
+                        carColorId = sourceTask.CarInfo.carColorId,
+                        carEngine = sourceTask.CarInfo.carEngine,
+                        carMile = sourceTask.CarInfo.carMile,
+                        carModelId = sourceTask.CarInfo.carModelId,
+                        carRegis = sourceTask.CarInfo.carRegis,
+                        carRegisProvinceCode = sourceTask.CarInfo.carRegisProvinceCode,
+                        carTypeID = sourceTask.CarInfo.carTypeID,
+                        carYear = sourceTask.CarInfo.carYear,
+                        policyEndDate = sourceTask.CarInfo.policyEndDate,
+                        policyInsurer = sourceTask.CarInfo.policyInsurer,
+                        policyInsurerId = sourceTask.CarInfo.policyInsurerId,
+                        policyNo = sourceTask.CarInfo.policyNo,
+                        policyOwner = sourceTask.CarInfo.policyOwner,
+                        policyStartDate = sourceTask.CarInfo.policyStartDate,
+                        policyStatus = sourceTask.CarInfo.policyStatus,
+                        policyType = sourceTask.CarInfo.policyType,
                         taskId = newTaskId
                     };
 
@@ -160,25 +160,25 @@ namespace MideFen.Business.Master
 
                     #region Inspection
 
-                    if (item.Inspection != null)
+                    if (sourceTask.Inspection != null)
                     {
-                        item2.Inspection = new DataAccess.Entity.Inspection
+                        newTask.Inspection = new DataAccess.Entity.Inspection
                         {
                             createBy = _curName,
                             createDate = DateTime.Now,
-                            ispCPolicyEndDate = item.Inspection.ispCPolicyEndDate,
-                            ispCPolicyNo = item.Inspection.ispCPolicyNo,
-                            ispCPolicyStartDate = item.Inspection.ispCPolicyStartDate,
-                            ispInsId = item.Inspection.ispInsId,
-                            ispPolicyPerson = item.Inspection.ispPolicyPerson,
-                            ispPolicyStatus = item.Inspection.ispPolicyStatus,
-                            ispPolicyTel = item.Inspection.ispPolicyTel,
-                            ispPolicyType = item.Inspection.ispPolicyType,
-                            ispRef1 = item.Inspection.ispRef1,
-                            ispRef2 = item.Inspection.ispRef2,
-                            ispVPolicyEndDate = item.Inspection.ispVPolicyEndDate,
-                            ispVPolicyNo = item.Inspection.ispVPolicyNo,
-                            ispVPolicyStartDate = item.Inspection.ispVPolicyStartDate,
+                            ispCPolicyEndDate = sourceTask.Inspection.ispCPolicyEndDate,
+                            ispCPolicyNo = sourceTask.Inspection.ispCPolicyNo,
+                            ispCPolicyStartDate = sourceTask.Inspection.ispCPolicyStartDate,
+                            ispInsId = sourceTask.Inspection.ispInsId,
+                            ispPolicyPerson = sourceTask.Inspection.ispPolicyPerson,
+                            ispPolicyStatus = sourceTask.Inspection.ispPolicyStatus,
+                            ispPolicyTel = sourceTask.Inspection.ispPolicyTel,
+                            ispPolicyType = sourceTask.Inspection.ispPolicyType,
+                            ispRef1 = sourceTask.Inspection.ispRef1,
+                            ispRef2 = sourceTask.Inspection.ispRef2,
+                            ispVPolicyEndDate = sourceTask.Inspection.ispVPolicyEndDate,
+                            ispVPolicyNo = sourceTask.Inspection.ispVPolicyNo,
+                            ispVPolicyStartDate = sourceTask.Inspection.ispVPolicyStartDate,
                             taskId = newTaskId,
                             updateBy = _curName,
                             updateDate = DateTime.Now
@@ -189,7 +189,7 @@ namespace MideFen.Business.Master
 
                     // Photos, car info and inspection are added with the task as one graph and
                     // saved together by the SaveChanges below.
-                    repo.Add(item2);
+                    repo.Add(newTask);
 
 
                     #region Log
@@ -201,10 +201,10 @@ namespace MideFen.Business.Master
                     _itemTaskProcessLog.longitude = "0";
                     _itemTaskProcessLog.createDate = DateTime.Now;
                     _itemTaskProcessLog.createBy = _curName;
-                    _itemTaskProcessLog.taskProcessId = item.taskProcessId;
+                    _itemTaskProcessLog.taskProcessId = sourceTask.taskProcessId;
 
-                    var _log = new TaskProcessLogic(_context);
-                    var _resultLog = _log.CreateTaskProcessLog(_itemTaskProcessLog);
+                    var _taskProcessLogic = new TaskProcessLogic(_context);
+                    var _resultLog = _taskProcessLogic.CreateTaskProcessLog(_itemTaskProcessLog);
                     #endregion Log
                     // The log is created before this save; whether it is written within the same
                     // save depends on CreateTaskProcessLog.
@@ -244,84 +244,84 @@ namespace MideFen.Business.Master
 
                 var comp = new CompanyLogic(_context).getCompany(profile.com_id, true).SingleOrDefault();
 
-                var item = GetTaskById(taskId);
-                if (item != null)
+                var sourceTask = GetTaskById(taskId);
+                if (sourceTask != null)
                 {
 
                     var _curName = profile.first_name + " " + profile.last_name;
 
-                    var item2 = new DataAccess.Entity.Task();
+                    var newTask = new DataAccess.Entity.Task();
                     // The new id is always built with type "FRS", whatever the source task's type,
                     // matching the taskTypeId set below.
                     newTaskId = generateId.GetNewID(7, comp.com_code, "FRS");
 
-                    item2.taskId = newTaskId;
-                    item2.RefTaskId = taskId;
-                    item2.taskOwnerId = profile.acc_id;
-                    item2.createBy = _curName;
-                    item2.createDate = DateTime.Now;
-                    item2.updateBy = _curName;
-                    item2.updateDate = DateTime.Now;
-                    item2.cancelNote = item.cancelNote;
-                    item2.driverLicense = item.driverLicense;
-                    item2.driverName = item.driverName;
-                    item2.driverSex = item.driverSex;
-                    item2.driverTelNo = item.driverTelNo;
-                    item2.informer_tel2 = item.informer_tel2;
-                    item2.informer_tel3 = item.informer_tel3;
-                    item2.informerName = item.informerName;
-                    item2.informerTel = item.informerTel;
-                    item2.insId = item.insId;
-                    item2.InsurerRemark = item.InsurerRemark;
-                    item2.IsBike = item.IsBike;
-                    item2.isNotify = item.isNotify;
-                    item2.note = item.note;
-                    item2.notifyId = item.notifyId;
-                    item2.notifyStatus = item.notifyStatus;
-                    item2.scheduleDate = item.scheduleDate;
-                    item2.scheduleLatitude = item.scheduleLatitude;
-                    item2.scheduleLongitude = item.scheduleLongitude;
-                    item2.schedulePlance = item.schedulePlance;
-                    item2.taskActionId = item.taskActionId;
-                    item2.TaskComments = null;
+                    newTask.taskId = newTaskId;
+                    newTask.RefTaskId = taskId;
+                    newTask.taskOwnerId = profile.acc_id;
+                    newTask.createBy = _curName;
+                    newTask.createDate = DateTime.Now;
+                    newTask.updateBy = _curName;
+                    newTask.updateDate = DateTime.Now;
+                    newTask.cancelNote = sourceTask.cancelNote;
+                    newTask.driverLicense = sourceTask.driverLicense;
+                    newTask.driverName = sourceTask.driverName;
+                    newTask.driverSex = sourceTask.driverSex;
+                    newTask.driverTelNo = sourceTask.driverTelNo;
+                    newTask.informer_tel2 = sourceTask.informer_tel2;
+                    newTask.informer_tel3 = sourceTask.informer_tel3;
+                    newTask.informerName = sourceTask.informerName;
+                    newTask.informerTel = sourceTask.informerTel;
+                    newTask.insId = sourceTask.insId;
+                    newTask.InsurerRemark = sourceTask.InsurerRemark;
+                    newTask.IsBike = sourceTask.IsBike;
+                    newTask.isNotify = sourceTask.isNotify;
+                    newTask.note = sourceTask.note;
+                    newTask.notifyId = sourceTask.notifyId;
+                    newTask.notifyStatus = sourceTask.notifyStatus;
+                    newTask.scheduleDate = sourceTask.scheduleDate;
+                    newTask.scheduleLatitude = sourceTask.scheduleLatitude;
+                    newTask.scheduleLongitude = sourceTask.scheduleLongitude;
+                    newTask.schedulePlance = sourceTask.schedulePlance;
+                    newTask.taskActionId = sourceTask.taskActionId;
+                    newTask.TaskComments = null;
 
-                    item2.TrackingTaskId = item.TrackingTaskId;
+                    newTask.TrackingTaskId = sourceTask.TrackingTaskId;
 
                     // The copy always starts at stage 1001, and the process log below records the
                     // same stage; keep the two in step.
-                    item2.taskProcessId = 1001;
+                    newTask.taskProcessId = 1001;
 
-                    item2.taskTypeId = "FRS";
-                    item2.updateBy = _curName;
-                    item2.updateDate = DateTime.Now;
-                    item2.IsCarAct = item.IsCarAct;
-                    item2.SurveyCallBackDate = item.SurveyCallBackDate;
-                    item2.SurveyCompleteDate = item.SurveyCompleteDate;
-                    item2.SurveyOrderDate = item.SurveyOrderDate;
-                    item2.SurveyOsName = item.SurveyOsName;
-                    item2.SurveyReceiptBy = item.SurveyReceiptBy;
-                    item2.SurveyReceiptDate = item.SurveyReceiptDate;
-                    item2.SurveyReceiptNo = item.SurveyReceiptNo;
-                    item2.SurveyTel = item.SurveyTel;
-                    item2.CompanyOsName = item.CompanyOsName;
-                    item2.BranchOsName = item.BranchOsName;
-                    item2.InsTaskTypeId = item.InsTaskTypeId;
-                    item2.assignAccId = item.assignAccId;
-                    item2.ScheduleProvinceCode = item.ScheduleProvinceCode;
-                    item2.ScheduleAmphurCode = item.ScheduleAmphurCode;
-                    item2.InsurerDepartmentId = item.InsurerDepartmentId;
-                    item2.AccidentDate = item.AccidentDate;
+                    newTask.taskTypeId = "FRS";
+                    newTask.updateBy = _curName;
+                    newTask.updateDate = DateTime.Now;
+                    newTask.IsCarAct = sourceTask.IsCarAct;
+                    newTask.SurveyCallBackDate = sourceTask.SurveyCallBackDate;
+                    newTask.SurveyCompleteDate = sourceTask.SurveyCompleteDate;
+                    newTask.SurveyOrderDate = sourceTask.SurveyOrderDate;
+                    newTask.SurveyOsName = sourceTask.SurveyOsName;
+                    newTask.SurveyReceiptBy = sourceTask.SurveyReceiptBy;
+                    newTask.SurveyReceiptDate = sourceTask.SurveyReceiptDate;
+                    newTask.SurveyReceiptNo = sourceTask.SurveyReceiptNo;
+                    newTask.SurveyTel = sourceTask.SurveyTel;
+                    newTask.CompanyOsName = sourceTask.CompanyOsName;
+                    newTask.BranchOsName = sourceTask.BranchOsName;
+                    newTask.InsTaskTypeId = sourceTask.InsTaskTypeId;
+                    newTask.assignAccId = sourceTask.assignAccId;
+                    newTask.ScheduleProvinceCode = sourceTask.ScheduleProvinceCode;
+                    newTask.ScheduleAmphurCode = sourceTask.ScheduleAmphurCode;
+                    newTask.InsurerDepartmentId = sourceTask.InsurerDepartmentId;
+                    newTask.AccidentDate = sourceTask.AccidentDate;
 
                     #region Na
                     // A fresh Na record is always made for the copy; only accident detail and date
                     // are copied, and only when the source has one.
-                    item2.Na = new Na();
-                    item2.Na.taskId = newTaskId;
+                    newTask.Na = new Na();
+                    newTask.Na.taskId = newTaskId;
 
-                    if (item.Na != null)
+                    if (sourceTask.Na != null)
                     {
-                        item2.Na.naAccidentDetail = item.Na.naAccidentDetail;
-                        item2.Na.naAccidentDate = item.Na.naAccidentDate;
+                        newTask.Na.naAccidentDetail = sourceTask.Na.naAccidentDetail;
+                        newTask.Na.naAccidentDate = sourceTask.Na.naAccidentDate;
                     }
 
                     #endregion Na
@@ -329,51 +329,51 @@ namespace MideFen.Business.Master
                     #region SummaryOfCase 
 
                     // An empty SummaryOfCase is always attached to the copy.
-                    item2.SummaryOfCase = new DataAccess.Entity.SummaryOfCase();
+                    newTask.SummaryOfCase = new DataAccess.Entity.SummaryOfCase();
 
-                    item2.SummaryOfCase.TaskId = newTaskId;
+                    newTask.SummaryOfCase.TaskId = newTaskId;
 
                     #endregion
 
                     #region carInfo
 
-                    item2.CarInfo = new DataAccess.Entity.CarInfo
+                    newTask.CarInfo = new DataAccess.Entity.CarInfo
                     {
-                        carBrandId = item.CarInfo.carBrandId,
-                        carChassis = item.CarInfo.carChassis,
-                        carColorId = item.CarInfo.carColorId,
-                        carEngine = item.CarInfo.carEngine,
-                        carMile = item.CarInfo.carMile,
-                        carModelId = item.CarInfo.carModelId,
-                        carRegis = item.CarInfo.carRegis,
-                        carRegisProvinceCode = item.CarInfo.carRegisProvinceCode,
-                        carTypeID = item.CarInfo.carTypeID,
-                        carYear = item.CarInfo.carYear,
-                        policyEndDate = item.CarInfo.policyEndDate,
-                        policyInsurer = item.CarInfo.policyInsurer,
-                        policyInsurerId = item.CarInfo.policyInsurerId,
-                        policyNo = item.CarInfo.policyNo,
-                        policyOwner = item.CarInfo.policyOwner,
-                        policyStartDate = item.CarInfo.policyStartDate,
-                        policyStatus = item.CarInfo.policyStatus,
-                        policyType = item.CarInfo.policyType,
+                        carBrandId = sourceTask.CarInfo.carBrandId,
+                        carChassis = sourceTask.CarInfo.carChassis,
+                        carColorId = sourceTask.CarInfo.carColorId,
+                        carEngine = sourceTask.CarInfo.carEngine,
+                        carMile = sourceTask.CarInfo.carMile,
+                        carModelId = sourceTask.CarInfo.carModelId,
+                        carRegis = sourceTask.CarInfo.carRegis,
+                        carRegisProvinceCode = sourceTask.CarInfo.carRegisProvinceCode,
+                        carTypeID = sourceTask.CarInfo.carTypeID,
+                        carYear = sourceTask.CarInfo.carYear,
+                        policyEndDate = sourceTask.CarInfo.policyEndDate,
+                        policyInsurer = sourceTask.CarInfo.policyInsurer,
+                        policyInsurerId = sourceTask.CarInfo.policyInsurerId,
+                        policyNo = sourceTask.CarInfo.policyNo,
+                        policyOwner = sourceTask.CarInfo.policyOwner,
+                        policyStartDate = sourceTask.CarInfo.policyStartDate,
+                        policyStatus = sourceTask.CarInfo.policyStatus,
+                        policyType = sourceTask.CarInfo.policyType,
                         taskId = newTaskId,
-                        policyClaimNo = item.CarInfo.policyClaimNo,
-                        policyDriver1 = item.CarInfo.policyDriver1,
-                        policyDriver2 = item.CarInfo.policyDriver2,
-                        actNo = item.CarInfo.actNo,
-                        CarDriverName = item.CarInfo.CarDriverName,
-                        CarDriverGender = item.CarInfo.CarDriverGender,
+                        policyClaimNo = sourceTask.CarInfo.policyClaimNo,
+                        policyDriver1 = sourceTask.CarInfo.policyDriver1,
+                        policyDriver2 = sourceTask.CarInfo.policyDriver2,
+                        actNo = sourceTask.CarInfo.actNo,
+                        CarDriverName = sourceTask.CarInfo.CarDriverName,
+                        CarDriverGender = sourceTask.CarInfo.CarDriverGender,
                     };
 
                     #endregion carInfo
 
                     #region  Inspection
                     // The copy is saved without an Inspection; the source task's is left as it is.
-                    item2.Inspection = null;
+                    newTask.Inspection = null;
                     #endregion
 
-                    repo.Add(item2);
+                    repo.Add(newTask);
 
 
                     #region Log
@@ -386,8 +386,8 @@ namespace MideFen.Business.Master
                     _itemTaskProcessLog.createBy = _curName;
                     _itemTaskProcessLog.taskProcessId = 1001;
 
-                    var _log = new TaskProcessLogic(_context);
-                    var _resultLog = _log.CreateTaskProcessLog(_itemTaskProcessLog);
+                    var _taskProcessLogic = new TaskProcessLogic(_context);
+                    var _resultLog = _taskProcessLogic.CreateTaskProcessLog(_itemTaskProcessLog);
                     #endregion Log
                     repo.SaveChanges();
                 }

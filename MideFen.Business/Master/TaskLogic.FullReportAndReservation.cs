@@ -262,11 +262,11 @@ namespace MideFen.Business.Master
                             }
                             if (task.taskProcessId == 1006)
                             {
-                                TaskCommentLogic tlog = new TaskCommentLogic();
+                                TaskCommentLogic taskCommentLogic = new TaskCommentLogic();
                                 if (task.TaskComments.Count() > 0)
                                 {                                    
                                     task.TaskComments[0].task_Id = task.taskId;
-                                    tlog.saveTaskCommentNoSendPush(task.TaskComments[0], auth);
+                                    taskCommentLogic.saveTaskCommentNoSendPush(task.TaskComments[0], auth);
                                 }
                                 result.Result.IsSendPush = true;
                                 result.Result.PushType = FCMNotification.EPushType.RejectImage;
@@ -530,10 +530,10 @@ namespace MideFen.Business.Master
 
             try
             {
-                Repository<DataAccess.Entity.Task> _task = new Repository<DataAccess.Entity.Task>(_context);
+                Repository<DataAccess.Entity.Task> _taskRepository = new Repository<DataAccess.Entity.Task>(_context);
                 Repository<DataAccess.Entity.AccountProfile> _rep_ac = new Repository<DataAccess.Entity.AccountProfile>(_context);
 
-                MideFen.DataAccess.Entity.Task task = _task.Find(t => t.taskId == obj.TaskId).FirstOrDefault();
+                MideFen.DataAccess.Entity.Task task = _taskRepository.Find(t => t.taskId == obj.TaskId).FirstOrDefault();
                 AccountProfile account = _rep_ac.Find(t => t.acc_id == new Guid(acc_id)).FirstOrDefault();
                 user = account.first_name + " " + account.last_name;
 
@@ -568,7 +568,7 @@ namespace MideFen.Business.Master
                     task.updateDate = DateTime.Now;
 
 
-                    _task.SaveChanges();
+                    _taskRepository.SaveChanges();
 
 
 

@@ -69,8 +69,8 @@ namespace MideFen.Business.Master
                 {
                     if (auth.com_type_id == 1001)
                     {
-                        CompanyLogic com = new CompanyLogic(_context);
-                        Company company = com.GetCompanyById(auth.com_id);
+                        CompanyLogic companyLogic = new CompanyLogic(_context);
+                        Company company = companyLogic.GetCompanyById(auth.com_id);
                         if (company.companyTypeId == 1001)
                         {
                             // An empty subscription list makes Contains match nothing, so such a
@@ -253,8 +253,8 @@ namespace MideFen.Business.Master
                         // obj, so the check reflects the current saved state.
                         if (obj.taskProcessId == TaskLogic.StatusCancel)
                         {
-                            DataAccess.Entity.Task tempTask = GetTaskById(obj.taskId);
-                            if (tempTask.taskProcessId != 1001)
+                            DataAccess.Entity.Task storedTask = GetTaskById(obj.taskId);
+                            if (storedTask.taskProcessId != 1001)
                             {
                                 response.Result.Task = new Task { taskId = obj.taskId };
                                 response.Result.Success = false;
@@ -285,24 +285,24 @@ namespace MideFen.Business.Master
                 {
                     try
                     {
-                        Utility.FCMNotification n = new Utility.FCMNotification();
-                        n.TotalAssign = response.Result.TotalAssign;
-                        n.Badge = response.Result.TotalAssign;
+                        Utility.FCMNotification push = new Utility.FCMNotification();
+                        push.TotalAssign = response.Result.TotalAssign;
+                        push.Badge = response.Result.TotalAssign;
 
                         // On a reassign, the new assignee gets an assign notice. The old assignee
                         // gets a reassign notice, sent with obj after its assignee is switched
                         // back to the old account.
                         if (response.Result.PushType == Utility.FCMNotification.EPushType.ReAssignJob)
                         {
-                            n.Push(response.Result.Task, Utility.FCMNotification.EPushType.AssignJob);
+                            push.Push(response.Result.Task, Utility.FCMNotification.EPushType.AssignJob);
 
 
                             obj.assignAccId = response.Result.OldAssignAccId;
-                            n.Push(obj, Utility.FCMNotification.EPushType.ReAssignJob);
+                            push.Push(obj, Utility.FCMNotification.EPushType.ReAssignJob);
                         }
                         else
                         {
-                            n.Push(response.Result.Task, response.Result.PushType);
+                            push.Push(response.Result.Task, response.Result.PushType);
                         }
 
                         // A manual assign on a non-inspection job records a schedule comment and

@@ -16,7 +16,7 @@ namespace MideFen.Business.Master
         {
             BaseResult<TaskLogicModel.TaskActionModel> baseResult = new BaseResult<TaskLogicModel.TaskActionModel>();
             baseResult.Result = new TaskLogicModel.TaskActionModel();
-            string createBy = obj.taskOwnerId.ToString();
+            string taskOwnerId = obj.taskOwnerId.ToString();
             // Audit fields store the user's display name, not an id. With no authen the name is
             // empty.
             string updateBy = (authen != null ? (authen.first_name + " " + authen.last_name) : "");
@@ -25,7 +25,7 @@ namespace MideFen.Business.Master
                 try
                 {
                     Repository<MideFen.DataAccess.Entity.Task> repository = new Repository<MideFen.DataAccess.Entity.Task>(_context);
-                    AccountProfile createByProfile = new AccountProfileLogic(_context).getAccountProfileById(createBy);
+                    AccountProfile createByProfile = new AccountProfileLogic(_context).getAccountProfileById(taskOwnerId);
                     GenerateID generateID = new GenerateID(_context);
                     Company company = (from c in new CompanyLogic(_context).getCompany(createByProfile.com_id, true)
                                        select c).SingleOrDefault();
@@ -301,13 +301,13 @@ namespace MideFen.Business.Master
                                     || task.ScheduleAmphurCode != obj.ScheduleAmphurCode
                                     )
                                 {
-                                    ProvinceLogic masterLogic = new ProvinceLogic();
+                                    ProvinceLogic provinceLogic = new ProvinceLogic();
                                     // mCommentSchedule must be supplied whenever the schedule
                                     // changes. Its incoming text is the reason and is placed
                                     // inside the generated "from / to" description. The old names
                                     // come from the task's navigation properties, and the new ones
                                     // are looked up by code.
-                                    mCommentSchedule.commentDesc = "สาเหตุการเลื่อน : " + MideFen.Library.TextExtensions.CheckStringNulltoString(mCommentSchedule.commentDesc, "") + " จากวันที่ : " + DateExtension.ConvertDateTimeToStringFormatDateTime(task.scheduleDate, "dd/MM/yyyy HH:mm") + " จากสถานที่ : " + MideFen.Library.TextExtensions.CheckStringNulltoString(task.schedulePlance, "") + " <br />จังหวัด : " + (task.ScheduleProvinceCode != null ? task.ScheduleProvince.provinceName : "") + " เขต/อำเภอ : " + (task.ScheduleAmphurCode != null ? task.ScheduleAmphur.aumphurName : "") + " <br />เป็นวันที่ : " + DateExtension.ConvertDateTimeToStringFormatDateTime(obj.scheduleDate, "dd/MM/yyyy HH:mm") + " เป็นสถานที่ : " + MideFen.Library.TextExtensions.CheckStringNulltoString(obj.schedulePlance, "") + " <br />จังหวัด : " + (obj.ScheduleProvinceCode != null ? masterLogic.GetProvinceById(obj.ScheduleProvinceCode).provinceName : "") + " เขต/อำเภอ : " + (obj.ScheduleAmphurCode != null ? masterLogic.GetAmphurById(obj.ScheduleAmphurCode).aumphurName : "");
+                                    mCommentSchedule.commentDesc = "สาเหตุการเลื่อน : " + MideFen.Library.TextExtensions.CheckStringNulltoString(mCommentSchedule.commentDesc, "") + " จากวันที่ : " + DateExtension.ConvertDateTimeToStringFormatDateTime(task.scheduleDate, "dd/MM/yyyy HH:mm") + " จากสถานที่ : " + MideFen.Library.TextExtensions.CheckStringNulltoString(task.schedulePlance, "") + " <br />จังหวัด : " + (task.ScheduleProvinceCode != null ? task.ScheduleProvince.provinceName : "") + " เขต/อำเภอ : " + (task.ScheduleAmphurCode != null ? task.ScheduleAmphur.aumphurName : "") + " <br />เป็นวันที่ : " + DateExtension.ConvertDateTimeToStringFormatDateTime(obj.scheduleDate, "dd/MM/yyyy HH:mm") + " เป็นสถานที่ : " + MideFen.Library.TextExtensions.CheckStringNulltoString(obj.schedulePlance, "") + " <br />จังหวัด : " + (obj.ScheduleProvinceCode != null ? provinceLogic.GetProvinceById(obj.ScheduleProvinceCode).provinceName : "") + " เขต/อำเภอ : " + (obj.ScheduleAmphurCode != null ? provinceLogic.GetAmphurById(obj.ScheduleAmphurCode).aumphurName : "");
                                     mCommentSchedule.task_Id = obj.taskId;
                                     mCommentSchedule.comment_type_id = "1";
                                     taskCommentLogic.saveTaskComment(mCommentSchedule, authen, true);
@@ -461,11 +461,11 @@ namespace MideFen.Business.Master
                             task.assignAccId = obj.assignAccId;
                             task.informer_tel2 = obj.informer_tel2;
                             task.informer_tel3 = obj.informer_tel3;
-                            // The owner is set from createBy only when the navigation is null.
-                            // createBy came from obj.taskOwnerId, so it must parse as a Guid.
+                            // The owner is set from taskOwnerId only when the navigation is null.
+                            // taskOwnerId came from obj.taskOwnerId, so it must parse as a Guid.
                             if (task.taskOwner == null)
                             {
-                                task.taskOwnerId = Guid.Parse(createBy);
+                                task.taskOwnerId = Guid.Parse(taskOwnerId);
                             }
                             // Only approval flags are copied. Every incoming PictureId must match
                             // exactly one stored picture. A missing one gives null and a duplicate
@@ -511,7 +511,7 @@ namespace MideFen.Business.Master
                                     log.createDate = new DateTime?(DateTime.Now);
                                     log.createBy = updateBy;
                                     log.taskProcessId = templateProcessId;
-                                    log.accId = new Guid?(new Guid(createBy));
+                                    log.accId = new Guid?(new Guid(taskOwnerId));
                                     TaskProcessLogic taskProcessLogic = new TaskProcessLogic(_context);
                                     BaseResult<bool> logResult = taskProcessLogic.CreateTaskProcessLog(log);
                                 }

@@ -37,7 +37,7 @@ namespace MideFen.Business.Master
 
             // The task owner id is used as the account profile to find the company, and later as
             // accId in the mail log.
-            var intAccountProfileId = obj.taskOwnerId.ToString();
+            var taskOwnerId = obj.taskOwnerId.ToString();
             var fullName = authen != null ? authen.first_name + " " + authen.last_name : "";
 
             // Every write, including comments and process logs, goes through this transaction so
@@ -48,7 +48,7 @@ namespace MideFen.Business.Master
                 {
                     var taskRepository = new Repository<Task>(_context);
 
-                    var account = new AccountProfileLogic(_context).getAccountProfileById(intAccountProfileId);
+                    var account = new AccountProfileLogic(_context).getAccountProfileById(taskOwnerId);
 
                     var generateID = new Utility.GenerateID(_context);
 
@@ -248,8 +248,8 @@ namespace MideFen.Business.Master
                             {
                                 var subject = "เปลี่ยนพนักงานใหม่ จากเดิม {0} เปลี่ยนเป็น {1} ด้วยสาเหตุ {2} ";
                                 var assignNameOld = objCurrent.assignAcc.first_name + " " + objCurrent.assignAcc.last_name;
-                                var assignName = new AccountProfileLogic(_context).getAccountProfileById(obj.assignAccId.ToString());
-                                var assignNameNew = assignName.first_name + " " + assignName.last_name;
+                                var newAssignAccount = new AccountProfileLogic(_context).getAccountProfileById(obj.assignAccId.ToString());
+                                var assignNameNew = newAssignAccount.first_name + " " + newAssignAccount.last_name;
                                 var commentTypeId = "3";
 
                                 TaskCommentLogic taskCommentLogic = new TaskCommentLogic();
@@ -275,11 +275,11 @@ namespace MideFen.Business.Master
                             if (objCurrent.assignAccId != null && obj.assignAccId == null)
                             {
                                 TaskCommentLogic taskCommentLogic = new TaskCommentLogic();
-                                var taskCommentReassign = new TaskComment();
-                                taskCommentReassign.commentDesc = "ลบผู้รับผิดชอบ : " + objCurrent.assignAcc.first_name + " " + objCurrent.assignAcc.last_name + " วันที่ " + DateTime.Now.ConvertDateTimeToStringFormatDateTimeObj() + " โดย "  + fullName;
-                                taskCommentReassign.task_Id = obj.taskId;
-                                taskCommentReassign.comment_type_id = "8";
-                                taskCommentLogic.saveTaskComment(taskCommentReassign, authen, true);
+                                var taskCommentRemoveSurveyor = new TaskComment();
+                                taskCommentRemoveSurveyor.commentDesc = "ลบผู้รับผิดชอบ : " + objCurrent.assignAcc.first_name + " " + objCurrent.assignAcc.last_name + " วันที่ " + DateTime.Now.ConvertDateTimeToStringFormatDateTimeObj() + " โดย "  + fullName;
+                                taskCommentRemoveSurveyor.task_Id = obj.taskId;
+                                taskCommentRemoveSurveyor.comment_type_id = "8";
+                                taskCommentLogic.saveTaskComment(taskCommentRemoveSurveyor, authen, true);
                             }
 
                             // Must run before objCurrent is overwritten below, since it compares
@@ -378,7 +378,7 @@ namespace MideFen.Business.Master
                             objCurrent.assignAccId = obj.assignAccId;
                             // Owner is filled from the incoming taskOwnerId only when the stored
                             // task has none loaded.
-                            if (objCurrent.taskOwner == null) { objCurrent.taskOwnerId = new Guid(intAccountProfileId); }
+                            if (objCurrent.taskOwner == null) { objCurrent.taskOwnerId = new Guid(taskOwnerId); }
                             objCurrent.insId = obj.CarInfo.policyInsurerId;
                             objCurrent.SurveyReceiptNo = obj.SurveyReceiptNo;
                             objCurrent.SurveyReceiptDate = obj.SurveyReceiptDate;
@@ -456,13 +456,13 @@ namespace MideFen.Business.Master
                             // status. A non-numeric id throws in int.Parse and rolls back.
                             if (email != null && email.IsSendMail == "1")
                             {
-                                int isSendMail = 0;
+                                int templateProcessId = 0;
                                 if (email.TemplateId != "")
                                 {
-                                    isSendMail = int.Parse(email.TemplateId);
+                                    templateProcessId = int.Parse(email.TemplateId);
                                 }
 
-                                if (isSendMail != 0)
+                                if (templateProcessId != 0)
                                 {
                                     // Mail goes out after SaveChanges but before Commit, so a
                                     // later failure rolls back data yet cannot recall the email.
@@ -474,8 +474,8 @@ namespace MideFen.Business.Master
                                     objTaskprocess.longitude = "0";
                                     objTaskprocess.createDate = DateTime.Now;
                                     objTaskprocess.createBy = fullName;
-                                    objTaskprocess.taskProcessId = isSendMail;
-                                    objTaskprocess.accId = new Guid(intAccountProfileId);
+                                    objTaskprocess.taskProcessId = templateProcessId;
+                                    objTaskprocess.accId = new Guid(taskOwnerId);
                                     TaskProcessLogic objTaskProcessLogic = new TaskProcessLogic(_context);
                                     var objReTaskProcess = objTaskProcessLogic.CreateTaskProcessLog(objTaskprocess);
                                 }

@@ -211,13 +211,13 @@ namespace MideFen.Business.Master
             #endregion
             #endregion Search
             //query
-            var result = new ResultSet<Task>();
+            var resultSet = new ResultSet<Task>();
             //order
             Func<Task, Object> orderByFunc = GetTaskSurveyByConditionOrder(param);
             //sorting
             SortingCriteria sorting = GetTaskSurveyBySortingCriteria(param);
             //data search            
-            var data = result.GetResultFuncOrderBy(param, queryable, exp.And(expProcess), orderByFunc, sorting).Select(t => new TaskDataTables()
+            var data = resultSet.GetResultFuncOrderBy(param, queryable, exp.And(expProcess), orderByFunc, sorting).Select(t => new TaskDataTables()
             {
                 taskId = t.taskId,
                 InsName = t.Insurers != null && !string.IsNullOrEmpty(t.Insurers.InsName) ? t.Insurers.InsName : "-",
@@ -249,7 +249,7 @@ namespace MideFen.Business.Master
             DTResultTaskClaim<TaskDataTables> resultTask = new DTResultTaskClaim<TaskDataTables>();
 
             //count all
-            var recordsTotal = result.rowCount;
+            var recordsTotal = resultSet.rowCount;
 
             #region Count Tab Status
 

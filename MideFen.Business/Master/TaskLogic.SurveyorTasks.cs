@@ -24,7 +24,7 @@ namespace MideFen.Business.Master
 
             // With no accepted task in the window there is nothing to clash with, so the task may
             // be accepted.
-            bool redt = true;
+            bool canAccept = true;
             var repo = new Repository<MideFen.DataAccess.Entity.Task>(_context);
             DateTime startDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
 
@@ -33,30 +33,30 @@ namespace MideFen.Business.Master
             // Counts accepted tasks of the same type assigned to this surveyor, scheduled after
             // today's midnight and before this moment tomorrow.
             var taskqry = repo.GetQuery().Where(t => t.assignAccId == AccId && t.taskProcessId == StatusAcceptTask && t.taskTypeId == TaskInfo.taskTypeId && (t.scheduleDate.HasValue && (t.scheduleDate.Value > startDate && t.scheduleDate.Value < endDate))).OrderByDescending(o => o.scheduleDate);
-            int task = taskqry.Count();
-            if (task > 0)
+            int acceptedTaskCount = taskqry.Count();
+            if (acceptedTaskCount > 0)
             {
                 // The query is ordered by schedule date, newest first, so this is the latest
                 // accepted task of the same type in the window.
-                MideFen.DataAccess.Entity.Task fTask = taskqry.First();
+                MideFen.DataAccess.Entity.Task latestAcceptedTask = taskqry.First();
 
                 List<MapGoogleAPI.LatLng> listOriginsLatlng = new List<MapGoogleAPI.LatLng>();
                 listOriginsLatlng.Add(new MapGoogleAPI.LatLng { Lat = TaskInfo.scheduleLatitude, Lng = TaskInfo.scheduleLongitude });
-                MapGoogleAPI.DistanceResponse resp = MapGoogleAPI.GetDistance(new MapGoogleAPI.DistanceRequest { DestinationLatLng = listOriginsLatlng, OriginLatLng = new MapGoogleAPI.LatLng { Lat = fTask.scheduleLatitude, Lng = fTask.scheduleLongitude } }, "", "us-en");
+                MapGoogleAPI.DistanceResponse resp = MapGoogleAPI.GetDistance(new MapGoogleAPI.DistanceRequest { DestinationLatLng = listOriginsLatlng, OriginLatLng = new MapGoogleAPI.LatLng { Lat = latestAcceptedTask.scheduleLatitude, Lng = latestAcceptedTask.scheduleLongitude } }, "", "us-en");
                 double minutes = 20;
                 double distance = 60;
-                if (task == 2)
+                if (acceptedTaskCount == 2)
                 {
                     minutes = 35;
                     distance = 90;
                 }
-                else if (task >= 3)
+                else if (acceptedTaskCount >= 3)
                 {
                     minutes = 50;
                     distance = 120;
                 }
 
-                double diffMinutes = (TaskInfo.scheduleDate.Value - fTask.scheduleDate.Value).TotalMinutes;
+                double diffMinutes = (TaskInfo.scheduleDate.Value - latestAcceptedTask.scheduleDate.Value).TotalMinutes;
                 // Only one destination is sent, so index 0 is the distance in meters from the
                 // latest accepted task to this one.
                 double diffDistanceMeter = resp.Distances[0].value;
@@ -65,12 +65,12 @@ namespace MideFen.Business.Master
                 // up to 20 km needs 60 minutes, up to 35 km needs 90, up to 50 km needs 120.
                 // Beyond 50 km the result is false. For example, at 30 km from a 09:00 task, the
                 // new task must start at 10:30 or later.
-                redt = ((diffDistanceMeter <= 20000 && TaskInfo.scheduleDate.Value >= fTask.scheduleDate.Value.AddMinutes(60)) ||
-                       ((diffDistanceMeter > 20000 && diffDistanceMeter <= 35000) && TaskInfo.scheduleDate.Value >= fTask.scheduleDate.Value.AddMinutes(90)) ||
-                       ((diffDistanceMeter > 35000 && diffDistanceMeter <= 50000) && TaskInfo.scheduleDate.Value >= fTask.scheduleDate.Value.AddMinutes(120)));
+                canAccept = ((diffDistanceMeter <= 20000 && TaskInfo.scheduleDate.Value >= latestAcceptedTask.scheduleDate.Value.AddMinutes(60)) ||
+                       ((diffDistanceMeter > 20000 && diffDistanceMeter <= 35000) && TaskInfo.scheduleDate.Value >= latestAcceptedTask.scheduleDate.Value.AddMinutes(90)) ||
+                       ((diffDistanceMeter > 35000 && diffDistanceMeter <= 50000) && TaskInfo.scheduleDate.Value >= latestAcceptedTask.scheduleDate.Value.AddMinutes(120)));
             }
 
-            return redt;
+            return canAccept;
         }
 
         /// <summary>
@@ -181,12 +181,12 @@ namespace MideFen.Business.Master
                 response.previous_page = 1;
             }
 
-            SortingCriteria s = new SortingCriteria();
-            s.Add(new SortBy() { Name = "assign_acc_id", Direction = SortDirection.Ascending });
-            s.Add(new SortBy() { Name = "schedule_date", Direction = SortDirection.Descending });
+            SortingCriteria sorting = new SortingCriteria();
+            sorting.Add(new SortBy() { Name = "assign_acc_id", Direction = SortDirection.Ascending });
+            sorting.Add(new SortBy() { Name = "schedule_date", Direction = SortDirection.Descending });
 
             // PageIndex is zero-based while page is one-based.
-            PagingCriteria p = new PagingCriteria() { PageIndex = page - 1, PageSize = size };
+            PagingCriteria paging = new PagingCriteria() { PageIndex = page - 1, PageSize = size };
             response.total_record = _context.Proc_GetTasks_Surveyor(AccId, TaskTypeId, TaskProcessId, Latitude, Longitude, LastSyncedDateTime).Count();
             if (size * page > response.total_record)
             {
@@ -200,7 +200,7 @@ namespace MideFen.Business.Master
             IQueryable<SurveyorTasks> surveyorTask = _context.Proc_GetTasks_Surveyor(AccId, TaskTypeId, TaskProcessId, Latitude, Longitude, LastSyncedDateTime).AsQueryable();
 
             // Sorting by assignee, then newest schedule first, gives a stable order before paging.
-            surveyorTask = surveyorTask.OrderBy(s).Page(p);
+            surveyorTask = surveyorTask.OrderBy(sorting).Page(paging);
 
             response.surveyor_tasks = surveyorTask.ToList();
             // total_record holds only the count of rows on this page.
@@ -269,7 +269,7 @@ namespace MideFen.Business.Master
                                                 && t.scheduleDate.Value < endDate))).OrderByDescending(o => o.scheduleDate);
              
             var taskqrylist = taskqry.ToList();
-            int task = taskqrylist.Count;
+            int activeTaskCount = taskqrylist.Count;
 
             DateTime dateStart = DateTime.Now;
             DateTime dateNow = DateTime.Now;
@@ -277,7 +277,7 @@ namespace MideFen.Business.Master
             // When the surveyor has an active task, it becomes both the origin for the distances
             // and the earliest reference time.
             double distanceTask = 50000;
-            if (task >= 1)
+            if (activeTaskCount >= 1)
             {
                 // Coordinates are stored as strings. A value that does not parse as a double
                 // throws here.
@@ -295,9 +295,9 @@ namespace MideFen.Business.Master
                                                && t.assignAccId == AccId);
 
             // Broadcast tasks are only offered after 17:30 local time.
-            DateTime fleetHours = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 17, 30, 0);
+            DateTime broadcastStartTime = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 17, 30, 0);
             bool isOvertranBroadcastTime = false;
-            if (DateTime.Now > fleetHours)
+            if (DateTime.Now > broadcastStartTime)
             {
                 isOvertranBroadcastTime = true;
             }
@@ -335,14 +335,14 @@ namespace MideFen.Business.Master
 
             // At most 15 tasks are sent to the distance service in one request. Their order here
             // sets the destination order.
-            var listtask = listTaskAll.Take(15).ToList();
+            var listTaskForDistance = listTaskAll.Take(15).ToList();
 
             List<MideFen.Intergration.MapGoogleAPI.LatLng> listOriginsLatlng = new List<MideFen.Intergration.MapGoogleAPI.LatLng>();
-            foreach (MideFen.DataAccess.Entity.Task row in listtask)
+            foreach (MideFen.DataAccess.Entity.Task row in listTaskForDistance)
             {
                 listOriginsLatlng.Add(new MideFen.Intergration.MapGoogleAPI.LatLng { Lat = row.scheduleLatitude, Lng = row.scheduleLongitude });
             }
-            // Distances come back in the same order as listtask, so index i pairs each result with
+            // Distances come back in the same order as listTaskForDistance, so index i pairs each result with
             // its task.
             MapGoogleAPI.DistanceResponse resp = MapGoogleAPI.GetDistance(new MapGoogleAPI.DistanceRequest { DestinationLatLng = listOriginsLatlng, OriginLatLng = new MapGoogleAPI.LatLng { Lat = Latitude.ToString(), Lng = Longitude.ToString() } }, apiKey, "us-en");
 
@@ -358,18 +358,18 @@ namespace MideFen.Business.Master
             
 
 
-            for (int i = 0; i < listtask.Count; i++)
+            for (int i = 0; i < listTaskForDistance.Count; i++)
             {
                 // Any assigned task counts as manual. Unassigned tasks stay non-manual, whatever
                 // the IsBike value.
                 bool isManual = false;
-                if (listtask[i].assignAccId.HasValue)
+                if (listTaskForDistance[i].assignAccId.HasValue)
                 {
                     isManual = true;
                 }
                 else
                 {
-                    if (listtask[i].IsBike.HasValue && listtask[i].IsBike.Value == true)
+                    if (listTaskForDistance[i].IsBike.HasValue && listTaskForDistance[i].IsBike.Value == true)
                     {
                         isManual = false;
                     }
@@ -392,33 +392,33 @@ namespace MideFen.Business.Master
                 response.surveyor_tasks.Add(new SurveyorTasks()
                 {
                      distance = resp.Distances!=null ?resp.Distances[i].value:0,
-                     assign_acc_id = listtask[i].assignAccId,
-                     brand_id =((listtask[i].CarInfo != null && listtask[i].CarInfo.carBrand != null) ? listtask[i].CarInfo.carBrand.carBrandId : ""),
-                     brand_name =((listtask[i].CarInfo != null && listtask[i].CarInfo.carBrand != null) ? listtask[i].CarInfo.carBrand.carBrandName : ""),
-                     car_model_id =((listtask[i].CarInfo != null && listtask[i].CarInfo.carModel != null) ?listtask[i].CarInfo.carModel.carModelId : ""),
-                     car_model_name =((listtask[i].CarInfo != null && listtask[i].CarInfo.carModel != null) ?listtask[i].CarInfo.carModel.carModelName : ""),
-                     car_regis = listtask[i].CarInfo != null ? listtask[i].CarInfo.carRegis : "",
-                     car_regis_province_code =((listtask[i].CarInfo != null && listtask[i].CarInfo.carRegisProvince != null) ? listtask[i].CarInfo.carRegisProvince.provinceCode : ""),
-                     car_regis_province_name =((listtask[i].CarInfo != null && listtask[i].CarInfo.carRegisProvince != null) ? listtask[i].CarInfo.carRegisProvince.provinceName : ""),
-                     car_year = listtask[i].CarInfo != null ? listtask[i].CarInfo.carYear : 0,
-                     create_date = listtask[i].createDate,
-                     informer_name = listtask[i].informerName,
-                     informer_tel = listtask[i].informerTel,
+                     assign_acc_id = listTaskForDistance[i].assignAccId,
+                     brand_id =((listTaskForDistance[i].CarInfo != null && listTaskForDistance[i].CarInfo.carBrand != null) ? listTaskForDistance[i].CarInfo.carBrand.carBrandId : ""),
+                     brand_name =((listTaskForDistance[i].CarInfo != null && listTaskForDistance[i].CarInfo.carBrand != null) ? listTaskForDistance[i].CarInfo.carBrand.carBrandName : ""),
+                     car_model_id =((listTaskForDistance[i].CarInfo != null && listTaskForDistance[i].CarInfo.carModel != null) ?listTaskForDistance[i].CarInfo.carModel.carModelId : ""),
+                     car_model_name =((listTaskForDistance[i].CarInfo != null && listTaskForDistance[i].CarInfo.carModel != null) ?listTaskForDistance[i].CarInfo.carModel.carModelName : ""),
+                     car_regis = listTaskForDistance[i].CarInfo != null ? listTaskForDistance[i].CarInfo.carRegis : "",
+                     car_regis_province_code =((listTaskForDistance[i].CarInfo != null && listTaskForDistance[i].CarInfo.carRegisProvince != null) ? listTaskForDistance[i].CarInfo.carRegisProvince.provinceCode : ""),
+                     car_regis_province_name =((listTaskForDistance[i].CarInfo != null && listTaskForDistance[i].CarInfo.carRegisProvince != null) ? listTaskForDistance[i].CarInfo.carRegisProvince.provinceName : ""),
+                     car_year = listTaskForDistance[i].CarInfo != null ? listTaskForDistance[i].CarInfo.carYear : 0,
+                     create_date = listTaskForDistance[i].createDate,
+                     informer_name = listTaskForDistance[i].informerName,
+                     informer_tel = listTaskForDistance[i].informerTel,
                      isManual = isManual,
-                     schedule_date = listtask[i].scheduleDate,
-                     schedule_latitude = listtask[i].scheduleLatitude,
-                     schedule_longitude = listtask[i].scheduleLongitude,
-                     schedule_plance = listtask[i].schedulePlance,
-                     task_id = listtask[i].taskId,
-                     task_process_id = listtask[i].taskProcessId,
-                     task_process_name = listtask[i].taskProcess != null ? listtask[i].taskProcess.taskProcessName : "",
-                     task_type_id =listtask[i].taskType != null ? listtask[i].taskType.taskTypeId : "",
-                     task_type_name = listtask[i].taskType != null ? listtask[i].taskType.taskTypeName : "",
-                     policy_ins_name =(listtask[i].Insurers != null? listtask[i].Insurers.InsName:""),
-                     policy_ins_id = (listtask[i].Insurers != null? listtask[i].Insurers.InsID:""),
-                     policy_ins_name_en = (listtask[i].Insurers != null? listtask[i].Insurers.InsName_en:""),
-                     schedule_amphur_name =(listtask[i].ScheduleAmphur != null? listtask[i].ScheduleAmphur.aumphurName.Trim():""),
-                     schedule_province_name = (listtask[i].ScheduleProvince !=null? listtask[i].ScheduleProvince.provinceName.Trim():"")
+                     schedule_date = listTaskForDistance[i].scheduleDate,
+                     schedule_latitude = listTaskForDistance[i].scheduleLatitude,
+                     schedule_longitude = listTaskForDistance[i].scheduleLongitude,
+                     schedule_plance = listTaskForDistance[i].schedulePlance,
+                     task_id = listTaskForDistance[i].taskId,
+                     task_process_id = listTaskForDistance[i].taskProcessId,
+                     task_process_name = listTaskForDistance[i].taskProcess != null ? listTaskForDistance[i].taskProcess.taskProcessName : "",
+                     task_type_id =listTaskForDistance[i].taskType != null ? listTaskForDistance[i].taskType.taskTypeId : "",
+                     task_type_name = listTaskForDistance[i].taskType != null ? listTaskForDistance[i].taskType.taskTypeName : "",
+                     policy_ins_name =(listTaskForDistance[i].Insurers != null? listTaskForDistance[i].Insurers.InsName:""),
+                     policy_ins_id = (listTaskForDistance[i].Insurers != null? listTaskForDistance[i].Insurers.InsID:""),
+                     policy_ins_name_en = (listTaskForDistance[i].Insurers != null? listTaskForDistance[i].Insurers.InsName_en:""),
+                     schedule_amphur_name =(listTaskForDistance[i].ScheduleAmphur != null? listTaskForDistance[i].ScheduleAmphur.aumphurName.Trim():""),
+                     schedule_province_name = (listTaskForDistance[i].ScheduleProvince !=null? listTaskForDistance[i].ScheduleProvince.provinceName.Trim():"")
                 });
 
             }
@@ -476,7 +476,7 @@ namespace MideFen.Business.Master
                 response.previous_page = 1;
             }
 
-            PagingCriteria p = new PagingCriteria() { PageIndex = page - 1, PageSize = size };
+            PagingCriteria paging = new PagingCriteria() { PageIndex = page - 1, PageSize = size };
 
             IQueryable<SurveyorTasks> filteredTasks = _context.Proc_GetTask_History(AccId).AsQueryable();
 
@@ -506,7 +506,7 @@ namespace MideFen.Business.Master
                 surveyorTask = surveyorTask.Where(t => taskTypeIds.Contains(t.task_type_id));
 
 
-            surveyorTask = surveyorTask.Page(p);
+            surveyorTask = surveyorTask.Page(paging);
 
             response.surveyor_tasks = surveyorTask.ToList();
             return response;

@@ -21,8 +21,8 @@ namespace MideFen.Business.Master
         /// </summary>
         public MideFen.Library.Datatables.DTResultDashboard<TaskTransferToInsurerDataTables> GetTaskTransferToInsurerByCondition(MideFen.Library.Datatables.DTParameters param, Authentication auth)
         {
-            Repository<MideFen.DataAccess.Entity.Task> data = new Repository<MideFen.DataAccess.Entity.Task>(_context);
-            IQueryable<MideFen.DataAccess.Entity.Task> dataFilter = data.GetQuery();
+            Repository<MideFen.DataAccess.Entity.Task> taskRepository = new Repository<MideFen.DataAccess.Entity.Task>(_context);
+            IQueryable<MideFen.DataAccess.Entity.Task> dataFilter = taskRepository.GetQuery();
 
             InsurerLogic insurerLogic = new InsurerLogic();
             List<string> mappingTypeIds = new List<string> ();
@@ -359,10 +359,10 @@ namespace MideFen.Business.Master
         public BaseResult<APICarInsurer> GetCarInsurer(string taskId)
         {
             var result = new BaseResult<APICarInsurer>();
-            Repository<MideFen.DataAccess.Entity.Task> taskData1 = new Repository<Task>(_context);
+            Repository<MideFen.DataAccess.Entity.Task> taskData = new Repository<Task>(_context);
 
             // SingleOrDefault throws if more than one task shares this id.
-            var task = taskData1.GetQuery().Where(t => t.taskId == taskId).SingleOrDefault();
+            var task = taskData.GetQuery().Where(t => t.taskId == taskId).SingleOrDefault();
             if (task != null)
             {
                 result.Result = new APICarInsurer();
@@ -410,21 +410,21 @@ namespace MideFen.Business.Master
                 // The driver fields are copied before the update so the change comparison below
                 // has the old values; this must happen before ConvertAPICarToCarInfo changes
                 // task.CarInfo.
-                var taskModify = new Task();
-                taskModify.CarInfo = new CarInfo();
-                taskModify.CarInfo.CarDriverGender = task.CarInfo.CarDriverGender;
-                taskModify.CarInfo.CarDriverName = task.CarInfo.CarDriverName;
-                taskModify.CarInfo.CarDriverBirthday = task.CarInfo.CarDriverBirthday;
-                taskModify.CarInfo.CarDriverAge = task.CarInfo.CarDriverAge;
-                taskModify.CarInfo.CarDriverIdcard = task.CarInfo.CarDriverIdcard;
-                taskModify.CarInfo.CarDriverAddress = task.CarInfo.CarDriverAddress;
-                taskModify.CarInfo.CarDriverTel = task.CarInfo.CarDriverTel;
-                taskModify.CarInfo.CarDriverRelation = task.CarInfo.CarDriverRelation;
-                taskModify.CarInfo.CarDriverLicenseCard = task.CarInfo.CarDriverLicenseCard;
-                taskModify.CarInfo.CarDriverLicenseCardTypeId = task.CarInfo.CarDriverLicenseCardTypeId;
-                taskModify.CarInfo.CarDriverLicenseCardType = task.CarInfo.CarDriverLicenseCardType;
-                taskModify.CarInfo.CarDriverLicenseCardIssuedDate = task.CarInfo.CarDriverLicenseCardIssuedDate;
-                taskModify.CarInfo.CarDriverLicenseCardExpireDate = task.CarInfo.CarDriverLicenseCardExpireDate;
+                var oldTask = new Task();
+                oldTask.CarInfo = new CarInfo();
+                oldTask.CarInfo.CarDriverGender = task.CarInfo.CarDriverGender;
+                oldTask.CarInfo.CarDriverName = task.CarInfo.CarDriverName;
+                oldTask.CarInfo.CarDriverBirthday = task.CarInfo.CarDriverBirthday;
+                oldTask.CarInfo.CarDriverAge = task.CarInfo.CarDriverAge;
+                oldTask.CarInfo.CarDriverIdcard = task.CarInfo.CarDriverIdcard;
+                oldTask.CarInfo.CarDriverAddress = task.CarInfo.CarDriverAddress;
+                oldTask.CarInfo.CarDriverTel = task.CarInfo.CarDriverTel;
+                oldTask.CarInfo.CarDriverRelation = task.CarInfo.CarDriverRelation;
+                oldTask.CarInfo.CarDriverLicenseCard = task.CarInfo.CarDriverLicenseCard;
+                oldTask.CarInfo.CarDriverLicenseCardTypeId = task.CarInfo.CarDriverLicenseCardTypeId;
+                oldTask.CarInfo.CarDriverLicenseCardType = task.CarInfo.CarDriverLicenseCardType;
+                oldTask.CarInfo.CarDriverLicenseCardIssuedDate = task.CarInfo.CarDriverLicenseCardIssuedDate;
+                oldTask.CarInfo.CarDriverLicenseCardExpireDate = task.CarInfo.CarDriverLicenseCardExpireDate;
 
                     if (task.Na != null)
                     {
@@ -468,7 +468,7 @@ namespace MideFen.Business.Master
 
                     // The change comments must be built before SaveChanges so they are saved in
                     // the same call.
-                    CheckAndInsertCommentWhenChangeData(task, taskModify, new Authentication() { acc_id = userData.acc_id.ToString(), first_name = userData.first_name, last_name = userData.last_name }, false, false);
+                    CheckAndInsertCommentWhenChangeData(task, oldTask, new Authentication() { acc_id = userData.acc_id.ToString(), first_name = userData.first_name, last_name = userData.last_name }, false, false);
 
                     taskData.SaveChanges();
                 }

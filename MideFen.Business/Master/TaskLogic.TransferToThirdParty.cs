@@ -423,7 +423,7 @@ namespace MideFen.Business.Master
             objInfo = new APICarInsurer();
             objInfo.TaskId = taskData.taskId;
             // This stays null when the task has no Na record.
-            objInfo.SummaryDamageInsurerCar = taskData.Na == null ? (double?)null : taskData.Na.SummaryDamageInsurerCar;
+            objInfo.SummaryDamageInsurerCar = taskData.Na == null ? null : taskData.Na.SummaryDamageInsurerCar;
             if (taskData.CarInfo != null && taskData.CarInfo.CarInsurerDamages != null)
             {
                 // Only damages with IsActive set to true are sent; a null IsActive counts as

@@ -91,7 +91,7 @@ namespace MideFen.Business.Master
                     if (Task != null)
                     { 
                         Result.Result = true;
-                        AssignTokenLogic at = new AssignTokenLogic(_context);
+                        AssignTokenLogic assignTokenLogic = new AssignTokenLogic(_context);
                         if (Task.taskTypeId == TaskTypeIdIns)
                         {
                             if (TaskProcessId == StatusAcceptTask && Task.IsBike.Value && !Task.assignAccId.HasValue && !ValidateAcceptTaskScheduleDateOverthanNow(Task))
@@ -115,7 +115,7 @@ namespace MideFen.Business.Master
                         }
                         else
                         {
-                            if ( !at.IsValidAssignToken(TaskId, AccountProfile.acc_id) && TaskProcessId == StatusAcceptTask)
+                            if ( !assignTokenLogic.IsValidAssignToken(TaskId, AccountProfile.acc_id) && TaskProcessId == StatusAcceptTask)
                             {
                                 Result.Result = false;
                                 Result.StatusCode = "408";
@@ -148,13 +148,13 @@ namespace MideFen.Business.Master
                                 taskProcess.createDate = updateDate.HasValue ? updateDate.Value : DateTime.Now; ;
                                 taskProcess.createBy = account.first_name + " " + account.last_name;
                                 taskProcess.taskProcessId = Convert.ToInt32(obj.TaskProcessId);
-                                TaskProcessLogic ptl = new TaskProcessLogic(_context);
-                                BaseResult<bool> br = ptl.CreateTaskProcessLog(taskProcess);
+                                TaskProcessLogic taskProcessLogic = new TaskProcessLogic(_context);
+                                BaseResult<bool> br = taskProcessLogic.CreateTaskProcessLog(taskProcess);
                                 if (Task.taskTypeId != TaskTypeIdIns)
                                 {
                                     if (TaskProcessId == StatusAcceptTask)
                                     {
-                                        at.UpdateAcceptTaskTokenAndPublishMQTT(TaskId, AccId);
+                                        assignTokenLogic.UpdateAcceptTaskTokenAndPublishMQTT(TaskId, AccId);
                                     }
                                 }
                                 
@@ -237,7 +237,7 @@ namespace MideFen.Business.Master
                         Task.updateDate = updateDate.HasValue ? updateDate : DateTime.Now;
                         Task.TaskComments = new List<TaskComment>();
                         var commentType = "5";
-                        TaskComment TaskISComment = new TaskComment()
+                        TaskComment rejectReasonComment = new TaskComment()
                         {
                             commentDesc = reasonReject,
                             task_Id = TaskId,
@@ -249,7 +249,7 @@ namespace MideFen.Business.Master
                             createDate = DateTime.Now,
                             comment_type_id = commentType
                         };
-                        Task.TaskComments.Add(TaskISComment);
+                        Task.TaskComments.Add(rejectReasonComment);
                         rTask.SaveChanges();
                         Result.Result = true;
                     }
