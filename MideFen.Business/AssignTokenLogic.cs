@@ -66,10 +66,10 @@ namespace MideFen.Business
             var repoAssignToken = new Repository<AssignToken>(_context);
             // Only the newest token that lists this surveyor counts, so older withdrawn offers do
             // not decide the result.
-            var info1 = repoAssignToken.GetQuery().Where(t => t.TaskID == taskId && t.AssignTokenDetails.Any(s => s.AccID == surveyorId)).OrderByDescending(o => o.CreateDate).FirstOrDefault();
+            var latestToken = repoAssignToken.GetQuery().Where(t => t.TaskID == taskId && t.AssignTokenDetails.Any(s => s.AccID == surveyorId)).OrderByDescending(o => o.CreateDate).FirstOrDefault();
 
             //get from assigntoken
-            if (info1 == null)
+            if (latestToken == null)
             {
                 // The surveyor is in no token. This is valid only when the task has never had any
                 // token, so being left out of an existing offer means rejection.
@@ -80,7 +80,7 @@ namespace MideFen.Business
                 // Both conditions are needed. ExpireDate is set when the token is created, but
                 // IsActive is only cleared on accept or clear, so an active token can still be
                 // past its 25 seconds.
-                _validate = (info1.IsActive == true && info1.ExpireDate > DateTime.Now);
+                _validate = (latestToken.IsActive == true && latestToken.ExpireDate > DateTime.Now);
             }
 
             return _validate;
@@ -357,7 +357,7 @@ namespace MideFen.Business
                 if (i % limitSurveyorForGetDistance == 0)
                 {
                    
-                    var result1 = GoogleAPIDistanceVersion2.GetDistance(new GoogleAPIDistanceVersion2.pRequest.DistanceRequest()
+                    var batchResult = GoogleAPIDistanceVersion2.GetDistance(new GoogleAPIDistanceVersion2.pRequest.DistanceRequest()
                     {
                         DestinationLatLng = mapTemp,
                         OriginLatLng = new GoogleAPIDistanceVersion2.pRequestResult.LatLng()
@@ -366,7 +366,7 @@ namespace MideFen.Business
                             Lng = scheduleLng
                         }
                     }, apiGoogleKey, "us-en");
-                    result.Distances.AddRange(result1.Distances);
+                    result.Distances.AddRange(batchResult.Distances);
                     //clear old data
                     mapTemp.Clear();
                 }
@@ -376,7 +376,7 @@ namespace MideFen.Business
             // FilterSurveyorDistance would run past the end.
             if (mapTemp.Count > 0)
             {
-                var last1 = GoogleAPIDistanceVersion2.GetDistance(new GoogleAPIDistanceVersion2.pRequest.DistanceRequest()
+                var remainderResult = GoogleAPIDistanceVersion2.GetDistance(new GoogleAPIDistanceVersion2.pRequest.DistanceRequest()
                 {
                     DestinationLatLng = mapTemp,
                     OriginLatLng = new GoogleAPIDistanceVersion2.pRequestResult.LatLng()
@@ -385,7 +385,7 @@ namespace MideFen.Business
                         Lng = scheduleLng
                     }
                 }, apiGoogleKey, "us-en");
-                result.Distances.AddRange(last1.Distances);
+                result.Distances.AddRange(remainderResult.Distances);
                 mapTemp.Clear();
             }
             //reinsert maptemp for take maptemp.usage to update record

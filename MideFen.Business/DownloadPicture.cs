@@ -55,8 +55,8 @@ namespace MideFen.Business {
 			var taskPictures = taskLogic.GetTaskPicturesByTaskId(_taskId);
 
 			//Create directory
-			var partCodeStr = taskPictures.Select(s => s.PictureTypeId).Distinct().ToList();
-			foreach (var p in partCodeStr) {
+			var pictureTypeIds = taskPictures.Select(s => s.PictureTypeId).Distinct().ToList();
+			foreach (var p in pictureTypeIds) {
 				zip.AddDirectoryByName(carLicenseNo + "/" + p);
 			}
 
@@ -64,7 +64,7 @@ namespace MideFen.Business {
 			List<TaskPicture> pictures;
 			try {
 				pictures = null;
-				foreach (var type in partCodeStr) {
+				foreach (var type in pictureTypeIds) {
 					pictures = taskPictures.Where(t => t.PictureTypeId == type).ToList();
 					foreach (var picture in pictures) {
 						if (picture.PicturePath != null) {

@@ -54,12 +54,12 @@ namespace MideFen.Business
             // This query reads the database before SaveChanges, so process 1001 tasks already
             // added above still match it. They are not added twice because this pass only takes
             // the one-day case, which the first pass skipped.
-            var dataObj1 = repoTask.GetQuery().Where(t => t.taskOwnerId == Acc_ID && t.taskProcessId == 1001 && (!t.isNotify.HasValue || !t.isNotify.Value)
+            var openTaskQuery = repoTask.GetQuery().Where(t => t.taskOwnerId == Acc_ID && t.taskProcessId == 1001 && (!t.isNotify.HasValue || !t.isNotify.Value)
                             && (t.notifyStatus != null && t.notifyStatus != 0));
-            List<Task> lstResult1 = dataObj1.ToList();
-            if (lstResult1.Count > 0)
+            List<Task> openTasks = openTaskQuery.ToList();
+            if (openTasks.Count > 0)
             {
-                foreach (Task t in lstResult1)
+                foreach (Task t in openTasks)
                 {
                     DateTime dt = t.scheduleDate.HasValue ? t.scheduleDate.Value : dtNow;
                     if ((int)(dt - dtNow).TotalDays == 1)

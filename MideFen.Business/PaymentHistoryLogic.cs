@@ -85,11 +85,11 @@ namespace MideFen.Business
             Result.CurrentJob = CurrentIncome.CurrentJob;
             Result.CurrentMonth = DateTime.Now.ToString("MMM", cultureinfo);
             //รายการชำระเงิน
-            var result = repo.GetQuery();
-            result = result.Where(t => t.AccId == SearchModel.AccId);
+            var historyQuery = repo.GetQuery();
+            historyQuery = historyQuery.Where(t => t.AccId == SearchModel.AccId);
             // The count is taken before paging, so TotalRecord covers every payment record of the
             // account.
-            Result.TotalRecord = result.Count();
+            Result.TotalRecord = historyQuery.Count();
             
             //set paging
             if (SearchModel.Size * SearchModel.Page >= Result.TotalRecord)
@@ -102,9 +102,9 @@ namespace MideFen.Business
             }
 
             //find
-            result = result.OrderBy(Sorting).Page(paging);
+            historyQuery = historyQuery.OrderBy(Sorting).Page(paging);
 
-            list = result.ToList();
+            list = historyQuery.ToList();
 
             Result.History = new List<APIIncomeHistory>();
 
@@ -169,7 +169,7 @@ namespace MideFen.Business
         {
             // BillingStatus 2 is the value CancelPayment writes, so cancelled jobs drop out of the
             // unpaid totals; a null billing status still counts.
-            const int DontSummaryBrannder = 2;
+            const int BillingStatusCancelled = 2;
 
             // Sums only surveyor-owned jobs with status '200' and payment_status 0. IsNull makes
             // each column 0 instead of NULL when nothing matches, so Single() always gets one row.
@@ -181,7 +181,7 @@ namespace MideFen.Business
                                              from BikeTransaction b
                                             where b.acc_id = @p0 and status = '200' and payment_status = 0
                                             and b.transaction_owner = '" + BikeTransactionLogic.TransactionOwnerSurveyor + @"'";
-            query += " and (b.billing_status != " + DontSummaryBrannder + " or b.billing_status is null)";
+            query += " and (b.billing_status != " + BillingStatusCancelled + " or b.billing_status is null)";
 
             // AccId goes in as @p0, but the owner and billing values are joined into the SQL text,
             // so they must stay constants.
@@ -202,14 +202,14 @@ namespace MideFen.Business
  where com_id = @com_id and isOutsource = 0))
                                                         group by cast(payday as date)";
 
-            IQueryable<PaymentHistoryLogicModel.PaymentGroupModel> re
+            IQueryable<PaymentHistoryLogicModel.PaymentGroupModel> paymentGroups
                 = _context.Database.SqlQuery<PaymentHistoryLogicModel.PaymentGroupModel>(query, new SqlParameter("com_id", comId)).AsQueryable();
 
             // The date range is applied in memory after SqlQuery has already grouped every payday
             // of the company, so the whole grouped set is read on every call.
-            re = re.Where(t => t.Payday >= StartDate && t.Payday <= EndDate);
+            paymentGroups = paymentGroups.Where(t => t.Payday >= StartDate && t.Payday <= EndDate);
 
-            objResult = re.ToList();
+            objResult = paymentGroups.ToList();
 
             return objResult;
         }
@@ -226,14 +226,14 @@ namespace MideFen.Business
  where com_id = @com_id and isOutsource = 1))
  group by cast(payday as date)";
 
-            IQueryable<PaymentHistoryLogicModel.PaymentGroupModel> re = 
+            IQueryable<PaymentHistoryLogicModel.PaymentGroupModel> paymentGroups = 
                 _context.Database.SqlQuery<PaymentHistoryLogicModel.PaymentGroupModel>(query, new SqlParameter("com_id", comId)).AsQueryable();
 
             // Payday is cast to a date in SQL, so an EndDate with a time of day still takes in the
             // whole of that last day.
-            re = re.Where(t => t.Payday >= StartDate && t.Payday <= EndDate);
+            paymentGroups = paymentGroups.Where(t => t.Payday >= StartDate && t.Payday <= EndDate);
 
-            objResult = re.ToList();
+            objResult = paymentGroups.ToList();
 
             return objResult;
         }
@@ -291,12 +291,12 @@ namespace MideFen.Business
             }
 
             // Sorting and paging run in memory over the procedure's full result.
-            IQueryable<Payment> result = _context.Proc_GetPayment(Search.NameSearch, Search.DevId, Search.StartDate, Search.EndDate, Search.ComId).AsQueryable();
+            IQueryable<Payment> paymentQuery = _context.Proc_GetPayment(Search.NameSearch, Search.DevId, Search.StartDate, Search.EndDate, Search.ComId).AsQueryable();
 
             //find
-            result = result.OrderBy(sorting).Page(paging);
+            paymentQuery = paymentQuery.OrderBy(sorting).Page(paging);
 
-            Result.Payments = result.ToList();
+            Result.Payments = paymentQuery.ToList();
             // TotalRecord is the number of rows on this page, not the number of matches before
             // paging.
             Result.TotalRecord = Result.Payments.Count();
@@ -442,26 +442,26 @@ namespace MideFen.Business
 
             // Restricts results to the caller's company and to in-house or outsource departments,
             // as isOutSource selects.
-            var result = repo.GetQuery().Where(t => t.AccountProfile.com_id == auth.com_id && t.AccountProfile.Dept.isOutSource == isOutSource);
+            var historyQuery = repo.GetQuery().Where(t => t.AccountProfile.com_id == auth.com_id && t.AccountProfile.Dept.isOutSource == isOutSource);
 
             if (!string.IsNullOrEmpty(Search.StartDate) && !string.IsNullOrEmpty(Search.EndDate))
             {
                 DateTime sDate = DateTime.ParseExact(Search.StartDate, "dd/MM/yyyy", CultureInfo.CurrentCulture);
                 // Adding 23:59 makes the end date take in the rest of that day, up to the minute.
                 DateTime eDate = DateTime.ParseExact(Search.EndDate + " 23:59", "dd/MM/yyyy HH:mm", CultureInfo.CurrentCulture);
-                result = result.Where(t => t.Payday >= sDate && t.Payday <= eDate);
+                historyQuery = historyQuery.Where(t => t.Payday >= sDate && t.Payday <= eDate);
             }
 
             if (Search.accId != default(Guid))
             {
-                result = result.Where(t => t.AccId == Search.accId);
+                historyQuery = historyQuery.Where(t => t.AccId == Search.accId);
             }
 
             if (!string.IsNullOrEmpty(Search.DepId))
             {
-                result = result.Where(t => t.AccountProfile.dev_id == Search.DepId);
+                historyQuery = historyQuery.Where(t => t.AccountProfile.dev_id == Search.DepId);
             }
-            Result.TotalRecord = result.Count();
+            Result.TotalRecord = historyQuery.Count();
 
             //set paging
             if (Search.Size * Search.Page > Result.TotalRecord)
@@ -474,9 +474,9 @@ namespace MideFen.Business
             }
 
             //find
-            result = result.OrderBy(sorting).Page(paging);
+            historyQuery = historyQuery.OrderBy(sorting).Page(paging);
 
-            Result.Payments = result.ToList();
+            Result.Payments = historyQuery.ToList();
             return Result;
         }
 
@@ -524,19 +524,19 @@ namespace MideFen.Business
 
                     // Picks one representative per AccID, so each account gets exactly one
                     // PaymentHistory.
-                    var _tempBikeTran = bikeTrans.GroupBy(t => t.AccID).Select(s => s.First()).ToList();
+                    var firstTransactionPerAccount = bikeTrans.GroupBy(t => t.AccID).Select(s => s.First()).ToList();
 
-                    foreach (var item in _tempBikeTran)
+                    foreach (var item in firstTransactionPerAccount)
                     {
-                        var _tempBikeTran2 = bikeTrans.Where(t => t.AccID == item.AccID).ToList();
+                        var accountTransactions = bikeTrans.Where(t => t.AccID == item.AccID).ToList();
 
                         double BasePrice = 0;
                         double BonusPrice = 0;
 
                         // Totals use PriceOutsource; .Value throws if no rows match or all are
                         // null, and the catch then rolls everything back.
-                        BasePrice = _tempBikeTran2.Where(t => t.TransactionType.Equals(BikeTransactionLogic.TransactionTypeNormal)).Sum(s => s.PriceOutsource).Value;
-                        BonusPrice = _tempBikeTran2.Where(t => t.TransactionType.Equals(BikeTransactionLogic.TransactionTypeBonus)).Sum(s => s.PriceOutsource).Value;
+                        BasePrice = accountTransactions.Where(t => t.TransactionType.Equals(BikeTransactionLogic.TransactionTypeNormal)).Sum(s => s.PriceOutsource).Value;
+                        BonusPrice = accountTransactions.Where(t => t.TransactionType.Equals(BikeTransactionLogic.TransactionTypeBonus)).Sum(s => s.PriceOutsource).Value;
 
                         PaymentHistory paymentHistory = new PaymentHistory
                         {
@@ -556,7 +556,7 @@ namespace MideFen.Business
                         repo.SaveChanges();
 
                         //payment_status = 1: Charge Financier, payment_status = 0: Not Charge Financier
-                        foreach (var transaction in _tempBikeTran2)
+                        foreach (var transaction in accountTransactions)
                         {
                             transaction.PaymentStatus = payment_status;
                             transaction.PaymentHistoryId = paymentHistory.PaymentHistoryId;
@@ -682,19 +682,19 @@ namespace MideFen.Business
                         }
                     }
 
-                    var _tempBikeTran = bikeTransNew.GroupBy(t => t.AccID).Select(s => s.First()).ToList();
+                    var firstTransactionPerAccount = bikeTransNew.GroupBy(t => t.AccID).Select(s => s.First()).ToList();
 
-                    foreach (var item in _tempBikeTran)
+                    foreach (var item in firstTransactionPerAccount)
                     {
-                        var _tempBikeTran2 = bikeTransNew.Where(t => t.AccID == item.AccID).ToList();
+                        var accountTransactions = bikeTransNew.Where(t => t.AccID == item.AccID).ToList();
 
                         double BasePrice = 0;
                         double BonusPrice = 0;
 
                         // Only surveyor-owned rows add to the totals.
-                        BasePrice = _tempBikeTran2.Where(t => t.TransactionType.Equals(BikeTransactionLogic.TransactionTypeNormal)
+                        BasePrice = accountTransactions.Where(t => t.TransactionType.Equals(BikeTransactionLogic.TransactionTypeNormal)
                                                                 && t.TransactionOwner.Equals(BikeTransactionLogic.TransactionOwnerSurveyor)).Sum(s => s.Price).Value;
-                        BonusPrice = _tempBikeTran2.Where(t => t.TransactionType.Equals(BikeTransactionLogic.TransactionTypeBonus)
+                        BonusPrice = accountTransactions.Where(t => t.TransactionType.Equals(BikeTransactionLogic.TransactionTypeBonus)
                                                                 && t.TransactionOwner.Equals(BikeTransactionLogic.TransactionOwnerSurveyor)).Sum(s => s.Price).Value;
 
                         PaymentHistory paymentHistory = new PaymentHistory
@@ -713,7 +713,7 @@ namespace MideFen.Business
                         repo.SaveChanges();
 
                         //payment_status = 1: Charge Financier, payment_status = 0: Not Charge Financier
-                        foreach (var transaction in _tempBikeTran2)
+                        foreach (var transaction in accountTransactions)
                         {
                             // Every transaction is marked paid, but only surveyor-owned ones are
                             // linked to the new record.
@@ -744,7 +744,7 @@ namespace MideFen.Business
             BaseResult<bool> Result = new BaseResult<bool>();
             // BillingStatus 2 takes these jobs out of GetCurrentIncome; PaymentStatus is left as
             // it is.
-            int payment_status = 2;
+            int billing_status = 2;
 
             using (System.Data.Entity.DbContextTransaction dbTran = _context.Database.BeginTransaction())
             {
@@ -768,7 +768,7 @@ namespace MideFen.Business
 
                         foreach (BikeTransaction bikeTransaction in bikeTrans)
                         {
-                            bikeTransaction.BillingStatus = payment_status;
+                            bikeTransaction.BillingStatus = billing_status;
                             bikeTransaction.UpdateDate = DateTime.Now;
                             bikeTransaction.UpdateBy = username;
                         }

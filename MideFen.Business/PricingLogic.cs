@@ -58,13 +58,13 @@ namespace MideFen.Business
         /// </summary>
         public PricingResponse Calculation()
         {
-            PricingResponse p = new PricingResponse();
+            PricingResponse response = new PricingResponse();
 
             try
             {
                 if (_task != null)
                 {
-                    p.StatusCode = 200;
+                    response.StatusCode = 200;
                     RegionLogic regionLogic = new RegionLogic();
                     ServiceRateLogic serviceRateLogic = new ServiceRateLogic();
 
@@ -137,12 +137,12 @@ namespace MideFen.Business
 
                     District distObj = regionLogic.GetDistrictByName(districName);
                     //AUMPHUR
-                    p.AmphurCode = aumphur.aumphurCode;
-                    p.AmphurNameFromGoogle = amphurName;
+                    response.AmphurCode = aumphur.aumphurCode;
+                    response.AmphurNameFromGoogle = amphurName;
                     //DISTRICT
-                    p.DistrictCode = distObj != null ? distObj.districtCode : "";
-                    p.DistrictNameFromGoogle = districName;
-                    p.Distance = kmDistance;
+                    response.DistrictCode = distObj != null ? distObj.districtCode : "";
+                    response.DistrictNameFromGoogle = districName;
+                    response.Distance = kmDistance;
 
                     if (serviceRates.Count > 0)
                     {
@@ -167,23 +167,23 @@ namespace MideFen.Business
                             rateObj = serviceRates[0]; //using summary just one object
                         }
 
-                        p.InsurerPrice = CalculateInsurrerPrice(rateObj, kmDistance);
-                        p.ServiceRateId = rateObj.ID;
-                        p.SurveyorPrice = CalculateSurveyorPrice(rateObj, kmDistance);
+                        response.InsurerPrice = CalculateInsurrerPrice(rateObj, kmDistance);
+                        response.ServiceRateId = rateObj.ID;
+                        response.SurveyorPrice = CalculateSurveyorPrice(rateObj, kmDistance);
                     }
                     else
                     {
-                        p.StatusCode = 500;
-                        p.ErrorMessage = "serviceRateObj not found : province_code = " + aumphur.provinceCode + ", aumphur_code" + aumphur.aumphurCode;
+                        response.StatusCode = 500;
+                        response.ErrorMessage = "serviceRateObj not found : province_code = " + aumphur.provinceCode + ", aumphur_code" + aumphur.aumphurCode;
                     }
                 }
             }
             catch (Exception ex)
             {
-                p.StatusCode = 500;
-                p.ErrorMessage = ex.Message;
+                response.StatusCode = 500;
+                response.ErrorMessage = ex.Message;
             }
-            return p;
+            return response;
         }
 
         /// <summary>
@@ -192,12 +192,12 @@ namespace MideFen.Business
         /// </summary>
         public PricingResponse CalculationNewLogic()
         {
-            PricingResponse p = new PricingResponse();
+            PricingResponse response = new PricingResponse();
             try
             {
                 if (_task != null)
                 {
-                    p.StatusCode = 200;
+                    response.StatusCode = 200;
                     RegionLogic regionLogic = new RegionLogic();
                     ServiceRateLogic serviceRateLogic = new ServiceRateLogic();
 
@@ -235,7 +235,7 @@ namespace MideFen.Business
                         List<Province> provinces = (rLogic.getProvice(0));
                         // Fallback: take the first province whose name appears in the destination
                         // address. If none matches, province stays null and the next line throws.
-                        province = provinces.Where(oh => address.Contains(oh.provinceName)).FirstOrDefault();
+                        province = provinces.Where(t => address.Contains(t.provinceName)).FirstOrDefault();
                     }
 
                     serviceRate = serviceRateLogic.GetServiceRateByProvinceCodeIsActive(province.provinceCode);
@@ -255,28 +255,28 @@ namespace MideFen.Business
                     {
 
                     }
-                    p.Distance = kmDistance;
-                    p.Place = address;
+                    response.Distance = kmDistance;
+                    response.Place = address;
                     if (serviceRate != null)
                     {
-                        p.ServiceRate = serviceRate;
-                        p.InsurerPrice = CalculateInsurrerPrice(serviceRate, kmDistance);
-                        p.ServiceRateId = serviceRate.ID;
-                        p.SurveyorPrice = CalculateSurveyorPrice(serviceRate, kmDistance);
+                        response.ServiceRate = serviceRate;
+                        response.InsurerPrice = CalculateInsurrerPrice(serviceRate, kmDistance);
+                        response.ServiceRateId = serviceRate.ID;
+                        response.SurveyorPrice = CalculateSurveyorPrice(serviceRate, kmDistance);
                     }
                     else
                     {
-                        p.StatusCode = 500;
-                        p.ErrorMessage = "serviceRateObj not found : " + address;
+                        response.StatusCode = 500;
+                        response.ErrorMessage = "serviceRateObj not found : " + address;
                     }
                 }
             }
             catch (Exception ex)
             {
-                p.StatusCode = 500;
-                p.ErrorMessage = ex.Message;
+                response.StatusCode = 500;
+                response.ErrorMessage = ex.Message;
             }
-            return p;
+            return response;
         }
 
         /// <summary>
@@ -285,22 +285,22 @@ namespace MideFen.Business
         /// </summary>
         public PricingResponse CalculationForInsurer()
         {
-            PricingResponse p = new PricingResponse();
+            PricingResponse response = new PricingResponse();
             try
             {
                 if (_task != null)
                 {
-                    p.StatusCode = 200;
+                    response.StatusCode = 200;
                     RegionLogic regionLogic = new RegionLogic();
                     ServiceRateLogic serviceRateLogic = new ServiceRateLogic();
-                    InsurerRateLogic insurerRateLogicLogic = new InsurerRateLogic();
+                    InsurerRateLogic insurerRateLogic = new InsurerRateLogic();
 
                     TaskProcessLog endTask = _task.TaskProcessLogs.Where(t => t.taskProcessId == TaskProcessEndId && t.accId == _task.assignAccId).FirstOrDefault();
                     // With no arrival log, this returns StatusCode 200 and a zero price rather
                     // than an error.
                     if (endTask == null)
                     {
-                        return p;
+                        return response;
                     }
                     String endLat = endTask.latitude;
                     String endLon = endTask.longitude;
@@ -327,32 +327,32 @@ namespace MideFen.Business
                     // found".
                     if (_task.Insurers.InsurerRateGroupId != null)
                     {
-                        insurerRateGroup = insurerRateLogicLogic.GetInsurerRateGroupByIdAndIsActive(_task.Insurers.InsurerRateGroupId.Value);
+                        insurerRateGroup = insurerRateLogic.GetInsurerRateGroupByIdAndIsActive(_task.Insurers.InsurerRateGroupId.Value);
                     }
                     InsurerRate insurerRate = null;
                     if (insurerRateGroup != null && province != null && aumphur != null)
                     {
-                        insurerRate = insurerRateLogicLogic.GetInsurerRateByRateGroupIdProvinceCodeAndAmphurCode(insurerRateGroup.InsurerRateGroupId, province.provinceCode, aumphur.aumphurCode);
+                        insurerRate = insurerRateLogic.GetInsurerRateByRateGroupIdProvinceCodeAndAmphurCode(insurerRateGroup.InsurerRateGroupId, province.provinceCode, aumphur.aumphurCode);
                     }
                     if (insurerRate != null)
                     {
-                        p.InsurerPrice = Convert.ToSingle(insurerRate.InsurerRatePrice.Value);
-                        p.InsurerRateId = insurerRate.InsurerRateId;
+                        response.InsurerPrice = Convert.ToSingle(insurerRate.InsurerRatePrice.Value);
+                        response.InsurerRateId = insurerRate.InsurerRateId;
                     }
                     else
                     {
-                        p.StatusCode = 500;
+                        response.StatusCode = 500;
 
-                        p.ErrorMessage = "insurerRate not found : Province = " + provinceResponse.ProvinceName + "| Amphur = " + amphurName;
+                        response.ErrorMessage = "insurerRate not found : Province = " + provinceResponse.ProvinceName + "| Amphur = " + amphurName;
                     }
                 }
             }
             catch (Exception ex)
             {
-                p.StatusCode = 500;
-                p.ErrorMessage = ex.Message;
+                response.StatusCode = 500;
+                response.ErrorMessage = ex.Message;
             }
-            return p;
+            return response;
         }
 
         /// <summary>
@@ -361,7 +361,7 @@ namespace MideFen.Business
         /// </summary>
         public PricingResponse CalculationByDistance(double distance, ServiceRate serviceRate,  double total)
         {
-            PricingResponse p = new PricingResponse();
+            PricingResponse response = new PricingResponse();
 
             double _distance = Math.Round(distance, 0);
             // Config 4 is a fixed price: the surveyor gets the given total unchanged, and only the
@@ -369,20 +369,20 @@ namespace MideFen.Business
             if (serviceRate.ConfigId == 4)
             { 
                 //fixed price
-                p.InsurerPrice = CalculateInsurrerPrice(serviceRate, _distance);
-                p.ServiceRateId = serviceRate.ID;
-                p.SurveyorPrice = Convert.ToSingle(total);
-                p.Distance = Convert.ToSingle(_distance);
+                response.InsurerPrice = CalculateInsurrerPrice(serviceRate, _distance);
+                response.ServiceRateId = serviceRate.ID;
+                response.SurveyorPrice = Convert.ToSingle(total);
+                response.Distance = Convert.ToSingle(_distance);
             }
             else
             {
-                p.InsurerPrice = CalculateInsurrerPrice(serviceRate, _distance);
-                p.ServiceRateId = serviceRate.ID;
-                p.SurveyorPrice = CalculateSurveyorPrice(serviceRate, _distance);
-                p.Distance = Convert.ToSingle(_distance);
+                response.InsurerPrice = CalculateInsurrerPrice(serviceRate, _distance);
+                response.ServiceRateId = serviceRate.ID;
+                response.SurveyorPrice = CalculateSurveyorPrice(serviceRate, _distance);
+                response.Distance = Convert.ToSingle(_distance);
             }
 
-            return p;
+            return response;
         }
 
         /// <summary>
@@ -419,7 +419,7 @@ namespace MideFen.Business
             double kmDistance = 0;
             try
             {
-                kmDistance = (double)(distance.Distances[0].value * 0.001);
+                kmDistance = distance.Distances[0].value * 0.001;
             }
             catch (Exception)
             {

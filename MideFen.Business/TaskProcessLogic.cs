@@ -37,11 +37,11 @@ namespace MideFen.Business
                 int taskProcessIdCallCustomer = 1020;
                 int taskProcessIdCallCenter = 1021;
 
-                Repository<TaskProcessLog> taskProcessLog = new Repository<TaskProcessLog>(_context);
+                Repository<TaskProcessLog> taskProcessLogRepo = new Repository<TaskProcessLog>(_context);
                 // Call-customer and call-center steps are skipped here, so the latest "real" step
                 // decides duplication and those two ids may be logged any number of times in a
                 // row.
-                TaskProcessLog LastTaskProcess = taskProcessLog.GetQuery().Where(t => t.taskId == taskProcess.taskId && t.taskProcessId != taskProcessIdCallCustomer && t.taskProcessId != taskProcessIdCallCenter).OrderByDescending(t => t.createDate).FirstOrDefault();
+                TaskProcessLog LastTaskProcess = taskProcessLogRepo.GetQuery().Where(t => t.taskId == taskProcess.taskId && t.taskProcessId != taskProcessIdCallCustomer && t.taskProcessId != taskProcessIdCallCenter).OrderByDescending(t => t.createDate).FirstOrDefault();
                 // Logs only when the task has no prior step or the step differs from the latest
                 // one; repeating the same step id returns false with status 400.
                 if (LastTaskProcess == null || LastTaskProcess.taskProcessId != taskProcess.taskProcessId)
@@ -54,8 +54,8 @@ namespace MideFen.Business
                         taskProcess.taskId = ""; // เพื่อกันการ Error ตอน Insert และ ไม่ต้องการเก็บ TaskID สำหรับ TaskProcessID=1021;
                     }
 
-                    taskProcessLog.Add(taskProcess);
-                    taskProcessLog.SaveChanges();
+                    taskProcessLogRepo.Add(taskProcess);
+                    taskProcessLogRepo.SaveChanges();
                     result.Result = true;
                 }
                 else
@@ -104,13 +104,13 @@ namespace MideFen.Business
 
             try
             {
-                Repository<TrackingPoint> _TrackingPoint = new Repository<TrackingPoint>(_context);
+                Repository<TrackingPoint> trackingPointRepo = new Repository<TrackingPoint>(_context);
 
                 // Creation time is set from server local time, overwriting any value the caller
                 // sent.
                 trackingPoint.CreateDate = DateTime.Now;
-                _TrackingPoint.Add(trackingPoint);
-                _TrackingPoint.SaveChanges();
+                trackingPointRepo.Add(trackingPoint);
+                trackingPointRepo.SaveChanges();
 
 
                 result.Result = true;
@@ -138,15 +138,15 @@ namespace MideFen.Business
         /// </summary>
         public TrackingPoint GetTrackingPoint(Guid acc_id)
         {
-            Repository<TrackingPoint> _TrackingPoint = new Repository<TrackingPoint>(_context);
-            IQueryable<TrackingPoint> listTrack = _TrackingPoint.Find(t => t.AccId == acc_id);
+            Repository<TrackingPoint> trackingPointRepo = new Repository<TrackingPoint>(_context);
+            IQueryable<TrackingPoint> listTrack = trackingPointRepo.Find(t => t.AccId == acc_id);
 
             var result = new TrackingPoint();
 
             if (listTrack.Count() > 0)
             {
                 int lastTracking = listTrack.Max(t => t.TrackingId);
-                result = _TrackingPoint.Find(t => t.TrackingId == lastTracking).FirstOrDefault();
+                result = trackingPointRepo.Find(t => t.TrackingId == lastTracking).FirstOrDefault();
             }
 
 
@@ -166,32 +166,32 @@ namespace MideFen.Business
 
         public TaskProcess GetTaskProcessById(int taskProcessId)
         {
-            Repository<TaskProcess> _TaskProcess = new Repository<TaskProcess>(_context);
+            Repository<TaskProcess> taskProcessRepo = new Repository<TaskProcess>(_context);
             // SingleOrDefault throws if more than one process shares the id; null when none.
-            return _TaskProcess.GetQuery().Where(t => t.taskProcessId == taskProcessId).SingleOrDefault();
+            return taskProcessRepo.GetQuery().Where(t => t.taskProcessId == taskProcessId).SingleOrDefault();
         }
 
         public TaskProcess GetTaskProcessByBribeFenStatusId(int bribeFenStatusId)
         {
-            Repository<TaskProcess> _TaskProcess = new Repository<TaskProcess>(_context);
+            Repository<TaskProcess> taskProcessRepo = new Repository<TaskProcess>(_context);
             // Throws when several processes map to the same status id; null when none.
-            return _TaskProcess.GetQuery().Where(t => t.bribeFenStatusId == bribeFenStatusId).SingleOrDefault();
+            return taskProcessRepo.GetQuery().Where(t => t.bribeFenStatusId == bribeFenStatusId).SingleOrDefault();
         }
 
         public TaskProcess GetTaskProcessBytsoftStatusId(int bribefenStatId)
         {
-            Repository<TaskProcess> _TaskProcess = new Repository<TaskProcess>(_context);
+            Repository<TaskProcess> taskProcessRepo = new Repository<TaskProcess>(_context);
             var retrunTaskProcess = new TaskProcess();
 
-            var qCunt = _TaskProcess.GetQuery().Where(t => t.bribeFenStatusId == bribefenStatId).Count();
+            var matchCount = taskProcessRepo.GetQuery().Where(t => t.bribeFenStatusId == bribefenStatId).Count();
 
             // Status ids above 6 always yield an empty TaskProcess, as does an id with no match,
             // so callers get a non-null object either way.
             if (bribefenStatId <= 6)
             {
-                if (qCunt > 0)
+                if (matchCount > 0)
                 {
-                    retrunTaskProcess = _TaskProcess.GetQuery().Where(t => t.bribeFenStatusId == bribefenStatId).SingleOrDefault();
+                    retrunTaskProcess = taskProcessRepo.GetQuery().Where(t => t.bribeFenStatusId == bribefenStatId).SingleOrDefault();
                 }
             }
             return retrunTaskProcess;

@@ -49,12 +49,12 @@ namespace MideFen.Business.Accounting
             // 5, and the rest get 0. For example, id 2 gives 4 whatever IsCalPercent is, and id 7
             // with IsCalPercent gives 5.
             int serviceTypeCar = 2;
-            int serviceTypeCarUnitPrice= 4;
+            int serviceTypeCarDefaultPercent= 4;
             if (lastSyncedDateTime == null)
                 return repo.GetQuery().Where(t => t.IsActive == true)
                         .Select(t => new SyncServiceType
                         {
-                            DefaultPercent = t.ServiceTypeId == serviceTypeCar ? serviceTypeCarUnitPrice :( t.IsCalPercent ? 5 : 0 ),
+                            DefaultPercent = t.ServiceTypeId == serviceTypeCar ? serviceTypeCarDefaultPercent :( t.IsCalPercent ? 5 : 0 ),
                             IsActive = t.IsActive,
                             IsCalPercent = t.IsCalPercent,
                             ServiceTypeId = t.ServiceTypeId,
@@ -67,7 +67,7 @@ namespace MideFen.Business.Accounting
                         .Where(x => (x.UpdateDate ?? x.CreateDate) > lastSyncedDateTime).OrderBy(x => x.UpdateDate ?? x.CreateDate)
                         .Select(t => new SyncServiceType
                         {
-                            DefaultPercent = t.ServiceTypeId == serviceTypeCar ? serviceTypeCarUnitPrice : (t.IsCalPercent ? 5 : 0),
+                            DefaultPercent = t.ServiceTypeId == serviceTypeCar ? serviceTypeCarDefaultPercent : (t.IsCalPercent ? 5 : 0),
                             IsActive = t.IsActive,
                             IsCalPercent = t.IsCalPercent,
                             ServiceTypeId = t.ServiceTypeId,

@@ -421,17 +421,17 @@ namespace MideFen.Business.Master
                         if (obj.acc_id == Guid.Empty)
                         {
                             var input = obj.password.Trim();
-                            var testPasswor = System.Text.RegularExpressions.Regex.IsMatch(input.Trim(), @"^[a-zA-Z0-9!#$%&'()*+,-./:;<>?@[\]^_`{|}~]*$");
-                            var testPassword = System.Text.RegularExpressions.Regex.IsMatch(input.Trim(), @"^(?=.*[a-z])(?=.*[A-Z])(?=.*\d).{8,50}$");
+                            var hasOnlyAllowedChars = System.Text.RegularExpressions.Regex.IsMatch(input.Trim(), @"^[a-zA-Z0-9!#$%&'()*+,-./:;<>?@[\]^_`{|}~]*$");
+                            var meetsComplexity = System.Text.RegularExpressions.Regex.IsMatch(input.Trim(), @"^(?=.*[a-z])(?=.*[A-Z])(?=.*\d).{8,50}$");
 
-                            if (!testPassword)
+                            if (!meetsComplexity)
                             {
                                 result.Message = "รหัสผ่านจะต้องประกอบไปด้วย a-z , A-Z และ 0-9";
                                 result.Result = false;
                                 return result;
                             }
 
-                            if (!testPasswor)
+                            if (!hasOnlyAllowedChars)
                             {
                                 result.Message = "กรุณากรอกรหัสผ่าน a-z , A-Z และ 0-9 เท่านั้น";
                                 result.Result = false;
@@ -473,18 +473,18 @@ namespace MideFen.Business.Master
                                 if (accProfile.password != obj.password)
                                 {
                                     var input = obj.password.Trim();
-                                    var testPasswor = System.Text.RegularExpressions.Regex.IsMatch(input.Trim(), @"^[a-zA-Z0-9!#$%&'()*+,-./:;<>?@[\]^_`{|}~]*$");
-                                    var testPassword = System.Text.RegularExpressions.Regex.IsMatch(input.Trim(), @"^(?=.*[a-z])(?=.*[A-Z])(?=.*\d).{8,50}$");
+                                    var hasOnlyAllowedChars = System.Text.RegularExpressions.Regex.IsMatch(input.Trim(), @"^[a-zA-Z0-9!#$%&'()*+,-./:;<>?@[\]^_`{|}~]*$");
+                                    var meetsComplexity = System.Text.RegularExpressions.Regex.IsMatch(input.Trim(), @"^(?=.*[a-z])(?=.*[A-Z])(?=.*\d).{8,50}$");
                                     var passChk = pass == obj.password;
 
-                                    if (!testPassword)
+                                    if (!meetsComplexity)
                                     {
                                         result.Message = "รหัสผ่านจะต้องประกอบไปด้วย a-z , A-Z และ 0-9";
                                         result.Result = false;
                                         return result;
                                     }
 
-                                    if (!testPasswor)
+                                    if (!hasOnlyAllowedChars)
                                     {
                                         result.Message = "กรุณากรอกรหัสผ่าน a-z , A-Z และ 0-9 เท่านั้น";
                                         result.Result = false;

@@ -261,17 +261,17 @@ namespace MideFen.Business.Master
 
         public Func<Announcement, object> GetAnnouncementByConditionOrder(DTParameters param)
         {
-            // An unrecognised SortOrder leaves f null for GetResultFuncOrderBy to handle.
-            Func<Announcement, object> f = null;
+            // An unrecognised SortOrder leaves orderBy null for GetResultFuncOrderBy to handle.
+            Func<Announcement, object> orderBy = null;
 
             if (param.SortOrder == "DatetimeSend")
-                f = (Announcement item) => item.DatetimeSend;
+                orderBy = (Announcement item) => item.DatetimeSend;
             else if (param.SortOrder == "ExpireDate")
-                f = (Announcement item) => item.ExpireDate;
+                orderBy = (Announcement item) => item.ExpireDate;
             else if (param.SortOrder == "CreateDate")
-                f = (Announcement item) => item.CreateDate;
+                orderBy = (Announcement item) => item.CreateDate;
 
-            return f;
+            return orderBy;
         }
 
         public DTResultAnnouncement<AnnouncementDataTables> GetAnnouncementByCondition(DTParameters param, Authentication auth)
@@ -365,10 +365,10 @@ namespace MideFen.Business.Master
                 whereQuery = whereQuery.And(searchQuery);
             }
 
-            ResultSet<Announcement> resCarSaleShowings = new ResultSet<Announcement>();
+            ResultSet<Announcement> resultSet = new ResultSet<Announcement>();
 
             Func<Announcement, object> val = GetAnnouncementByConditionOrder(param);
-            var data = resCarSaleShowings.GetResultFuncOrderBy(param, dbResult, whereQuery, val).Select((t, i) =>
+            var data = resultSet.GetResultFuncOrderBy(param, dbResult, whereQuery, val).Select((t, i) =>
             {
                 return new AnnouncementDataTables
                 {
@@ -391,8 +391,8 @@ namespace MideFen.Business.Master
             {
                 draw = param.Draw,
                 data = data,
-                recordsFiltered = resCarSaleShowings.rowCount,
-                recordsTotal = resCarSaleShowings.rowCount
+                recordsFiltered = resultSet.rowCount,
+                recordsTotal = resultSet.rowCount
             };
 
             return result;
@@ -424,9 +424,9 @@ namespace MideFen.Business.Master
             var data = repository.GetQuery().Where(t => t.Id == id).SingleOrDefault();
             var pushNoti = new FCMNotification();
             returnResult.Result = new FCMPushNotification();
-            var serverSail = Configurator.FireBaseServer;
-            var serverTopic = !string.IsNullOrEmpty(device) ? "_" + device : "";
-            var tmpTopic = "";
+            var serverSuffix = Configurator.FireBaseServer;
+            var deviceSuffix = !string.IsNullOrEmpty(device) ? "_" + device : "";
+            var originalTopic = "";
 
             // Only announcements that are due and marked active are pushed. Otherwise the result
             // is returned with an empty FCMPushNotification and nothing is saved. The id must
@@ -436,7 +436,7 @@ namespace MideFen.Business.Master
                 // Topic is overwritten below with the condition string used for sending. The plain
                 // value is kept here and put back before saving, so the stored Topic never holds
                 // the condition.
-                tmpTopic = data.Topic;
+                originalTopic = data.Topic;
 
                 if (!string.IsNullOrEmpty(data.DepId))
                 {
@@ -458,7 +458,7 @@ namespace MideFen.Business.Master
                                     // Each department id, followed by the device suffix and the
                                     // server suffix, becomes one quoted "in topics" clause. The
                                     // clauses are joined with "||" to form a topic condition.
-                                    topicsAll += "\'" + depArr[countData + i] + serverTopic + serverSail + "\' in topics ||";
+                                    topicsAll += "\'" + depArr[countData + i] + deviceSuffix + serverSuffix + "\' in topics ||";
                                 }
                             }
                             // The string ends in " ||" after the last clause. TrimEnd drops every
@@ -475,7 +475,7 @@ namespace MideFen.Business.Master
                         var topics = "";
                         foreach (var depItem in depArr)
                         {
-                            topics += "\'" + depItem + serverTopic + serverSail + "\' in topics ||";
+                            topics += "\'" + depItem + deviceSuffix + serverSuffix + "\' in topics ||";
                         }
                         topics = topics.TrimEnd(new char[] { '|' }).TrimEnd(new char[] { '|' }).Trim();
                         data.Topic = topics;
@@ -486,7 +486,7 @@ namespace MideFen.Business.Master
                 {
                     // With no departments, the single stored topic is sent, with the device and
                     // server suffixes appended.
-                    data.Topic = data.Topic + serverTopic + serverSail;
+                    data.Topic = data.Topic + deviceSuffix + serverSuffix;
                     returnResult.Result = pushNoti.SendNotificationTopic(data, FCMNotification.EPushType.News, device, false);
                 }
                 // Only a successful send marks the announcement as sent. A failed send leaves
@@ -499,7 +499,7 @@ namespace MideFen.Business.Master
 
                         data.IsSend = true;
                         data.UpdateDate = DateTime.Now;
-                        data.Topic = tmpTopic;
+                        data.Topic = originalTopic;
                         // authenName inside SaveAnnouncement becomes " " for web calls and "system
                         // " otherwise. Both are non-empty, so UpdateBy is always overwritten by
                         // this save.

@@ -37,7 +37,7 @@ namespace MideFen.Business.Master
             try
             {
                 var _CarPartyRepository = new Repository<CarParty>(_context);
-                var _Task = new Repository<Task>(_context);
+                var _TaskRepository = new Repository<Task>(_context);
                 var CarParty = _CarPartyRepository.Find(t => t.CarPartyId == CarPartyId && t.IsActive == true).FirstOrDefault();
                 if (CarParty != null)
                 {
@@ -56,7 +56,7 @@ namespace MideFen.Business.Master
                     }
 
                     // A missing task is skipped, and the car and its damages are still deleted.
-                    var task = _Task.Find(t => t.taskId == CarParty.TaskId).FirstOrDefault();
+                    var task = _TaskRepository.Find(t => t.taskId == CarParty.TaskId).FirstOrDefault();
                     if (task != null)
                     {
                         task.updateDate = DateTime.Now;

@@ -128,11 +128,11 @@ namespace MideFen.Business.Master
                     Repository<Company> cRepo = new Repository<Company>(_context);
                     // The short code must be unique among other companies; excluding obj.comId
                     // lets an existing company be saved with its own code unchanged.
-                    int c = cRepo.GetQuery().Where(t => t.com_code.Equals(obj.com_code) && t.comId != obj.comId).Count();
+                    int duplicateCodeCount = cRepo.GetQuery().Where(t => t.com_code.Equals(obj.com_code) && t.comId != obj.comId).Count();
 
                     // On a duplicate the transaction is neither committed nor rolled back here;
                     // disposing it at the end of the using block rolls it back.
-                    if (c > 0)
+                    if (duplicateCodeCount > 0)
                     {
                         result.Result = false;
                         result.Message = "ชื่อย่อบริษัทซ้ำกับในระบบ";

@@ -38,14 +38,14 @@ namespace MideFen.Business.Master
 
             try
             {
-                Repository<ImportFile> proAcc = new Repository<ImportFile>(_context);
+                Repository<ImportFile> importFileRepo = new Repository<ImportFile>(_context);
 
                 // Guid.Parse throws when authen is null or acc_id is not a GUID; the catch turns
                 // that into Result 0 with the exception message.
                 obj.accId = Guid.Parse(userId);
                 obj.CreatedDatetime = DateTime.Now;
-                proAcc.Add(obj);
-                proAcc.SaveChanges();
+                importFileRepo.Add(obj);
+                importFileRepo.SaveChanges();
                 // ImportId is read after SaveChanges because the store fills in the generated key
                 // on insert.
                 ret.Result = obj.ImportId;

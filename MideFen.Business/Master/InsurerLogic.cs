@@ -68,10 +68,10 @@ namespace MideFen.Business.Master
         public SubscribeInsurer getSubscribeInsurer(string insID = "")
         {
             Repository<SubscribeInsurer> repoSubscribeInsurer = new Repository<SubscribeInsurer>(_context);
-            SubscribeInsurer query = new SubscribeInsurer();
-            query = repoSubscribeInsurer.GetQuery().Where(t => t.Insurer.isActive == true && t.insId == insID).FirstOrDefault();
+            SubscribeInsurer subscribeInsurer = new SubscribeInsurer();
+            subscribeInsurer = repoSubscribeInsurer.GetQuery().Where(t => t.Insurer.isActive == true && t.insId == insID).FirstOrDefault();
 
-            return query;
+            return subscribeInsurer;
         }
 
         /// <summary>
@@ -363,10 +363,10 @@ namespace MideFen.Business.Master
         public InsurerDepartment GetInsureDepartmentById(int id)
         {
             Repository<InsurerDepartment> repoInsureDepartment = new Repository<InsurerDepartment>(_context);
-            InsurerDepartment query = new InsurerDepartment();
-            query = repoInsureDepartment.GetQuery().Where(t => t.InsurerDepartmentId == id).FirstOrDefault();
+            InsurerDepartment insurerDepartment = new InsurerDepartment();
+            insurerDepartment = repoInsureDepartment.GetQuery().Where(t => t.InsurerDepartmentId == id).FirstOrDefault();
 
-            return query;
+            return insurerDepartment;
         }
 
         /// <summary>

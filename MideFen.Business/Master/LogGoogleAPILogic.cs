@@ -23,10 +23,10 @@ namespace MideFen.Business.Master
         public void SaveLogGoogleAPI(LogGoogleAPI loggoogleAPI)
         {
             
-            MideFen.DataAccess.Repository<MideFen.DataAccess.Entity.LogGoogleAPI> searchRepo = new MideFen.DataAccess.Repository<MideFen.DataAccess.Entity.LogGoogleAPI>(_context);
+            MideFen.DataAccess.Repository<MideFen.DataAccess.Entity.LogGoogleAPI> logGoogleAPIRepo = new MideFen.DataAccess.Repository<MideFen.DataAccess.Entity.LogGoogleAPI>(_context);
             loggoogleAPI.CreateDate = DateTime.Now;
-            searchRepo.Add(loggoogleAPI);
-            searchRepo.SaveChanges();
+            logGoogleAPIRepo.Add(loggoogleAPI);
+            logGoogleAPIRepo.SaveChanges();
         }
     }
 }

@@ -47,11 +47,11 @@ namespace MideFen.Business.Master
                 {
                     Repository<LoginLog> repos = new Repository<LoginLog>(_context);
 
-                    var Incurse = repos.GetQuery().Where(t => t.id <= 0);
-                    var IncurseList = Incurse.ToList();
+                    var nonPositiveIdLogs = repos.GetQuery().Where(t => t.id <= 0);
+                    var nonPositiveIdLogList = nonPositiveIdLogs.ToList();
                     // A list count is never negative, so this branch always runs and the query
                     // above does not decide whether the row is saved.
-                    if (IncurseList.Count >= 0) 
+                    if (nonPositiveIdLogList.Count >= 0) 
                     {
                         log.LogDate = DateTime.Now;
                         log.user_id = acc_id.ToString();
@@ -111,10 +111,10 @@ namespace MideFen.Business.Master
             System.Collections.Hashtable values = new System.Collections.Hashtable(180, StringComparer.OrdinalIgnoreCase);
             values[String.Empty] = GetUserAgent();
             bc.Capabilities = values;
-            System.Web.Configuration.BrowserCapabilitiesFactory f2 = new System.Web.Configuration.BrowserCapabilitiesFactory();
+            System.Web.Configuration.BrowserCapabilitiesFactory capabilitiesFactory = new System.Web.Configuration.BrowserCapabilitiesFactory();
             System.Collections.Specialized.NameValueCollection headers = new System.Collections.Specialized.NameValueCollection();
-            f2.ConfigureBrowserCapabilities(headers, bc);
-            f2.ConfigureCustomCapabilities(headers, bc);
+            capabilitiesFactory.ConfigureBrowserCapabilities(headers, bc);
+            capabilitiesFactory.ConfigureCustomCapabilities(headers, bc);
 
             return bc;
         }

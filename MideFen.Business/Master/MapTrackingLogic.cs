@@ -63,27 +63,27 @@ namespace MideFen.Business.Master
                 var data = DataList.AsQueryable();
 
                 // Starts as always-true so no search text leaves every row in.
-                var whereSeachClause = ExpressionBuilder.True<MapTrackingModel>();
+                var whereClause = ExpressionBuilder.True<MapTrackingModel>();
                 if (!string.IsNullOrEmpty(param.Search.Value))
                 {
                     // Starts as always-false so a row passes only when one of the OR terms below
                     // matches.
-                    var whereSearchClause = ExpressionBuilder.False<MapTrackingModel>();
-                    whereSearchClause = whereSearchClause.Or(p => param.Search.Value == null);
+                    var searchClause = ExpressionBuilder.False<MapTrackingModel>();
+                    searchClause = searchClause.Or(p => param.Search.Value == null);
                     // Name, phone and department are matched case-insensitively as substrings; a
                     // null in any of these fields is treated as empty.
-                    whereSearchClause = whereSearchClause.Or(p => (p.SurveyName ?? "").ToLower().Contains(param.Search.Value.ToString().ToLower()));
-                    whereSearchClause = whereSearchClause.Or(p => (p.Tel ?? "").ToLower().Contains(param.Search.Value.ToString().ToLower()));
-                    whereSearchClause = whereSearchClause.Or(p => (p.DepName ?? "").ToLower().Contains(param.Search.Value.ToString().ToLower()));
+                    searchClause = searchClause.Or(p => (p.SurveyName ?? "").ToLower().Contains(param.Search.Value.ToString().ToLower()));
+                    searchClause = searchClause.Or(p => (p.Tel ?? "").ToLower().Contains(param.Search.Value.ToString().ToLower()));
+                    searchClause = searchClause.Or(p => (p.DepName ?? "").ToLower().Contains(param.Search.Value.ToString().ToLower()));
 
-                    whereSeachClause = whereSeachClause.And(whereSearchClause);
+                    whereClause = whereClause.And(searchClause);
                 }
 
                 ResultSet<MapTrackingModel> Result = new ResultSet<MapTrackingModel>();
 
                 // The item index from this Select is not used by the projection.
                 var List = Result
-                    .GetResultFuncOrderBy(param, data, whereSeachClause).Select((t, i) => new MapTrackingResultModel
+                    .GetResultFuncOrderBy(param, data, whereClause).Select((t, i) => new MapTrackingResultModel
                     {
                         SurveyName = t.SurveyName,
                         AccId = t.AccId.ToString(),
@@ -102,7 +102,7 @@ namespace MideFen.Business.Master
 
                 // Online is counted over all filtered rows, not only this page, and offline is
                 // worked out from rowCount.
-                int online = data.Where(whereSeachClause).Count(t => t.IsAvailable == true);
+                int online = data.Where(whereClause).Count(t => t.IsAvailable == true);
 
                 int offline = recordsTotal - online;
 

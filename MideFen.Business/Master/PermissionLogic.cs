@@ -22,17 +22,17 @@ namespace MideFen.Business.Master
 
         public List<Permission> getPermission(int permissionId = 0)
         {
-            var query = new Repository<Permission>(_context);
+            var permissionRepo = new Repository<Permission>(_context);
             var retval = new List<Permission>();
 
             // Zero means no filter and returns every permission.
             if (permissionId != 0)
             {
-                retval = query.GetQuery().Where(t => t.permissionId == permissionId).ToList();
+                retval = permissionRepo.GetQuery().Where(t => t.permissionId == permissionId).ToList();
             }
             else
             {
-                retval = query.GetQuery().ToList();
+                retval = permissionRepo.GetQuery().ToList();
             }
 
             return retval;
@@ -47,7 +47,7 @@ namespace MideFen.Business.Master
 
             try
             {
-                var query = new Repository<Permission>(_context);
+                var permissionRepo = new Repository<Permission>(_context);
 
                 // A number of zero or below means a new permission, which gets both create and
                 // update stamps from the same user.
@@ -57,22 +57,22 @@ namespace MideFen.Business.Master
                     obj.createDate = DateTime.Now;
                     obj.updateBy = per_name;
                     obj.updateDate = DateTime.Now;
-                    query.Add(obj);
-                    query.SaveChanges();
+                    permissionRepo.Add(obj);
+                    permissionRepo.SaveChanges();
                 }
                 else
                 {
                     // Finds the stored row by number and copies over only the name and active
                     // flag, so the create stamps stay as first saved. When no row matches, nothing
                     // is written and the result is still true.
-                    var per = query.Find(t => t.permissionId == obj.permissionId).FirstOrDefault();
+                    var per = permissionRepo.Find(t => t.permissionId == obj.permissionId).FirstOrDefault();
                     if (per != null)
                     {
                         per.permissionName = obj.permissionName;
                         per.isActive = obj.isActive;
                         per.updateBy = per_name;
                         per.updateDate = DateTime.Now;
-                        query.SaveChanges();
+                        permissionRepo.SaveChanges();
                     }
                 }
                 retval.Result = true;

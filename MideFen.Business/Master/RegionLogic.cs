@@ -41,8 +41,8 @@ namespace MideFen.Business.Master
         /// </summary>
         public List<MideFen.DataAccess.Entity.Geography> getGeography()
         {
-            var gograph = new Repository<Geography>(_context);
-            var result = gograph.GetQuery().Where(t => t.isActive == true).ToList();
+            var geographyRepo = new Repository<Geography>(_context);
+            var result = geographyRepo.GetQuery().Where(t => t.isActive == true).ToList();
             return result;
         }
 

@@ -437,7 +437,7 @@ namespace MideFen.Business.Master
         #region "Dashboard Report"
         public DashboardReportOverview getDashboardReportOverview(string searchType = "1")
         {
-            var query = new DashboardReportOverview();
+            var overview = new DashboardReportOverview();
 
             try
             {
@@ -446,9 +446,9 @@ namespace MideFen.Business.Master
                 var surveyor = _context.Proc_ReportDashboard_Surveyor(searchType);
                 var jobProvice = _context.Proc_ReportDashboard_JobProvice(searchType);
 
-                query.Tasks = tasks.ToList();
-                query.Surveyor = surveyor.ToList();
-                query.JobProvice = jobProvice.ToList();
+                overview.Tasks = tasks.ToList();
+                overview.Surveyor = surveyor.ToList();
+                overview.JobProvice = jobProvice.ToList();
 
             }
             catch (System.Exception ex)
@@ -456,7 +456,7 @@ namespace MideFen.Business.Master
                 logger.Error(string.Format("Method = {0}", "DashboardReportOverview"), ex);
             }
 
-            return query;
+            return overview;
         }
 
         public List<MapReportSurveyor> getMapReportSurveyor(string searchType = "1")
@@ -502,28 +502,28 @@ namespace MideFen.Business.Master
                     // time. SingleOrDefault throws if the procedure returns two rows for the same
                     // day. Days without a row get zeros in every series, so all the series stay
                     // the same length.
-                    var itemA = dataB.Where(t => t.CreateDate.ToString("dd/MM/yyyy") == sDate.ToString("dd/MM/yyyy")).SingleOrDefault();
-                    if (itemA != null)
+                    var dayRow = dataB.Where(t => t.CreateDate.ToString("dd/MM/yyyy") == sDate.ToString("dd/MM/yyyy")).SingleOrDefault();
+                    if (dayRow != null)
                     {
-                        string chartDate = itemA.CreateDate.ToString("dd/MM/yyyy");
+                        string chartDate = dayRow.CreateDate.ToString("dd/MM/yyyy");
 
-                        response.ChartAllTaskDRY.Add(new ChartItem() { Date = chartDate, Total = itemA.AlltaskDRY });
-                        response.ChartAllTaskFRS.Add(new ChartItem() { Date = chartDate, Total = itemA.AlltaskFRS });
-                        response.ChartAllTaskINS.Add(new ChartItem() { Date = chartDate, Total = itemA.AlltaskINS });
-                        response.ChartApprovedTaskDRY.Add(new ChartItem() { Date = chartDate, Total = itemA.ApprovedDRY });
-                        response.ChartApprovedTaskFRS.Add(new ChartItem() { Date = chartDate, Total = itemA.ApprovedFRS });
-                        response.ChartApprovedTaskINS.Add(new ChartItem() { Date = chartDate, Total = itemA.ApprovedINS });
-                        response.ChartCancelledTaskDRY.Add(new ChartItem() { Date = chartDate, Total = itemA.CancelledDRY });
-                        response.ChartCancelledTaskFRS.Add(new ChartItem() { Date = chartDate, Total = itemA.CancelledFRS });
-                        response.ChartCancelledTaskINS.Add(new ChartItem() { Date = chartDate, Total = itemA.CancelledINS });
-                        response.ChartSurveyorDRY.Add(new ChartItem() { Date = chartDate, Total = itemA.SurveyorDRY });
-                        response.ChartSurveyorFRS.Add(new ChartItem() { Date = chartDate, Total = itemA.SurveyorFRS });
-                        response.ChartSurveyorINS.Add(new ChartItem() { Date = chartDate, Total = itemA.SurveyorINS });
+                        response.ChartAllTaskDRY.Add(new ChartItem() { Date = chartDate, Total = dayRow.AlltaskDRY });
+                        response.ChartAllTaskFRS.Add(new ChartItem() { Date = chartDate, Total = dayRow.AlltaskFRS });
+                        response.ChartAllTaskINS.Add(new ChartItem() { Date = chartDate, Total = dayRow.AlltaskINS });
+                        response.ChartApprovedTaskDRY.Add(new ChartItem() { Date = chartDate, Total = dayRow.ApprovedDRY });
+                        response.ChartApprovedTaskFRS.Add(new ChartItem() { Date = chartDate, Total = dayRow.ApprovedFRS });
+                        response.ChartApprovedTaskINS.Add(new ChartItem() { Date = chartDate, Total = dayRow.ApprovedINS });
+                        response.ChartCancelledTaskDRY.Add(new ChartItem() { Date = chartDate, Total = dayRow.CancelledDRY });
+                        response.ChartCancelledTaskFRS.Add(new ChartItem() { Date = chartDate, Total = dayRow.CancelledFRS });
+                        response.ChartCancelledTaskINS.Add(new ChartItem() { Date = chartDate, Total = dayRow.CancelledINS });
+                        response.ChartSurveyorDRY.Add(new ChartItem() { Date = chartDate, Total = dayRow.SurveyorDRY });
+                        response.ChartSurveyorFRS.Add(new ChartItem() { Date = chartDate, Total = dayRow.SurveyorFRS });
+                        response.ChartSurveyorINS.Add(new ChartItem() { Date = chartDate, Total = dayRow.SurveyorINS });
 
-                        response.ChartOverviewAllTask.Add(new ChartItem() { Date = chartDate, Total = (itemA.AlltaskDRY + itemA.AlltaskFRS + itemA.AlltaskINS) });
-                        response.ChartOverviewApprovedTask.Add(new ChartItem() { Date = chartDate, Total = (itemA.ApprovedDRY + itemA.ApprovedFRS + itemA.ApprovedINS) });
-                        response.ChartOverviewCancelledTask.Add(new ChartItem() { Date = chartDate, Total = (itemA.CancelledDRY + itemA.CancelledFRS + itemA.CancelledINS) });
-                        response.ChartOverviewSurveyor.Add(new ChartItem() { Date = chartDate, Total = (itemA.SurveyorDRY + itemA.SurveyorFRS + itemA.SurveyorINS) });
+                        response.ChartOverviewAllTask.Add(new ChartItem() { Date = chartDate, Total = (dayRow.AlltaskDRY + dayRow.AlltaskFRS + dayRow.AlltaskINS) });
+                        response.ChartOverviewApprovedTask.Add(new ChartItem() { Date = chartDate, Total = (dayRow.ApprovedDRY + dayRow.ApprovedFRS + dayRow.ApprovedINS) });
+                        response.ChartOverviewCancelledTask.Add(new ChartItem() { Date = chartDate, Total = (dayRow.CancelledDRY + dayRow.CancelledFRS + dayRow.CancelledINS) });
+                        response.ChartOverviewSurveyor.Add(new ChartItem() { Date = chartDate, Total = (dayRow.SurveyorDRY + dayRow.SurveyorFRS + dayRow.SurveyorINS) });
                     }
                     else
                     {
@@ -603,26 +603,26 @@ namespace MideFen.Business.Master
                     if (data != null)
                     {
                         string chartDate = startDate.ToString("dd/MM/yyyy");
-                        int sum = 0;
-                        int sum2 = 0;
+                        int inspectionCount = 0;
+                        int claimCount = 0;
 
                         if (!string.IsNullOrEmpty(insId))
                         {
-                            sum = data.Count(t => t.TaskTypeId == "INS" && t.InsId == insId);
+                            inspectionCount = data.Count(t => t.TaskTypeId == "INS" && t.InsId == insId);
                             // Any task type other than "INS" counts as a claim, and "INS" counts
                             // as an inspection.
-                            sum2 = data.Count(t => t.TaskTypeId != "INS" && t.InsId == insId);
+                            claimCount = data.Count(t => t.TaskTypeId != "INS" && t.InsId == insId);
                         }
                         else
                         {
-                            sum = data.Count(t => t.TaskTypeId == "INS");
-                            sum2 = data.Count(t => t.TaskTypeId != "INS");
+                            inspectionCount = data.Count(t => t.TaskTypeId == "INS");
+                            claimCount = data.Count(t => t.TaskTypeId != "INS");
                         }
 
 
                         response.ChartAllTask.Add(new ChartItem() { Date = chartDate, Total = data.Count() });
-                        response.ChartClaimByInsurer.Add(new ChartItem() { Date = chartDate, Total = sum2 });
-                        response.ChartInspectionByInsurer.Add(new ChartItem() { Date = chartDate, Total = sum });
+                        response.ChartClaimByInsurer.Add(new ChartItem() { Date = chartDate, Total = claimCount });
+                        response.ChartInspectionByInsurer.Add(new ChartItem() { Date = chartDate, Total = inspectionCount });
 
                     }
                     else
@@ -663,23 +663,23 @@ namespace MideFen.Business.Master
                     if (data != null)
                     {
                         string chartDate = checkDate.ToString("MM/yyyy");
-                        int sum = 0;
-                        int sum2 = 0;
+                        int inspectionCount = 0;
+                        int claimCount = 0;
 
                         if (!string.IsNullOrEmpty(insId))
                         {
-                            sum = data.Count(t => t.TaskTypeId == "INS" && t.InsId == insId);
-                            sum2 = data.Count(t => t.TaskTypeId != "INS" && t.InsId == insId);
+                            inspectionCount = data.Count(t => t.TaskTypeId == "INS" && t.InsId == insId);
+                            claimCount = data.Count(t => t.TaskTypeId != "INS" && t.InsId == insId);
                         }
                         else
                         {
-                            sum = data.Count(t => t.TaskTypeId == "INS");
-                            sum2 = data.Count(t => t.TaskTypeId != "INS");
+                            inspectionCount = data.Count(t => t.TaskTypeId == "INS");
+                            claimCount = data.Count(t => t.TaskTypeId != "INS");
                         }
 
                         response.ChartAllTask.Add(new ChartItem() { Date = chartDate, Total = data.Count() });
-                        response.ChartClaimByInsurer.Add(new ChartItem() { Date = chartDate, Total = sum2 });
-                        response.ChartInspectionByInsurer.Add(new ChartItem() { Date = chartDate, Total = sum });
+                        response.ChartClaimByInsurer.Add(new ChartItem() { Date = chartDate, Total = claimCount });
+                        response.ChartInspectionByInsurer.Add(new ChartItem() { Date = chartDate, Total = inspectionCount });
 
                     }
                     else
@@ -817,15 +817,15 @@ namespace MideFen.Business.Master
             // login test can't get task data
             predicate = predicate.And(p => p.insId != "IN0066");
             //only get today data
-            string eDate = DateTime.Now.ToString("dd/MM/yyyy");
             string sDate = DateTime.Now.ToString("dd/MM/yyyy");
-            DateTime start = DateTime.ParseExact(eDate, "dd/MM/yyyy", CultureInfo.CurrentCulture);
-            DateTime end = DateTime.ParseExact(sDate + " 23:59", "dd/MM/yyyy HH:mm", CultureInfo.CurrentCulture);
+            string eDate = DateTime.Now.ToString("dd/MM/yyyy");
+            DateTime start = DateTime.ParseExact(sDate, "dd/MM/yyyy", CultureInfo.CurrentCulture);
+            DateTime end = DateTime.ParseExact(eDate + " 23:59", "dd/MM/yyyy HH:mm", CultureInfo.CurrentCulture);
             predicate = predicate.And(p => p.createDate >= start && p.createDate <= end);
 
-            // predicate2 is saved before the insurer and search filters are added, so the totals
+            // basePredicate is saved before the insurer and search filters are added, so the totals
             // below ignore the grid search and count only by type and insurer.
-            Expression<Func<MideFen.DataAccess.Entity.Task, bool>> predicate2 = predicate;
+            Expression<Func<MideFen.DataAccess.Entity.Task, bool>> basePredicate = predicate;
 
             string dInsId = DataTablesExtension.GetSearchValueByColumnName(param, "insId");
             if (!string.IsNullOrEmpty(dInsId))
@@ -838,17 +838,17 @@ namespace MideFen.Business.Master
 
             if (param != null)
             {
-                Expression<Func<MideFen.DataAccess.Entity.Task, bool>> predicate3 = ExpressionBuilder.False<MideFen.DataAccess.Entity.Task>();
+                Expression<Func<MideFen.DataAccess.Entity.Task, bool>> searchPredicate = ExpressionBuilder.False<MideFen.DataAccess.Entity.Task>();
                 // A null search value makes this OR true, so no text filter is applied. A non-null
                 // value is matched, ignoring case, against the task id, registration, place and
                 // surveyor names.
-                predicate3 = predicate3.Or(p => param.Search.Value == null);
-                predicate3 = predicate3.Or(p => p.taskId.ToLower().Contains(param.Search.Value.ToString().ToLower()));
-                predicate3 = predicate3.Or(p => p.CarInfo.carRegis.ToLower().Contains(param.Search.Value.ToString().ToLower()));
-                predicate3 = predicate3.Or(p => p.schedulePlance.ToLower().Contains(param.Search.Value.ToString().ToLower()));
-                predicate3 = predicate3.Or(p => p.assignAcc.first_name.ToLower().Contains(param.Search.Value.ToString().ToLower()));
-                predicate3 = predicate3.Or(p => p.assignAcc.last_name.ToLower().Contains(param.Search.Value.ToString().ToLower()));
-                predicate = predicate.And(predicate3);
+                searchPredicate = searchPredicate.Or(p => param.Search.Value == null);
+                searchPredicate = searchPredicate.Or(p => p.taskId.ToLower().Contains(param.Search.Value.ToString().ToLower()));
+                searchPredicate = searchPredicate.Or(p => p.CarInfo.carRegis.ToLower().Contains(param.Search.Value.ToString().ToLower()));
+                searchPredicate = searchPredicate.Or(p => p.schedulePlance.ToLower().Contains(param.Search.Value.ToString().ToLower()));
+                searchPredicate = searchPredicate.Or(p => p.assignAcc.first_name.ToLower().Contains(param.Search.Value.ToString().ToLower()));
+                searchPredicate = searchPredicate.Or(p => p.assignAcc.last_name.ToLower().Contains(param.Search.Value.ToString().ToLower()));
+                predicate = predicate.And(searchPredicate);
             }
 
             Func<MideFen.DataAccess.Entity.Task, object> func = GetCEODashboardReportByConditionOrder(param);
@@ -881,13 +881,13 @@ namespace MideFen.Business.Master
 
             if (!string.IsNullOrEmpty(dInsId))
             {
-                countByInsurerClaim = query.Count(predicate2.And(t => t.taskTypeId != "INS" && t.insId == dInsId));
-                countByInsurerInspection = query.Count(predicate2.And(t => t.taskTypeId == "INS" && t.insId == dInsId));
+                countByInsurerClaim = query.Count(basePredicate.And(t => t.taskTypeId != "INS" && t.insId == dInsId));
+                countByInsurerInspection = query.Count(basePredicate.And(t => t.taskTypeId == "INS" && t.insId == dInsId));
             }
             else
             {
-                countByInsurerClaim = query.Count(predicate2.And(t => t.taskTypeId != "INS"));
-                countByInsurerInspection = query.Count(predicate2.And(t => t.taskTypeId == "INS"));
+                countByInsurerClaim = query.Count(basePredicate.And(t => t.taskTypeId != "INS"));
+                countByInsurerInspection = query.Count(basePredicate.And(t => t.taskTypeId == "INS"));
             }
 
             #endregion
@@ -898,9 +898,9 @@ namespace MideFen.Business.Master
                 data = data,
                 recordsFiltered = resultSet.rowCount,
                 recordsTotal = resultSet.rowCount,
-                TotalClaimAllToday = query.Count(predicate2.And(t => t.taskTypeId != "INS")),
+                TotalClaimAllToday = query.Count(basePredicate.And(t => t.taskTypeId != "INS")),
                 TotalClaimInsuranceToday = countByInsurerClaim,
-                TotalInspectionAllToday = query.Count(predicate2.And(t => t.taskTypeId == "INS")),
+                TotalInspectionAllToday = query.Count(basePredicate.And(t => t.taskTypeId == "INS")),
                 TotalInspectionInsuranceToday = countByInsurerInspection
             };
 

@@ -54,11 +54,11 @@ namespace MideFen.Business.Master
                 System.Globalization.CultureInfo ci = new System.Globalization.CultureInfo("th-TH");
                 Repository<TaskComment> rep = new Repository<TaskComment>(_context);
 
-                var q1 = rep.GetQuery().Where(t => t.task_Id == taskId && t.isActive == true && t.comment_type_id == null);
-                var q2 = q1.OrderBy(t => t.updateDate).ToList();
+                var commentQuery = rep.GetQuery().Where(t => t.task_Id == taskId && t.isActive == true && t.comment_type_id == null);
+                var comments = commentQuery.OrderBy(t => t.updateDate).ToList();
 
                 TaskLogic logic = new TaskLogic();
-                List<APITaskComment> TaskCommentList = q2.Select((t, i) => new APITaskComment()
+                List<APITaskComment> TaskCommentList = comments.Select((t, i) => new APITaskComment()
                 {
                     AccId = t.accId.ToString(),
                     CommentDesc = t.commentDesc,
@@ -263,13 +263,13 @@ namespace MideFen.Business.Master
                         && string.IsNullOrEmpty(obj.comment_type_id) // หมายเหตุถึงผู้สำรวจ
                         && task.taskTypeId != "INS")
                     {
-                        var not = new Utility.FCMNotification();
+                        var fcmNotification = new Utility.FCMNotification();
                         if (task.assignAccId.HasValue)
                         {
                             // Push notification to Surveyor
                             try
                             {
-                                not.Push(task, Utility.FCMNotification.EPushType.NoteForSurveyor);
+                                fcmNotification.Push(task, Utility.FCMNotification.EPushType.NoteForSurveyor);
                             }
                             catch (Exception ex)
                             {

@@ -24,7 +24,7 @@ namespace MideFen.Business.Utility
                 result = repo.GetQuery().ToList();
 
                 if (Configurator.MasterCache)
-                    Configurator.SetMasterData(typeof(TEntity).Name, (object)result.ToList<TEntity>());
+                    Configurator.SetMasterData(typeof(TEntity).Name, result.ToList<TEntity>());
                 else
                     Configurator.ClearMasterData();
             }

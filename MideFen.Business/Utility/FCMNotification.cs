@@ -127,8 +127,8 @@ namespace MideFen.Business.Utility
             Business.Master.AccountProfileLogic acclogic = new Business.Master.AccountProfileLogic();
             try
             {
-                List<Device> d = acclogic.getAccountProfileById(TaskData.assignAccId.ToString()).devices;
-                foreach (Device dv in d)
+                List<Device> devices = acclogic.getAccountProfileById(TaskData.assignAccId.ToString()).devices;
+                foreach (Device dv in devices)
                 {
                     EDevice DeviceType = GetEDevice(dv.deviceType);
                     PushModel PushData = new PushModel();
@@ -141,62 +141,62 @@ namespace MideFen.Business.Utility
                     // The task is reloaded from storage for each device rather than once, so each
                     // device gets the task as stored at that moment, not the passed TaskData
                     // fields.
-                    DataAccess.Entity.Task tmp = new Business.Master.TaskLogic().GetTaskById(TaskData.taskId);
-                    if (tmp != null && tmp.CarInfo != null)
+                    DataAccess.Entity.Task storedTask = new Business.Master.TaskLogic().GetTaskById(TaskData.taskId);
+                    if (storedTask != null && storedTask.CarInfo != null)
                     {
-                        PushData.CarRegis = tmp.CarInfo.carRegis;
-                        PushData.CarRegisProvinceName = tmp.CarInfo.carRegisProvince != null ? tmp.CarInfo.carRegisProvince.provinceName : "";
+                        PushData.CarRegis = storedTask.CarInfo.carRegis;
+                        PushData.CarRegisProvinceName = storedTask.CarInfo.carRegisProvince != null ? storedTask.CarInfo.carRegisProvince.provinceName : "";
                         PushData.CarBrandName = "";
                         PushData.CarModelName = "";
                         // A loaded brand object wins. Otherwise the brand is looked up by id, and
                         // an id that is empty or not found leaves the name as "".
-                        if (tmp.CarInfo.carBrand != null)
+                        if (storedTask.CarInfo.carBrand != null)
                         {
-                            PushData.CarBrandName = tmp.CarInfo.carBrand.carBrandName;
+                            PushData.CarBrandName = storedTask.CarInfo.carBrand.carBrandName;
                         }
                         else
                         {
-                            if (!string.IsNullOrEmpty(tmp.CarInfo.carBrandId))
+                            if (!string.IsNullOrEmpty(storedTask.CarInfo.carBrandId))
                             {
                                 Business.Master.CarBrandLogic cblogic = new Business.Master.CarBrandLogic();
-                                CarBrand cb = cblogic.GetCarBrandById(tmp.CarInfo.carBrandId);
+                                CarBrand cb = cblogic.GetCarBrandById(storedTask.CarInfo.carBrandId);
                                 PushData.CarBrandName = cb != null ? cb.carBrandName : "";
                             }
                         }
                         // Same precedence as the brand: a loaded model first, then a lookup by id,
                         // else "".
-                        if (tmp.CarInfo.carModel != null)
+                        if (storedTask.CarInfo.carModel != null)
                         {
-                            PushData.CarModelName = tmp.CarInfo.carModel.carModelName;
+                            PushData.CarModelName = storedTask.CarInfo.carModel.carModelName;
                         }
                         else
                         {
-                            if (!string.IsNullOrEmpty(tmp.CarInfo.carModelId))
+                            if (!string.IsNullOrEmpty(storedTask.CarInfo.carModelId))
                             {
-                                Business.Master.CarModelLogic cblogic = new Business.Master.CarModelLogic();
-                                CarModel cb = cblogic.GetCarModelById(tmp.CarInfo.carModelId);
-                                PushData.CarModelName = cb != null ? cb.carModelName : "";
+                                Business.Master.CarModelLogic carModelLogic = new Business.Master.CarModelLogic();
+                                CarModel carModel = carModelLogic.GetCarModelById(storedTask.CarInfo.carModelId);
+                                PushData.CarModelName = carModel != null ? carModel.carModelName : "";
                             }
                         }
                     }
                     PushData.Type = PushType;
                     PushData.TotalAssign = TotalAssign;
-                    PushData.TaskActionId = tmp != null ? tmp.taskActionId : 0;
-                    string TaskActionName = tmp != null && tmp.taskAction != null ? tmp.taskAction.taskActionName : "";
+                    PushData.TaskActionId = storedTask != null ? storedTask.taskActionId : 0;
+                    string TaskActionName = storedTask != null && storedTask.taskAction != null ? storedTask.taskAction.taskActionName : "";
                     PushData.TaskActionName = TaskActionName;
-                    PushData.SchedulePlace = tmp != null ? tmp.schedulePlance : null;
-                    PushNotification gc = new PushNotification();
+                    PushData.SchedulePlace = storedTask != null ? storedTask.schedulePlance : null;
+                    PushNotification pushNotification = new PushNotification();
                     string NotifyType = PushType.ToString();
-                    gc.Badge = Badge;
-                    gc.TotalAssign = TotalAssign;
+                    pushNotification.Badge = Badge;
+                    pushNotification.TotalAssign = TotalAssign;
                     // The flags are compared with the exact lowercase text "false". Any other
                     // value, including "False", sends through Firebase. A device whose type maps
                     // to EDevice.None falls through to Push(PushModel), which sends nothing for
                     // None.
                     if(Configurator.IsADFireBase == "false" && DeviceType == EDevice.Android)
-                        gc.Push(PushData);
+                        pushNotification.Push(PushData);
                     else if (Configurator.IsIOSFireBase == "false" && DeviceType == EDevice.IOS)
-                        gc.Push(PushData);
+                        pushNotification.Push(PushData);
                     else
                         Push(PushData);
                 }
@@ -243,8 +243,8 @@ namespace MideFen.Business.Utility
             {
                 // A null device list sends nothing. An empty list still sends a request with an
                 // empty registration_ids array.
-                List<Device> d = acclogic.GetDevicesByAccIDs(AccIDs);
-                if (d != null)
+                List<Device> devices = acclogic.GetDevicesByAccIDs(AccIDs);
+                if (devices != null)
                 {
                     PushModel model = new PushModel();
                     model.AlertMessage = GetMessageByStatusId(EPushType.AutoAssign);
@@ -252,48 +252,48 @@ namespace MideFen.Business.Utility
                     // Tokens are taken from every returned device without filtering by device
                     // type, so Android and iOS devices get the same payload, which has a
                     // notification block.
-                    model.DeviceTokens = d.Select((s) => s.token).ToList<string>();
+                    model.DeviceTokens = devices.Select((s) => s.token).ToList<string>();
                     model.TaskId = TaskData.taskId;
                     model.TaskTypeId = TaskData.taskTypeId;
-                    DataAccess.Entity.Task tmp = new Business.Master.TaskLogic().GetTaskById(TaskData.taskId);
-                    if (tmp != null && tmp.CarInfo != null)
+                    DataAccess.Entity.Task storedTask = new Business.Master.TaskLogic().GetTaskById(TaskData.taskId);
+                    if (storedTask != null && storedTask.CarInfo != null)
                     {
-                        model.CarRegis = tmp.CarInfo.carRegis;
-                        model.CarRegisProvinceName = tmp.CarInfo.carRegisProvince != null ? tmp.CarInfo.carRegisProvince.provinceName : "";
+                        model.CarRegis = storedTask.CarInfo.carRegis;
+                        model.CarRegisProvinceName = storedTask.CarInfo.carRegisProvince != null ? storedTask.CarInfo.carRegisProvince.provinceName : "";
                         model.CarBrandName = "";
                         model.CarModelName = "";
-                        if (tmp.CarInfo.carBrand != null)
+                        if (storedTask.CarInfo.carBrand != null)
                         {
-                            model.CarBrandName = tmp.CarInfo.carBrand.carBrandName;
+                            model.CarBrandName = storedTask.CarInfo.carBrand.carBrandName;
                         }
                         else
                         {
-                            if (!string.IsNullOrEmpty(tmp.CarInfo.carBrandId))
+                            if (!string.IsNullOrEmpty(storedTask.CarInfo.carBrandId))
                             {
                                 Business.Master.CarBrandLogic cblogic = new Business.Master.CarBrandLogic();
-                                CarBrand cb = cblogic.GetCarBrandById(tmp.CarInfo.carBrandId);
+                                CarBrand cb = cblogic.GetCarBrandById(storedTask.CarInfo.carBrandId);
                                 model.CarBrandName = cb != null ? cb.carBrandName : "";
                             }
                         }
-                        if (tmp.CarInfo.carModel != null)
+                        if (storedTask.CarInfo.carModel != null)
                         {
-                            model.CarModelName = tmp.CarInfo.carModel.carModelName;
+                            model.CarModelName = storedTask.CarInfo.carModel.carModelName;
                         }
                         else
                         {
-                            if (!string.IsNullOrEmpty(tmp.CarInfo.carModelId))
+                            if (!string.IsNullOrEmpty(storedTask.CarInfo.carModelId))
                             {
-                                Business.Master.CarModelLogic cblogic = new Business.Master.CarModelLogic();
-                                CarModel cb = cblogic.GetCarModelById(tmp.CarInfo.carModelId);
-                                model.CarModelName = cb != null ? cb.carModelName : "";
+                                Business.Master.CarModelLogic carModelLogic = new Business.Master.CarModelLogic();
+                                CarModel carModel = carModelLogic.GetCarModelById(storedTask.CarInfo.carModelId);
+                                model.CarModelName = carModel != null ? carModel.carModelName : "";
                             }
                         }
                     }
                     model.TotalAssign = TotalAssign;
-                    model.TaskActionId = tmp != null ? tmp.taskActionId : 0;
-                    string TaskActionName = tmp != null && tmp.taskAction != null ? tmp.taskAction.taskActionName : "";
+                    model.TaskActionId = storedTask != null ? storedTask.taskActionId : 0;
+                    string TaskActionName = storedTask != null && storedTask.taskAction != null ? storedTask.taskAction.taskActionName : "";
                     model.TaskActionName = TaskActionName;
-                    model.SchedulePlace = tmp != null ? tmp.schedulePlance : null;
+                    model.SchedulePlace = storedTask != null ? storedTask.schedulePlance : null;
                     // Type is fixed to AutoAssign here, and the multicast send reads it for tType.
                     model.Type = FCMNotification.EPushType.AutoAssign;
                     System.Threading.Tasks.Task.Run(() =>
@@ -648,14 +648,14 @@ namespace MideFen.Business.Utility
 
         private EDevice GetEDevice(string DeviceType)
         {
-            string isIOS = "ios";
-            string isAD = "ad";
+            string iosDeviceType = "ios";
+            string androidDeviceType = "ad";
             // Case-insensitive match: "iOS" and "IOS" both map to iOS, and "ad" in any case maps
             // to Android. Anything else is None. A null type throws NullReferenceException from
             // ToLower.
-            if (DeviceType.ToLower() == isIOS)
+            if (DeviceType.ToLower() == iosDeviceType)
                 return EDevice.IOS;
-            else if (DeviceType.ToLower() == isAD)
+            else if (DeviceType.ToLower() == androidDeviceType)
                 return EDevice.Android;
             else
                 return EDevice.None;
