@@ -385,12 +385,12 @@ namespace MideFen.DataAccess
         /// </summary>
         public DbRawSqlQuery<TaskReport> Proc_GetTaskDetailReport(string insurerId, string taskTypeId, string taskProcessId, string startDate, string endDate)
         {
-            object insurer = new SqlParameter("@insurerId", (insurerId == null) ? System.DBNull.Value : (object)insurerId);
-            object taskType = new SqlParameter("@taskTypeId", (taskTypeId == null) ? System.DBNull.Value : (object)taskTypeId);
-            object taskProcess = new SqlParameter("@taskProcessId", (taskProcessId == null) ? System.DBNull.Value : (object)taskProcessId);
+            object insurerParm = new SqlParameter("@insurerId", (insurerId == null) ? System.DBNull.Value : (object)insurerId);
+            object taskTypeParm = new SqlParameter("@taskTypeId", (taskTypeId == null) ? System.DBNull.Value : (object)taskTypeId);
+            object taskProcessParm = new SqlParameter("@taskProcessId", (taskProcessId == null) ? System.DBNull.Value : (object)taskProcessId);
             var start_date = new System.Data.SqlClient.SqlParameter("@startDate", startDate);
             var end_date = new System.Data.SqlClient.SqlParameter("@endDate", endDate);
-            return base.Database.SqlQuery<TaskReport>("Proc_GetTaskDetailReport @insurerId,@taskTypeId,@taskProcessId,@startDate,@endDate", insurer, taskType, taskProcess, start_date, end_date);
+            return base.Database.SqlQuery<TaskReport>("Proc_GetTaskDetailReport @insurerId,@taskTypeId,@taskProcessId,@startDate,@endDate", insurerParm, taskTypeParm, taskProcessParm, start_date, end_date);
         }
         #region ของใหม่ แก้ให้ใเชมา
         /// <summary>
@@ -755,9 +755,7 @@ namespace MideFen.DataAccess
             // The parameter names have no '@'; SqlParameter accepts that and still binds them to
             // @ins_id and the others. A null insId would leave @ins_id without a value, so callers
             // pass "" to mean all insurers.
-            var Data = base.Database.SqlQuery<DashboardSurveyorReportModel>(query, new SqlParameter("ins_id", insId), new SqlParameter("start_date", startDate), new SqlParameter("end_date", endDate), new SqlParameter("com_id", comId));
-
-            return Data;
+            return base.Database.SqlQuery<DashboardSurveyorReportModel>(query, new SqlParameter("ins_id", insId), new SqlParameter("start_date", startDate), new SqlParameter("end_date", endDate), new SqlParameter("com_id", comId));
         }
         public DbRawSqlQuery<DashboardTaskReportModel> GetDashboardTaskReport(Guid comId,string insId, string startDate,string endDate)
         {
@@ -776,8 +774,7 @@ namespace MideFen.DataAccess
                 and  t.ins_id = (CASE WHEN @ins_id = '' then t.ins_id else @ins_id end)
                 and tpl.create_date between @start_date and @end_date ";
 
-            var Data = base.Database.SqlQuery<DashboardTaskReportModel>(query, new SqlParameter("ins_id", insId), new SqlParameter("start_date", startDate), new SqlParameter("end_date", endDate), new SqlParameter("com_id", comId));
-            return Data;
+            return base.Database.SqlQuery<DashboardTaskReportModel>(query, new SqlParameter("ins_id", insId), new SqlParameter("start_date", startDate), new SqlParameter("end_date", endDate), new SqlParameter("com_id", comId));
         }
         public DbRawSqlQuery<CEOTaskDashboardReport> GetCEOTaskDashboardReport(DateTime startDate,DateTime endDate)
         {
@@ -791,8 +788,7 @@ namespace MideFen.DataAccess
             from task t
             where convert(date,t.create_date) between convert(date, @start_date) and convert(date, @end_date) AND T.ins_id <>'IN0066'";
                                 
-            var Data = base.Database.SqlQuery<CEOTaskDashboardReport>(query, new SqlParameter("start_date", startDate), new SqlParameter("end_date", endDate));
-            return Data;
+            return base.Database.SqlQuery<CEOTaskDashboardReport>(query, new SqlParameter("start_date", startDate), new SqlParameter("end_date", endDate));
         }        
         public DbRawSqlQuery<DashboardReportModel> GetDashboardReport(Guid comId,string insId, string startDate,string endDate)
         {            
@@ -819,14 +815,12 @@ namespace MideFen.DataAccess
             and  t.ins_id = (CASE WHEN @ins_id = '' then t.ins_id else @ins_id end)
             and tpl.create_date between @start_date and @end_date
             group by CAST(tpl.create_date AS DATE)";
-            var Data = base.Database.SqlQuery<DashboardReportModel>(query, new SqlParameter("ins_id", insId), new SqlParameter("start_date", startDate), new SqlParameter("end_date", endDate), new SqlParameter("com_id", comId));
-            return Data;
+            return base.Database.SqlQuery<DashboardReportModel>(query, new SqlParameter("ins_id", insId), new SqlParameter("start_date", startDate), new SqlParameter("end_date", endDate), new SqlParameter("com_id", comId));
         }
         public DbRawSqlQuery<CEODashboardReportModel> GetCEODashboardReportAll()
         {
             // No parameters; the whole report comes from the procedure.
-            var Data = base.Database.SqlQuery<CEODashboardReportModel>("Proc_CEODashboardReportAll");
-            return Data;
+            return base.Database.SqlQuery<CEODashboardReportModel>("Proc_CEODashboardReportAll");
         }
                
         //หน้า Report
@@ -863,8 +857,7 @@ namespace MideFen.DataAccess
 
             // depId is turned into DBNull when empty so that the parameter is still sent even when
             // the clause above is absent.
-            var Data = base.Database.SqlQuery<SurveyorOnline>(query, new SqlParameter("deptid",(!string.IsNullOrEmpty(depId)? depId: (object)DBNull.Value)), new SqlParameter("startdate", startDate), new SqlParameter("enddate", endDate),new SqlParameter("comid",comId));
-            return Data;
+            return base.Database.SqlQuery<SurveyorOnline>(query, new SqlParameter("deptid",(!string.IsNullOrEmpty(depId)? depId: (object)DBNull.Value)), new SqlParameter("startdate", startDate), new SqlParameter("enddate", endDate),new SqlParameter("comid",comId));
         }
         public DbRawSqlQuery<TaskCancelModel> GetTaskCancelReport(string startDate, string endDate,Guid comId,string taskTypeId,string insId)
         {
@@ -917,8 +910,7 @@ namespace MideFen.DataAccess
 
             // Each optional filter's parameter is sent even when its clause is absent, with DBNull
             // standing in for unused values.
-            var Data = base.Database.SqlQuery<TaskCancelModel>(query, new SqlParameter("startdate", startDate), new SqlParameter("enddate", endDate), new SqlParameter("comid",(comId==Guid.Empty?DBNull.Value:(object)comId)),new SqlParameter("taskTypeId",(!string.IsNullOrEmpty(taskTypeId)?taskTypeId:(object)DBNull.Value)), new SqlParameter("insid", (!string.IsNullOrEmpty(insId) ? insId : (object)DBNull.Value)));
-            return Data;
+            return base.Database.SqlQuery<TaskCancelModel>(query, new SqlParameter("startdate", startDate), new SqlParameter("enddate", endDate), new SqlParameter("comid",(comId==Guid.Empty?DBNull.Value:(object)comId)),new SqlParameter("taskTypeId",(!string.IsNullOrEmpty(taskTypeId)?taskTypeId:(object)DBNull.Value)), new SqlParameter("insid", (!string.IsNullOrEmpty(insId) ? insId : (object)DBNull.Value)));
         }
         public DbRawSqlQuery<TaskInsureModel> GetTaskInsurerReport(string startDate, string endDate,Guid comId,TaskInsureReportModel model)
         {
@@ -992,14 +984,13 @@ namespace MideFen.DataAccess
 
             query += " ORDER BY t.schedule_date, t.create_date,t.task_id ";
 
-            var Data = base.Database.SqlQuery<TaskInsureModel>(query
+            return base.Database.SqlQuery<TaskInsureModel>(query
                 , new SqlParameter("startdate", startDate), new SqlParameter("enddate", endDate), new SqlParameter("comid", comId)
                 , new SqlParameter("insid", (!string.IsNullOrEmpty(model.InsId) ? model.InsId : (object)DBNull.Value))
                 , new SqlParameter("taskprocessid", (!string.IsNullOrEmpty(model.TaskProcessId) ? model.TaskProcessId : (object)DBNull.Value))
                 , new SqlParameter("insuresepartmentid", (!string.IsNullOrEmpty(model.InsureDepartmentId) ? model.InsureDepartmentId : (object)DBNull.Value))
                 , new SqlParameter("deptid", (!string.IsNullOrEmpty(model.DepartmentId) ? model.DepartmentId : (object)DBNull.Value))
                 , new SqlParameter("tasktypeid", model.TaskTypeId ?? ""));
-            return Data;
         }
 
         #endregion
@@ -1029,9 +1020,8 @@ namespace MideFen.DataAccess
                 object insurerParm = new SqlParameter("@insurerId", (insurerId == null) ? System.DBNull.Value : (object)insurerId);
                 var startDateParm = new System.Data.SqlClient.SqlParameter("@startDate", startDate);
                 var endDateParm = new System.Data.SqlClient.SqlParameter("@endDate", endDate);
-                var result = base.Database.SqlQuery<TaskCallCenterReport>("Proc_Report_GetTaskCallCenter_Claim @insurerId, @startDate,@endDate",
+                return base.Database.SqlQuery<TaskCallCenterReport>("Proc_Report_GetTaskCallCenter_Claim @insurerId, @startDate,@endDate",
                                                                      insurerParm,  startDateParm, endDateParm);
-                return result;
             }
             catch (Exception ex)
             {
@@ -1051,8 +1041,7 @@ namespace MideFen.DataAccess
                 var time_start = new System.Data.SqlClient.SqlParameter("@time_start", startTime);
                 var time_end = new System.Data.SqlClient.SqlParameter("@time_end", endTime);
 
-                var result = base.Database.SqlQuery<AccidentLocation>("Proc_GetAccidentLocation  @start_date,@end_date,@time_start,@time_end", start_date, end_date,time_start ,time_end);
-                return result;
+                return base.Database.SqlQuery<AccidentLocation>("Proc_GetAccidentLocation  @start_date,@end_date,@time_start,@time_end", start_date, end_date,time_start ,time_end);
             }
             catch (Exception ex)
             {
@@ -1097,12 +1086,12 @@ namespace MideFen.DataAccess
             {
 
                 // A ComId without a value becomes DBNull; otherwise the boxed Guid is sent.
-                object comId = new SqlParameter("@comId", !sModel.ComId.HasValue ? DBNull.Value : (object)sModel.ComId);
+                object comIdParm = new SqlParameter("@comId", !sModel.ComId.HasValue ? DBNull.Value : (object)sModel.ComId);
                 object depIdParm = new SqlParameter("@depId", (sModel.DepId == null) ? System.DBNull.Value : (object)sModel.DepId);
                 // This calls Proc_GetSurveyor_OnlineDaily, with depId before comId in the
                 // procedure's argument order.
                 return base.Database.SqlQuery<MapTrackingModel>("Proc_GetSurveyor_OnlineDaily @depId,@comId",
-                                                                       depIdParm,comId);
+                                                                       depIdParm,comIdParm);
             }
             catch (Exception ex)
             {

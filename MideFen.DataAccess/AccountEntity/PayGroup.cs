@@ -29,9 +29,7 @@ namespace MideFen.DataAccess.AccountEntity
         /// </summary>
         public virtual double? Bonus()
         {
-            double cal_bonus = 0;
-            cal_bonus = Invoices.Sum(t => t.InvoiceDetail.Where(m => m.ServiceTypeId == 9 && m.InvoiceType.Equals("outcome")).Sum(s1 => s1.Total)).Value;
-            return cal_bonus;
+            return Invoices.Sum(t => t.InvoiceDetail.Where(m => m.ServiceTypeId == 9 && m.InvoiceType.Equals("outcome")).Sum(s1 => s1.Total)).Value;
         }
 
         /// <summary>

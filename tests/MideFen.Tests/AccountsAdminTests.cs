@@ -109,11 +109,11 @@ namespace MideFen.Tests
                 new Repository<Ranking>(context).Add(new Ranking { rankId = "B", rankName = "Old", isActive = false });
                 context.SaveChanges();
             }
-            var surveyor = Seed.SavedAccount(department, "surveyor", 4);
+            Seed.SavedAccount(department, "surveyor", 4);
             var biker = Seed.SavedAccount(department, "biker", 103);
             var clerk = Seed.SavedAccount(department, "clerk", 77);
             Seed.SavedAccount(other, "clerk2", 77);
-            var elsewhere = Seed.SavedAccount(other, "elsewhere", 4);
+            Seed.SavedAccount(other, "elsewhere", 4);
             new AccountProfileLogic().inActiveAccount(biker.acc_id.ToString());
             var comId = department.company.comId;
 
@@ -162,8 +162,8 @@ namespace MideFen.Tests
             Assert.Empty(new AccountProfileLogic().getAccountProfilesByCondition(Grid(null, null, "0", comId.ToString(), 0, 10), comId).data);
             Assert.Equal("Dan Last", Assert.Single(new AccountProfileLogic().getAccountProfilesByCondition(Grid(null, null, "1", null, 0, 10), otherDepartment.company.comId).data).first_name);
 
-            var task = new TaskLogic().getAccountProfilesByCondition(Grid("an", null, "1", null, 0, 10), comId);
-            Assert.Equal("Anna Last", Assert.Single(task.data).first_name);
+            var accountPage = new TaskLogic().getAccountProfilesByCondition(Grid("an", null, "1", null, 0, 10), comId);
+            Assert.Equal("Anna Last", Assert.Single(accountPage.data).first_name);
             Assert.Equal(3, new TaskLogic().getAccountProfilesByCondition(Grid(null, department.deptId, null, null, 0, -1), comId).recordsFiltered);
         }
     }

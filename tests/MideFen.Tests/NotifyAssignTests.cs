@@ -36,11 +36,11 @@ namespace MideFen.Tests
         private class MqttListener : IDisposable
         {
             private readonly TcpClient _tcp = new TcpClient(Configurator.MqttBrokerAddress, Convert.ToInt32(Configurator.MqttPort)) { ReceiveTimeout = 5000 };
-            private readonly Stream _s;
+            private readonly Stream _stream;
 
             public MqttListener(string topic)
             {
-                _s = _tcp.GetStream();
+                _stream = _tcp.GetStream();
                 Send(0x10, Str("MQTT").Concat(new byte[] { 4, 2, 0, 0 }).Concat(Str("listener" + Guid.NewGuid().ToString("N"))));
                 Read();
                 Send(0x82, new byte[] { 0, 1 }.Concat(Str(topic)).Concat(new byte[] { 0 }));
@@ -49,9 +49,9 @@ namespace MideFen.Tests
 
             public JObject Next()
             {
-                byte[] p = Read();
-                int topicLength = p[0] << 8 | p[1];
-                return JObject.Parse(Encoding.UTF8.GetString(p, 2 + topicLength, p.Length - 2 - topicLength));
+                byte[] body = Read();
+                int topicLength = body[0] << 8 | body[1];
+                return JObject.Parse(Encoding.UTF8.GetString(body, 2 + topicLength, body.Length - 2 - topicLength));
             }
 
             private static IEnumerable<byte> Str(string s)
@@ -66,17 +66,17 @@ namespace MideFen.Tests
                 var packet = new List<byte> { type };
                 for (int n = b.Length; ; ) { packet.Add((byte)(n % 128 | (n >= 128 ? 0x80 : 0))); n /= 128; if (n == 0) break; }
                 packet.AddRange(b);
-                _s.Write(packet.ToArray(), 0, packet.Count);
+                _stream.Write(packet.ToArray(), 0, packet.Count);
             }
 
             // body of the next packet
             private byte[] Read()
             {
-                _s.ReadByte();
+                _stream.ReadByte();
                 int length = 0;
-                for (int shift = 0, b; ; shift += 7) { b = _s.ReadByte(); length |= (b & 0x7F) << shift; if ((b & 0x80) == 0) break; }
+                for (int shift = 0, b; ; shift += 7) { b = _stream.ReadByte(); length |= (b & 0x7F) << shift; if ((b & 0x80) == 0) break; }
                 byte[] body = new byte[length];
-                for (int n = 0; n < length; ) n += _s.Read(body, n, length - n);
+                for (int n = 0; n < length; ) n += _stream.Read(body, n, length - n);
                 return body;
             }
 

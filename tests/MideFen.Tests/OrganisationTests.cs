@@ -45,7 +45,7 @@ namespace MideFen.Tests
         [Fact]
         public void CompanyLookups()
         {
-            var department = Seed.CompanyWithDepartment();
+            Seed.CompanyWithDepartment();
             var insurer = Seed.SavedInsurer("Lookup");
             int garageType;
             using (var context = new MyContext())

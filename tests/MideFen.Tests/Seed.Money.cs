@@ -12,9 +12,9 @@ namespace MideFen.Tests
     public static partial class Seed
     {
         // Names of money data; kept off Unique's counter, whose company codes must stay short.
-        private static int _money;
+        private static int _moneyNext;
 
-        private static string MoneyUnique(string prefix) { return prefix + System.Threading.Interlocked.Increment(ref _money).ToString("D3"); }
+        private static string MoneyUnique(string prefix) { return prefix + System.Threading.Interlocked.Increment(ref _moneyNext).ToString("D3"); }
 
         /// <summary>A surveyor signed up into the department; returns the account id.</summary>
         public static Guid MoneySurveyor(Department department, string firstName = "Surveyor")

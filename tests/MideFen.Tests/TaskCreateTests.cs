@@ -31,10 +31,10 @@ namespace MideFen.Tests
             var na = new TaskLogic().saveTask(Seed.NewTask(owner, "DRY", insId), owner, null);
             Assert.True(na.Result.Success, na.Message);
 
-            var company = new CompanyLogic().GetCompanyById(owner.com_id).com_code;
-            Assert.StartsWith(company + "INS", ins.Result.Task.taskId);
-            Assert.StartsWith(company + "DRY", na.Result.Task.taskId);
-            Assert.NotEqual(ins.Result.Task.taskId.Substring(company.Length + 3), na.Result.Task.taskId.Substring(company.Length + 3));
+            var companyCode = new CompanyLogic().GetCompanyById(owner.com_id).com_code;
+            Assert.StartsWith(companyCode + "INS", ins.Result.Task.taskId);
+            Assert.StartsWith(companyCode + "DRY", na.Result.Task.taskId);
+            Assert.NotEqual(ins.Result.Task.taskId.Substring(companyCode.Length + 3), na.Result.Task.taskId.Substring(companyCode.Length + 3));
             var saved = new TaskLogic().GetTaskById(na.Result.Task.taskId);
             Assert.Equal(insId, saved.insId);
             Assert.Equal(1001, saved.TaskProcessLogs.Single().taskProcessId);
