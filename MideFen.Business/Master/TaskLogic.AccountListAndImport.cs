@@ -77,15 +77,13 @@ namespace MideFen.Business.Master
                 dev_id = t.dev_id
             }).ToList();
 
-            DTResult<AccountDataTables> results = new DTResult<AccountDataTables>
+            return new DTResult<AccountDataTables>
             {
                 draw = param.Draw,
                 data = result,
                 recordsFiltered = resultSet.rowCount,
                 recordsTotal = resultSet.rowCount
             };
-
-            return results;
         }
              
 
@@ -126,7 +124,7 @@ namespace MideFen.Business.Master
                         taskLog.taskProcessId = task.taskProcessId;
                         // The log is created through the same context inside the open transaction,
                         // so a later failure rolls it back along with the tasks.
-                        var resultAddProcessLog = _taskProcessLogic.CreateTaskProcessLog(taskLog);
+                        _taskProcessLogic.CreateTaskProcessLog(taskLog);
 
                         // Add Task
                         _repTask.Add(task);

@@ -103,7 +103,6 @@ namespace MideFen.Business.Master
         public BaseResult<long> saveTaskPicture(TaskPicture obj, Authentication authen, string updateBy = "")
         {
             BaseResult<long> responseResult = new BaseResult<long>();
-            string strAccId = authen != null ? authen.acc_id : "";
             string strFullName = authen != null ? authen.first_name + " " + authen.last_name : "";
             // When no authentication is given, the updateBy argument is recorded as the user name
             // instead.
@@ -113,7 +112,6 @@ namespace MideFen.Business.Master
                 var repositoryTaskPicture = new Repository<TaskPicture>(_context);
                 var repositoryTask = new Repository<Task>(_context);
 
-                GenerateID genID = new GenerateID(_context);
 
 
                 // PictureId 0 marks a new picture; any other value is treated as an update of an

@@ -475,10 +475,7 @@ namespace MideFen.Business.Master
             if (wounded != null)
             {
                 result.Result = new APIWoundedResponse();
-                APIWounded d = new APIWounded();
-                result.Result.Wounded = new APIWounded();
-                d = ConvertWoundedToAPIWounded(wounded);
-                result.Result.Wounded = d;
+                result.Result.Wounded = ConvertWoundedToAPIWounded(wounded);
             }
             else
             {

@@ -25,7 +25,6 @@ namespace MideFen.Business.Master
         /// </summary>
         public void CheckAndInsertCommentWhenChangeData(DataAccess.Entity.Task newTask,DataAccess.Entity.Task oldTask,DataAccess.Object.Authentication authen,bool isCheckAccidentDate = true, bool isCheckAccidentDetail = true)
         {
-            StringBuilder sb = new StringBuilder();
             StringBuilder sb_old = new StringBuilder();
             StringBuilder sb_new = new StringBuilder();
 
@@ -328,7 +327,7 @@ namespace MideFen.Business.Master
                         taskProcessLog.taskProcessId = obj.taskProcessId;
 
                         TaskProcessLogic taskProcessLogic = new TaskProcessLogic(_context);
-                        var response = taskProcessLogic.CreateTaskProcessLog(taskProcessLog);
+                        taskProcessLogic.CreateTaskProcessLog(taskProcessLog);
 
 
                         // The references are copied only when at least one is non-null. Inside,

@@ -176,8 +176,7 @@ namespace MideFen.Business.Master
             // equal to another task's ID can match either record. FirstOrDefault returns an
             // arbitrary one of several matches, since no ordering is applied, and null when
             // nothing matches.
-            var result = new Repository<Task>(_context).GetQuery().Where(t => t.taskId == id || t.CarInfo.policyClaimNo == id).FirstOrDefault();
-            return result;
+            return new Repository<Task>(_context).GetQuery().Where(t => t.taskId == id || t.CarInfo.policyClaimNo == id).FirstOrDefault();
         }
 
         #endregion

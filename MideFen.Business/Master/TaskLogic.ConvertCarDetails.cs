@@ -84,7 +84,7 @@ namespace MideFen.Business.Master
         /// </summary>
         private APICarInformation ConvertCarInfoToAPICarInformation(CarInfo carInfo)
         {
-            APICarInformation info = new APICarInformation()
+            return new APICarInformation()
             {
                 CarBrand = ConvertCarBrandToAPICarBrand(carInfo.carBrand),
                 CarChassis = carInfo.carChassis,
@@ -104,7 +104,6 @@ namespace MideFen.Business.Master
                 PolicyStartDate = ConvertDatetimeToAPIFormat(carInfo.policyStartDate),
                 CarCapacity = ConvertCarCapacityToSyncCarCapacity(carInfo.CarCapacity),
             };
-            return info;
         }
 
         /// <summary>
@@ -202,7 +201,7 @@ namespace MideFen.Business.Master
         /// </summary>
         private APICarInformation ConvertCarPartyToAPICarInformation(CarParty carParty)
         {
-            APICarInformation info = new APICarInformation()
+            return new APICarInformation()
             {
                 CarBrand = ConvertCarBrandToAPICarBrand(carParty.CarBrand),
                 CarChassis = carParty.CarChassis,
@@ -222,7 +221,6 @@ namespace MideFen.Business.Master
                 PolicyStartDate = ConvertDatetimeToAPIFormat(carParty.PolicyStartDate),
                 CarCapacity = ConvertCarCapacityToSyncCarCapacity(carParty.CarCapacity),
             };
-            return info;
         }
 
         /// <summary>

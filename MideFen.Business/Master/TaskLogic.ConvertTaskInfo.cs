@@ -185,7 +185,7 @@ namespace MideFen.Business.Master
             if (na == null)
                 return null;
 
-            var apiTaskNa = new APITaskNA
+            return new APITaskNA
             {
                 ClaimAccidentDate = task.AccidentDate.HasValue ? task.AccidentDate.Value.ToString("dd MMM yy HH:mm", cultureInfoTh) + " น." : "",
                 IsSameInform = na.isSameInform,
@@ -203,8 +203,6 @@ namespace MideFen.Business.Master
                 ResultsCaseId = na.resultCaseId,
                 TaskFullReportDetail = ConvertTaskFullReportDetail(task),
             };
-
-            return apiTaskNa;
 
         }
 

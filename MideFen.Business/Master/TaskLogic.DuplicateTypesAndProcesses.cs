@@ -204,7 +204,7 @@ namespace MideFen.Business.Master
                     _itemTaskProcessLog.taskProcessId = sourceTask.taskProcessId;
 
                     var _taskProcessLogic = new TaskProcessLogic(_context);
-                    var _resultLog = _taskProcessLogic.CreateTaskProcessLog(_itemTaskProcessLog);
+                    _taskProcessLogic.CreateTaskProcessLog(_itemTaskProcessLog);
                     #endregion Log
                     // The log is created before this save; whether it is written within the same
                     // save depends on CreateTaskProcessLog.
@@ -387,7 +387,7 @@ namespace MideFen.Business.Master
                     _itemTaskProcessLog.taskProcessId = 1001;
 
                     var _taskProcessLogic = new TaskProcessLogic(_context);
-                    var _resultLog = _taskProcessLogic.CreateTaskProcessLog(_itemTaskProcessLog);
+                    _taskProcessLogic.CreateTaskProcessLog(_itemTaskProcessLog);
                     #endregion Log
                     repo.SaveChanges();
                 }
@@ -419,8 +419,7 @@ namespace MideFen.Business.Master
         public bool IsDuplicateTask(string refTaskId)
         {
             Repository<DataAccess.Entity.Task> repo = new Repository<DataAccess.Entity.Task>(_context);
-            var result = repo.GetQuery().Where(t => t.RefTaskId == refTaskId).Count();
-            return result > 0;
+            return repo.GetQuery().Where(t => t.RefTaskId == refTaskId).Count() > 0;
         }
 
         /// <summary>
@@ -461,7 +460,6 @@ namespace MideFen.Business.Master
         {
             var result = new BaseResult<bool>();
             // With no authentication, the audit names are saved as empty strings.
-            string _curId = authen != null ? authen.acc_id : "";
             string _curName = authen != null ? authen.first_name + " " + authen.last_name : "";
 
             try
@@ -522,7 +520,6 @@ namespace MideFen.Business.Master
         {
 
             Repository<TaskType> repo = new Repository<TaskType>(_context);
-            var result = new List<TaskType>();
             var query = repo.GetQuery();
             if (taskTypeId != "")
             {
@@ -534,33 +531,25 @@ namespace MideFen.Business.Master
                 query = query.Where(t => t.isActive == isActive);
             }
 
-            result = query.OrderByDescending(t => t.sort).ToList();
-
-
-            return result;
+            return query.OrderByDescending(t => t.sort).ToList();
         }
 
         public List<TaskType> GetTaskTypeClm(bool isActive = true)
         {
 
             Repository<TaskType> repo = new Repository<TaskType>(_context);
-            var result = new List<TaskType>();
 
             var query = repo.GetQuery();
             // Only these three task types are listed.
             query = query.Where(t => t.taskTypeId == "DRY" || t.taskTypeId == "FRS" || t.taskTypeId == "CC");
             query = query.Where(t => t.isActive == isActive);
 
-            result = query.ToList();
-
-
-            return result;
+            return query.ToList();
         }
 
         public BaseResult<bool> saveTaskType(TaskType obj, Authentication authen)
         {
             var result = new BaseResult<bool>();
-            string _curId = authen != null ? authen.acc_id : "";
             string _curName = authen != null ? authen.first_name + " " + authen.last_name : "";
 
             try
@@ -632,7 +621,6 @@ namespace MideFen.Business.Master
         {
 
             Repository<TaskProcess> repo = new Repository<TaskProcess>(_context);
-            var result = new List<TaskProcess>();
 
             var query = repo.GetQuery();
             if (role_type != "")

@@ -34,7 +34,6 @@ namespace MideFen.Business.Master
                 {
 
                     Repository<DataAccess.Entity.Task> _rep = new Repository<DataAccess.Entity.Task>(_context);
-                    AccountProfileLogic accLogic = new AccountProfileLogic(_context);
 
 
                     MideFen.DataAccess.Entity.Task queryTask = _rep.Find(t => t.taskId == task.taskId).FirstOrDefault();
@@ -254,7 +253,7 @@ namespace MideFen.Business.Master
 
                             }
                             TaskProcessLogic taskProcessLogic = new TaskProcessLogic(_context);
-                            BaseResult<bool> taskLogResult = taskProcessLogic.CreateTaskProcessLog(taskLog);
+                            taskProcessLogic.CreateTaskProcessLog(taskLog);
 
                             if (!waiting.Contains(task.taskProcessId))
                             {
@@ -283,8 +282,7 @@ namespace MideFen.Business.Master
                                 {
                                     PricingLogic pricingLogic = new PricingLogic(queryTask);
 
-                                    double claimDistance = pricingLogic.CalculationDistanceBetweenStartAndArrived();                                    
-                                    queryTask.ClaimDistance = claimDistance;
+                                    queryTask.ClaimDistance = pricingLogic.CalculationDistanceBetweenStartAndArrived();
                                 }
                                 catch
                                 {
@@ -395,7 +393,7 @@ namespace MideFen.Business.Master
 
                         taskLog.accId = new Guid(accId);
                         TaskProcessLogic taskProcessLogic = new TaskProcessLogic(_context);
-                        BaseResult<bool> taskLogResult = taskProcessLogic.CreateTaskProcessLog(taskLog);
+                        taskProcessLogic.CreateTaskProcessLog(taskLog);
                     }
                     queryTask.taskProcessId = task.taskProcessId;
                     queryTask.isNotify = false;

@@ -55,7 +55,6 @@ namespace MideFen.Business.Master
                 PageSize = searchModel.size
             };
             var taskRepos = new Repository<DataAccess.Entity.Task>(_context);
-            List<DataAccess.Entity.Task> result = new List<DataAccess.Entity.Task>();
             IQueryable<DataAccess.Entity.Task> resultQuery = taskRepos.GetQuery();
             // Company type 1001 sees inspection jobs only. A non-admin user of that type is
             // further limited to the insurers their company subscribes to.
@@ -175,7 +174,6 @@ namespace MideFen.Business.Master
         {
             BaseResult<bool> response = new BaseResult<bool>();
 
-            string userid = authen != null ? authen.acc_id : "";
             string user = authen != null ? authen.first_name + " " + authen.last_name : "";
 
             try

@@ -88,7 +88,7 @@ namespace MideFen.Business.Master
                         log.taskProcessId = obj.taskProcessId;
                         log.createBy = updateBy;
                         TaskProcessLogic taskProcessLogic = new TaskProcessLogic(_context);
-                        BaseResult<bool> logResult = taskProcessLogic.CreateTaskProcessLog(log);
+                        taskProcessLogic.CreateTaskProcessLog(log);
                         // One SaveChanges covers the task together with the log that was queued
                         // through the same context.
                         repository.SaveChanges();
@@ -413,7 +413,7 @@ namespace MideFen.Business.Master
                                 log.createBy = updateBy;
                                 log.taskProcessId = obj.taskProcessId;
                                 TaskProcessLogic taskProcessLogic = new TaskProcessLogic(_context);
-                                BaseResult<bool> logResult = taskProcessLogic.CreateTaskProcessLog(log);
+                                taskProcessLogic.CreateTaskProcessLog(log);
                             }
                             task.IsBike = obj.IsBike;
                             task.informerName = obj.informerName;
@@ -513,7 +513,7 @@ namespace MideFen.Business.Master
                                     log.taskProcessId = templateProcessId;
                                     log.accId = new Guid?(new Guid(taskOwnerId));
                                     TaskProcessLogic taskProcessLogic = new TaskProcessLogic(_context);
-                                    BaseResult<bool> logResult = taskProcessLogic.CreateTaskProcessLog(log);
+                                    taskProcessLogic.CreateTaskProcessLog(log);
                                 }
                             }
                             repository.SaveChanges();

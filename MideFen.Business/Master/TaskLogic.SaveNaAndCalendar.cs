@@ -105,7 +105,7 @@ namespace MideFen.Business.Master
                         TaskProcessLogic objTaskProcessLogic = new TaskProcessLogic(_context);
                         // The process log is created before the task itself is added; both go
                         // through the same context and transaction.
-                        var objReTaskProcess = objTaskProcessLogic.CreateTaskProcessLog(objTaskprocess);
+                        objTaskProcessLogic.CreateTaskProcessLog(objTaskprocess);
 
                         taskRepository.Add(obj);
                         taskRepository.SaveChanges();
@@ -147,7 +147,7 @@ namespace MideFen.Business.Master
                                 objTaskprocess.createDate = DateTime.Now;
                                 objTaskprocess.taskProcessId = obj.taskProcessId;
                                 TaskProcessLogic taskProcessLogic = new TaskProcessLogic(_context);
-                                var objReTaskProcess = taskProcessLogic.CreateTaskProcessLog(objTaskprocess);
+                                taskProcessLogic.CreateTaskProcessLog(objTaskprocess);
                             }
 
                             // Later checks may overwrite PushType, so the last matching rule
@@ -164,8 +164,7 @@ namespace MideFen.Business.Master
                                     {
                                         // Any failure while computing the distance stores 0
                                         // instead of aborting the save.
-                                        double ClaimDistance = pricingLogic.CalculationDistanceBetweenStartAndArrived();
-                                        objCurrent.ClaimDistance = ClaimDistance;
+                                        objCurrent.ClaimDistance = pricingLogic.CalculationDistanceBetweenStartAndArrived();
                                     }
                                     catch
                                     {
@@ -477,7 +476,7 @@ namespace MideFen.Business.Master
                                     objTaskprocess.taskProcessId = templateProcessId;
                                     objTaskprocess.accId = new Guid(taskOwnerId);
                                     TaskProcessLogic objTaskProcessLogic = new TaskProcessLogic(_context);
-                                    var objReTaskProcess = objTaskProcessLogic.CreateTaskProcessLog(objTaskprocess);
+                                    objTaskProcessLogic.CreateTaskProcessLog(objTaskprocess);
                                 }
                             }
                             #endregion "Check Status Insure by send mail"

@@ -33,7 +33,6 @@ namespace MideFen.Business.Master
             Expression<Func<Task, bool>> exp = ExpressionBuilder.True<Task>();
             Expression<Func<Task, bool>> baseWhereClaim = ExpressionBuilder.True<Task>();
             Expression<Func<Task, bool>> expProcess = ExpressionBuilder.True<Task>();
-            List<string> insIdIsUat = new List<string>();
             InsurerLogic logicInsurer = new InsurerLogic();
 
             if (auth != null && auth.Role.roleId != 1)

@@ -43,18 +43,6 @@ namespace MideFen.Business.Master
                 List<MapGoogleAPI.LatLng> listOriginsLatlng = new List<MapGoogleAPI.LatLng>();
                 listOriginsLatlng.Add(new MapGoogleAPI.LatLng { Lat = TaskInfo.scheduleLatitude, Lng = TaskInfo.scheduleLongitude });
                 MapGoogleAPI.DistanceResponse resp = MapGoogleAPI.GetDistance(new MapGoogleAPI.DistanceRequest { DestinationLatLng = listOriginsLatlng, OriginLatLng = new MapGoogleAPI.LatLng { Lat = latestAcceptedTask.scheduleLatitude, Lng = latestAcceptedTask.scheduleLongitude } }, "", "us-en");
-                double minutes = 20;
-                double distance = 60;
-                if (acceptedTaskCount == 2)
-                {
-                    minutes = 35;
-                    distance = 90;
-                }
-                else if (acceptedTaskCount >= 3)
-                {
-                    minutes = 50;
-                    distance = 120;
-                }
 
                 double diffMinutes = (TaskInfo.scheduleDate.Value - latestAcceptedTask.scheduleDate.Value).TotalMinutes;
                 // Only one destination is sent, so index 0 is the distance in meters from the
@@ -133,7 +121,6 @@ namespace MideFen.Business.Master
         {
             var repo = new Repository<MideFen.DataAccess.Entity.Task>(_context);
 
-            DateTime CurrentDateTime = System.DateTime.Now.Date;
             string today = System.DateTime.Now.ToString("dd/MM/yyyy");
             // Rebuilds today's midnight and 23:59 by round-tripping through the same format and
             // current culture. Tasks scheduled in the last minute of the day fall outside the
@@ -276,7 +263,6 @@ namespace MideFen.Business.Master
 
             // When the surveyor has an active task, it becomes both the origin for the distances
             // and the earliest reference time.
-            double distanceTask = 50000;
             if (activeTaskCount >= 1)
             {
                 // Coordinates are stored as strings. A value that does not parse as a double

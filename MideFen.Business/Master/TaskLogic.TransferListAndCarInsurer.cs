@@ -24,8 +24,6 @@ namespace MideFen.Business.Master
             Repository<MideFen.DataAccess.Entity.Task> taskRepository = new Repository<MideFen.DataAccess.Entity.Task>(_context);
             IQueryable<MideFen.DataAccess.Entity.Task> dataFilter = taskRepository.GetQuery();
 
-            InsurerLogic insurerLogic = new InsurerLogic();
-            List<string> mappingTypeIds = new List<string> ();
 
             Expression<Func<MideFen.DataAccess.Entity.Task, bool>> queryQueryFilter = ExpressionBuilder.True<MideFen.DataAccess.Entity.Task>();
             
@@ -229,7 +227,7 @@ namespace MideFen.Business.Master
             try
             {
                 
-                var task = GetTaskById(TaskId);
+                GetTaskById(TaskId);
                 
                 AccountProfileLogic accountProfileLogic = new AccountProfileLogic(_context);
                 CompanyLogic companyLogic = new CompanyLogic(_context);

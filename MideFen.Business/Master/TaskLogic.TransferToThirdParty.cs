@@ -420,7 +420,6 @@ namespace MideFen.Business.Master
         private APICarInsurer TransfromTaskToAPICarInsurer(Task taskData)
         {
             APICarInsurer objInfo = new APICarInsurer();
-            objInfo = new APICarInsurer();
             objInfo.TaskId = taskData.taskId;
             // This stays null when the task has no Na record.
             objInfo.SummaryDamageInsurerCar = taskData.Na == null ? null : taskData.Na.SummaryDamageInsurerCar;

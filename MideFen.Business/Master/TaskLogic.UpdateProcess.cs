@@ -149,7 +149,7 @@ namespace MideFen.Business.Master
                                 taskProcess.createBy = account.first_name + " " + account.last_name;
                                 taskProcess.taskProcessId = Convert.ToInt32(obj.TaskProcessId);
                                 TaskProcessLogic taskProcessLogic = new TaskProcessLogic(_context);
-                                BaseResult<bool> br = taskProcessLogic.CreateTaskProcessLog(taskProcess);
+                                taskProcessLogic.CreateTaskProcessLog(taskProcess);
                                 if (Task.taskTypeId != TaskTypeIdIns)
                                 {
                                     if (TaskProcessId == StatusAcceptTask)
@@ -321,7 +321,7 @@ namespace MideFen.Business.Master
                     taskProcessLog.createBy = UpdateBy;
                     taskProcessLog.taskProcessId = Task.taskProcessId;
                     TaskProcessLogic taskProcessLogic = new TaskProcessLogic(_context);
-                    BaseResult<bool> br = taskProcessLogic.CreateTaskProcessLog(taskProcessLog);
+                    taskProcessLogic.CreateTaskProcessLog(taskProcessLog);
 
                     try
                     {

@@ -124,7 +124,6 @@ namespace MideFen.Business.Master
         };
 
         Repository<Task> r = new Repository<Task>(_context);
-        List<Task> result = new List<Task>();
 
         IQueryable<Task> query = r.GetQuery();
         if (auth != null && auth.Role.roleId != (int)MideFen.DataAccess.RoleConstant.ROLE.ADMIN)
@@ -313,7 +312,6 @@ namespace MideFen.Business.Master
     public List<Task> GetCalendatTask(Authentication auth, TaskLogicModel.TaskSearchModel searchModel)
     {
         Repository<Task> r = new Repository<Task>(_context);
-        List<Task> result = new List<Task>();
 
         IQueryable<Task> query = r.GetQuery();
         if (auth != null && auth.Role.roleId != (int)MideFen.DataAccess.RoleConstant.ROLE.ADMIN)
@@ -361,9 +359,7 @@ namespace MideFen.Business.Master
             query = query.Where(t => t.scheduleDate != null);
         }
 
-        result = query.ToList();
-
-        return result;
+        return query.ToList();
     }
 
 }
