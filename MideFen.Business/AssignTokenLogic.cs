@@ -138,7 +138,6 @@ namespace MideFen.Business
 
         public BaseResult<APIPolicyAutoAssignListResponse> GetTaskAutoAssignBySurveyorID(string surveyorID, string latitude, string longitude)
         {
-            string apiGoogleKey = Configurator.ApiGoogleKey;
             BaseResult<APIPolicyAutoAssignListResponse> baseResult = new BaseResult<APIPolicyAutoAssignListResponse>();
            
             baseResult.Result = new APIPolicyAutoAssignListResponse();
@@ -254,7 +253,6 @@ namespace MideFen.Business
         public void AutoAssignClaim(string taskId, List<AssignTokenSurveyorDto> surveyors,int commentID, Authentication auth)
         {
             Master.TaskLogic taskLogic = new Master.TaskLogic();
-            AssignTokenLogic assignTokenLogic = new AssignTokenLogic();
             var taskData = taskLogic.GetTaskById(taskId);
 
             // Any earlier active offer for the task is withdrawn first, and its listeners are told

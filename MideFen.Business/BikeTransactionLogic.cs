@@ -59,8 +59,7 @@ namespace MideFen.Business
 
         private MideFen.DataAccess.Entity.accThirdpaty getAccThirdparybyId(Guid accId) {
             var accRepo = new Repository<MideFen.DataAccess.Entity.accThirdpaty>(_context);
-            var acc = accRepo.Find(x => x.accId == accId).FirstOrDefault();
-            return acc;
+            return accRepo.Find(x => x.accId == accId).FirstOrDefault();
         }
 
         /// <summary>
@@ -357,16 +356,14 @@ namespace MideFen.Business
                 query = query.Where(t => t.CreateDate >= sDate && t.CreateDate <= eDate);
             }
 
-            var result = query.ToList();
-            return result;
+            return query.ToList();
         }
 
         public List<BikeTransaction> GetBikeTransactionsById(Guid PaymentHistoryId)
         {
             var repo = new Repository<BikeTransaction>(_context);
             var query = repo.GetQuery().Where(t => t.PaymentHistoryId == PaymentHistoryId);
-            var result = query.ToList();
-            return result;
+            return query.ToList();
         }
 
         public BikeTransaction GetBikeTransactionByTokenId(Guid token)
@@ -374,16 +371,14 @@ namespace MideFen.Business
             var repo = new Repository<BikeTransaction>(_context);
             var query = repo.GetQuery().Where(t => t.Token == token);
             // Throws if more than one line shares the token.
-            var result = query.SingleOrDefault();
-            return result;
+            return query.SingleOrDefault();
         }
 
         public List<BikeTransaction> GetBikeTransactionByTaskId(string taskId)
         {
             var repo = new Repository<BikeTransaction>(_context);
             var query = repo.GetQuery().Where(t => t.TaskID == taskId);
-            var result = query.ToList();
-            return result;
+            return query.ToList();
         }
 
 
@@ -391,16 +386,14 @@ namespace MideFen.Business
         {
             var repo = new Repository<BikeTransaction>(_context);
             var query = repo.GetQuery().Where(t => t.TaskID == taskId && t.TransactionOwner == TransactionOwnerSurveyor);
-            var result = query.FirstOrDefault();
-            return result;
+            return query.FirstOrDefault();
         }
 
         public BikeTransaction GetBikeTransactionByTaskIdAndTransactionTypeNormalForSurveyorIgnoreBonus(string taskId)
         {
             var repo = new Repository<BikeTransaction>(_context);
             var query = repo.GetQuery().Where(t => t.TaskID == taskId && t.TransactionOwner == TransactionOwnerSurveyor && t.TransactionType == TransactionTypeNormal);
-            var result = query.FirstOrDefault();
-            return result;
+            return query.FirstOrDefault();
         }
 
 
@@ -408,8 +401,7 @@ namespace MideFen.Business
         {
             var repo = new Repository<BikeTransaction>(_context);
             var query = repo.GetQuery().Where(t => t.TaskID == taskId && t.TransactionOwner == TransactionOwnerInsurer);
-            var result = query.FirstOrDefault();
-            return result;
+            return query.FirstOrDefault();
         }
 
         /// <summary>
@@ -437,8 +429,7 @@ namespace MideFen.Business
                 && t.TransactionOwner == TransactionOwnerSurveyor
                 && t.Status == StatusSuccess
                 );
-            var result = queryBKT.ToList();
-            return result;
+            return queryBKT.ToList();
 
         }
 

@@ -41,7 +41,6 @@ namespace MideFen.Business {
 
 		private Ionic.Zip.ZipFile CreateZipClaim() {
 			ZipFile zip = new ZipFile();
-			PicturePartLogic picturePartLogic = new PicturePartLogic();
 			int seqNumber = 0;
 
 			zip.AlternateEncoding = System.Text.Encoding.GetEncoding("utf-8");
@@ -299,8 +298,7 @@ namespace MideFen.Business {
 		}
 		public string getCarLicenseNo() {
 			var task = getTaskList().Tasks.SingleOrDefault();
-			string carLicenseNo = removeSpaceOrDash(task.CarInfo.carRegis);
-			return carLicenseNo;
+			return removeSpaceOrDash(task.CarInfo.carRegis);
 		}
 		public string getArchiveName() {
 			string archiveName = string.Empty;

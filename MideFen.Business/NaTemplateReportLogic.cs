@@ -136,9 +136,7 @@ namespace MideFen.Business
         public List<TemplateNaResult> GetTemplateList(string templateType)
         {
             var repo = new Repository<TemplateNaResult>(_context);
-            var result = repo.GetQuery().Where(t => t.TemplateType == templateType && t.isActive == true).OrderByDescending(o => o.sort).ThenBy(o => o.TemplateName).ToList();
-
-            return result;
+            return repo.GetQuery().Where(t => t.TemplateType == templateType && t.isActive == true).OrderByDescending(o => o.sort).ThenBy(o => o.TemplateName).ToList();
 
         }
 

@@ -71,7 +71,6 @@ namespace MideFen.Business
 
             //Get Db
             Repository<PaymentHistory> repo = new Repository<PaymentHistory>(_context);
-            BikeTransactionLogic bLogic = new BikeTransactionLogic(_context);
 
             List<PaymentHistory> list = new List<PaymentHistory>();
 
@@ -185,16 +184,11 @@ namespace MideFen.Business
 
             // AccId goes in as @p0, but the owner and billing values are joined into the SQL text,
             // so they must stay constants.
-            PaymentHistoryLogicModel.CurrentIncomeModel Income = _context.Database.SqlQuery<PaymentHistoryLogicModel.CurrentIncomeModel>(query, AccId).Single();
-
-            return Income;
+            return _context.Database.SqlQuery<PaymentHistoryLogicModel.CurrentIncomeModel>(query, AccId).Single();
         }
 
         public List<PaymentHistoryLogicModel.PaymentGroupModel> GetPaymentGroup(DateTime StartDate, DateTime EndDate, Guid comId)
         {
-            List<PaymentHistoryLogicModel.PaymentGroupModel> objResult
-                = new List<PaymentHistoryLogicModel.PaymentGroupModel>();
-
             // Only staff whose department has isOutsource = 0 are counted here;
             // GetPaymentOutsourcGroup runs the same query with isOutsource = 1.
             string query = @"select cast(payday as date) Payday,count(payday) TotalTransaction,sum(base_price) BasePrice,sum(bonus_price) BonusPrice from paymentHistory
@@ -209,16 +203,11 @@ namespace MideFen.Business
             // of the company, so the whole grouped set is read on every call.
             paymentGroups = paymentGroups.Where(t => t.Payday >= StartDate && t.Payday <= EndDate);
 
-            objResult = paymentGroups.ToList();
-
-            return objResult;
+            return paymentGroups.ToList();
         }
 
         public List<PaymentHistoryLogicModel.PaymentGroupModel> GetPaymentOutsourcGroup(DateTime StartDate, DateTime EndDate, Guid comId)
         {
-            List<PaymentHistoryLogicModel.PaymentGroupModel> objResult
-                = new List<PaymentHistoryLogicModel.PaymentGroupModel>();
-
             // Mirror of GetPaymentGroup for departments with isOutsource = 1; keep the two queries
             // in step when one of them changes.
             string query = @"select cast(payday as date) Payday,count(payday) TotalTransaction,sum(base_price) BasePrice,sum(bonus_price) BonusPrice from paymentHistory
@@ -233,9 +222,7 @@ namespace MideFen.Business
             // whole of that last day.
             paymentGroups = paymentGroups.Where(t => t.Payday >= StartDate && t.Payday <= EndDate);
 
-            objResult = paymentGroups.ToList();
-
-            return objResult;
+            return paymentGroups.ToList();
         }
         /// <summary>
         /// Use for proc
@@ -667,7 +654,6 @@ namespace MideFen.Business
                 {
                     Repository<PaymentHistory> repo = new Repository<PaymentHistory>(_context);
                     BikeTransactionLogic bLogic = new BikeTransactionLogic(_context);
-                    ServiceRateLogic serRateLogic = new ServiceRateLogic();
                     List<BikeTransaction> bikeTransNew = new List<BikeTransaction>();
 
                     for (int i = 0; i < bikeTrans.Count; i++)

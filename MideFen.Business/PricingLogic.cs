@@ -292,7 +292,6 @@ namespace MideFen.Business
                 {
                     response.StatusCode = 200;
                     RegionLogic regionLogic = new RegionLogic();
-                    ServiceRateLogic serviceRateLogic = new ServiceRateLogic();
                     InsurerRateLogic insurerRateLogic = new InsurerRateLogic();
 
                     TaskProcessLog endTask = _task.TaskProcessLogs.Where(t => t.taskProcessId == TaskProcessEndId && t.accId == _task.assignAccId).FirstOrDefault();
@@ -448,16 +447,13 @@ namespace MideFen.Business
         /// </summary>
         private float CalculateInsurrerPrice(ServiceRate _serviceRate, double _distance)
         {
-            float _currentSucveyor = Convert.ToSingle(_serviceRate.InsurerRate);
-            return _currentSucveyor;
+            return Convert.ToSingle(_serviceRate.InsurerRate);
         }
 
         public List<PriceRateConfig> getPriceRateConfig()
         {
             Repository<PriceRateConfig> repository = new Repository<PriceRateConfig>(_context);
-            List<PriceRateConfig> _priceRateConfigList = new List<PriceRateConfig>();
-            _priceRateConfigList = repository.GetQuery().ToList();
-            return _priceRateConfigList;
+            return repository.GetQuery().ToList();
         }
 
     }

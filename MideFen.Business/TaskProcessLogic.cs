@@ -160,8 +160,7 @@ namespace MideFen.Business
             // latitude; today is the range from midnight to midnight, as LINQ to Entities can't
             // translate DateTime.Date.
             DateTime today = DateTime.Now.Date, tomorrow = today.AddDays(1);
-            List<Task> result = reTask.GetQuery().Where(t => t.scheduleDate >= today && t.scheduleDate < tomorrow && t.taskTypeId == "FRS" && t.scheduleLatitude != null).ToList();
-            return result;
+            return reTask.GetQuery().Where(t => t.scheduleDate >= today && t.scheduleDate < tomorrow && t.taskTypeId == "FRS" && t.scheduleLatitude != null).ToList();
         }
 
         public TaskProcess GetTaskProcessById(int taskProcessId)

@@ -39,14 +39,12 @@ namespace MideFen.Business
 
         public bool IsDuplicateTokenCode(string tokenCode)
         {
-            bool result = false;
             Repository<TaskTokenForConsumer> taskTokenRepository = new Repository<TaskTokenForConsumer>(_context);
 
             DateTime datetimeNow = DateTime.Now;
             // A code only counts as taken while it is unused and unexpired, so expired or used
             // codes may be issued again.
-            result = taskTokenRepository.GetQuery().Where(t => t.TokenCode == tokenCode && t.IsUsed == null && t.ExpireDate >= datetimeNow).Count() > 0;
-            return result;
+            return taskTokenRepository.GetQuery().Where(t => t.TokenCode == tokenCode && t.IsUsed == null && t.ExpireDate >= datetimeNow).Count() > 0;
         }
 
         public BaseResult<APITaskToken> AddTaskTokenForConsumerByTaskId(string taskId, string accId)

@@ -39,22 +39,19 @@ namespace MideFen.Business.Master
         private Device GetDeviceByAccount(Guid accId, string appId, string token)
         {
             var repoDevice = new Repository<Device>(_context);
-            var data = repoDevice.GetQuery().Where(t => t.acc_id.Equals(accId) && t.appId == appId && t.token == token).FirstOrDefault();
-            return data;
+            return repoDevice.GetQuery().Where(t => t.acc_id.Equals(accId) && t.appId == appId && t.token == token).FirstOrDefault();
         }
 
         public List<Device> GetDevicesByAccIDs(List<Guid> accIDs)
         {
             var repoDevice = new Repository<Device>(_context);
-            var data = repoDevice.GetQuery().Where(t => accIDs.Contains(t.acc_id)).ToList();
-            return data;
+            return repoDevice.GetQuery().Where(t => accIDs.Contains(t.acc_id)).ToList();
         }
 
         public AccountProfile getAccountProfileById(String id)
         {
             Repository<AccountProfile> repository = new Repository<AccountProfile>(_context);
-            AccountProfile accountProfile = repository.GetQuery().Where(t => t.acc_id.Equals(new Guid(id))).SingleOrDefault();
-            return accountProfile;
+            return repository.GetQuery().Where(t => t.acc_id.Equals(new Guid(id))).SingleOrDefault();
         }
 
         public List<AccountProfile> GetAccountProfileByCompanyList(List<Company> companyList)
@@ -65,8 +62,7 @@ namespace MideFen.Business.Master
             {
                 companys.Add(item.comId);
             }
-            List<AccountProfile> results = repository.GetQuery().Where(t => companys.Contains(t.com_id)).ToList();
-            return results;
+            return repository.GetQuery().Where(t => companys.Contains(t.com_id)).ToList();
         }
 
         public List<AccountProfile> GetAccountProfileByInsurerSubDepartments(List<InsurerSubDepartment> insurerSubDepartments)
@@ -77,8 +73,7 @@ namespace MideFen.Business.Master
             {
                 departments.Add(item.DepId);
             }
-            List<AccountProfile> results = repository.GetQuery().Where(t => departments.Contains(t.dev_id)).ToList();
-            return results;
+            return repository.GetQuery().Where(t => departments.Contains(t.dev_id)).ToList();
         }
 
         public AccountProfile getAccountProfileByUsernamePassword(String username, String password)
@@ -101,23 +96,20 @@ namespace MideFen.Business.Master
         public AccountProfile getExistingAccount(String username)
         {
             Repository<AccountProfile> repository = new Repository<AccountProfile>(_context);
-            AccountProfile accountProfile = repository.GetQuery().Where(t => t.username.Equals(username) && t.isActive.Equals(true)).FirstOrDefault();
-            return accountProfile;
+            return repository.GetQuery().Where(t => t.username.Equals(username) && t.isActive.Equals(true)).FirstOrDefault();
         }
 
         public AccountProfile GetAccountProfileByUsernameAndComId(String username, Guid comId)
         {
             Repository<AccountProfile> repository = new Repository<AccountProfile>(_context);
-            AccountProfile accountProfile = repository.GetQuery().Where(t => t.username.Equals(username) && t.com_id == comId && t.isActive.Equals(true)).FirstOrDefault();
-            return accountProfile;
+            return repository.GetQuery().Where(t => t.username.Equals(username) && t.com_id == comId && t.isActive.Equals(true)).FirstOrDefault();
         }
 
 
         public AccountProfile GetAccountProfileByFacebookId(String facebookId)
         {
             Repository<AccountProfile> repository = new Repository<AccountProfile>(_context);
-            AccountProfile accountProfile = repository.GetQuery().Where(t => t.facebook_id == facebookId && t.isActive).SingleOrDefault();
-            return accountProfile;
+            return repository.GetQuery().Where(t => t.facebook_id == facebookId && t.isActive).SingleOrDefault();
         }
 
         public List<SurveyorDistance> getListSurveyor(Guid comId, float latitude, float longitude, string depId, bool? isOutsource, string surveyorName, bool isAvailable)
@@ -294,9 +286,7 @@ namespace MideFen.Business.Master
                 queryResult = queryResult.Where(t => t.isActive == isactive);
             }
 
-            var result = queryResult.ToList();
-
-            return result;
+            return queryResult.ToList();
         }
 
         public List<AccountProfile> getListAccountProfilesByComDep(string compId = "", string dep_id = "")
@@ -398,7 +388,6 @@ namespace MideFen.Business.Master
         public BaseResult<bool> saveAccountProfile(AccountProfile obj, Authentication authen, TrackingPoint tracking = null)
         {
             var result = new BaseResult<bool>();
-            string currentUser = authen != null? authen.acc_id: "";
             string firstName = authen != null? authen.first_name : "";
             string fullName = authen != null? authen.first_name +" "+ authen.last_name : "";
             
@@ -749,7 +738,6 @@ namespace MideFen.Business.Master
                     return result;
                 }
 
-                var usernameinput = request.Username;
                 var exisitingAccount = GetAccountProfileByUsernameAndComId(request.Username, dep.company.comId);
 
                 if (exisitingAccount == null)
@@ -824,7 +812,6 @@ namespace MideFen.Business.Master
                     return result;
                 }
 
-                var usernameinput = request.Username;
                 var exisitingUser = GetAccountProfileByUsernameAndComId(request.Username, dep.company.comId);
                 var exisitingFacebook = GetAccountProfileByFacebookId(request.FacebookId);
 
@@ -1091,7 +1078,6 @@ namespace MideFen.Business.Master
 
         public APIAccountInfoTimeOnline GetUserTimeOnline(string accId)
         {
-            APIAccountInfoTimeOnline result = new APIAccountInfoTimeOnline();
             string sql = @" select O.acc_id, CONVERT(varchar(10),(sum(DATEDIFF(minute,start_date,end_Date)) / 60))  as HourOnline
                                     ,CONVERT(varchar(10),(sum(DATEDIFF(minute,start_date,end_Date)) % 60)) as MinuteOnline
                                     from [dbo].[Online_Log] O
@@ -1100,8 +1086,7 @@ namespace MideFen.Business.Master
                                     and O.acc_id= @acc_id
                                     group by O.acc_id ";
             var queryResult = _context.Database.SqlQuery<APIAccountInfoTimeOnline>(sql, new System.Data.SqlClient.SqlParameter("acc_id", accId));
-            result = queryResult.FirstOrDefault();
-            return result;
+            return queryResult.FirstOrDefault();
         }
 
         public BaseResult<APIAccountInfo> getUserDetail(string uuid)
@@ -1286,8 +1271,7 @@ namespace MideFen.Business.Master
         {
             AccountProfile dataAccountProfile = this.getAccountProfileById(accId);
             Repository<AccountProfile> repoAccountProfile = new Repository<AccountProfile>(this._context);
-            List<AccountProfile> qAccountProfile = repoAccountProfile.GetQuery().Where(t => t.role_id == dataAccountProfile.role_id).ToList();
-            return qAccountProfile;
+            return repoAccountProfile.GetQuery().Where(t => t.role_id == dataAccountProfile.role_id).ToList();
         }
 
         public Int32 inActiveAccount(String acc_id)

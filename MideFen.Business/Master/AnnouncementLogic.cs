@@ -387,15 +387,13 @@ namespace MideFen.Business.Master
                 };
             }).ToList();
 
-            var result = new DTResultAnnouncement<AnnouncementDataTables>
+            return new DTResultAnnouncement<AnnouncementDataTables>
             {
                 draw = param.Draw,
                 data = data,
                 recordsFiltered = resultSet.rowCount,
                 recordsTotal = resultSet.rowCount
             };
-
-            return result;
         }
 
         public List<AnnouncementType> GetAnnouncementType(bool? isActive = null, DateTime? lastSyncedDateTime = null)

@@ -51,8 +51,6 @@ namespace MideFen.Business.Master
         {
             var repo = new Repository<CarColor>(_context);
 
-            var lst = new List<CarColor>();
-
             var query = repo.GetQuery().Where(t => t.isActive);
 
             if (carColorId != 0)
@@ -84,7 +82,6 @@ namespace MideFen.Business.Master
         public CarBrand getCarBrandById(string carBrandId)
         {
             var lst = ApplicationCache.GetMaster<CarBrand>();
-            var repo = new Repository<CarBrand>(_context);
 
             var query = lst.Where(t => t.isActive && t.carBrandId == carBrandId);
 
@@ -121,8 +118,6 @@ namespace MideFen.Business.Master
         
         public List<CarModel> getCarModel(string carBrandId = "", string carModelId = "")
         {
-            var repo = new Repository<CarModel>(_context);
-
             var lst = ApplicationCache.GetMaster<CarModel>();
 
             lst = lst.Where(t => t.isActive).ToList() ?? null;
@@ -172,12 +167,10 @@ namespace MideFen.Business.Master
         public List<Car> getCar(string accId, string carRegis = "", string carRegisProvince = "")
         {
             var repo = new Repository<Car>(_context);
-            var lst = new List<Car>();
 
             var query = repo.GetQuery().Where(t => t.accId == accId && t.carRegis.Equals(carRegis) && t.carRegisProvinceCode.Equals(carRegisProvince));
-            lst = query.ToList();
 
-            return lst;
+            return query.ToList();
         }
 
         #region API

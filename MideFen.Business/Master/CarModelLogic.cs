@@ -31,11 +31,9 @@ namespace MideFen.Business.Master
         {
             var data = ApplicationCache.GetMaster<CarModel>();
             // SingleOrDefault throws if two active models share this id; no match returns null.
-            var result = data
+            return data
                     .Where(t => t.isActive == true && t.carModelId == CarModelId)
                     .SingleOrDefault();
-
-            return result;
         }
 
 

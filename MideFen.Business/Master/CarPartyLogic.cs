@@ -99,7 +99,6 @@ namespace MideFen.Business.Master
                     var carPartyModel = new CarPartyModel();
                     if (taskCarParty != null)
                     {
-                        var _CarPartyRepository = new Repository<CarParty>(_context);
                         // The search covers only this task's cars, with no IsActive filter. An id
                         // not found here is inserted as a new car.
                         var CarParty = taskCarParty.CarParties.Find(t => t.CarPartyId == model.CarPartyId);

@@ -77,8 +77,7 @@ namespace MideFen.Business.Master
         public CarCapacities GetCapacity(int id)
         {
             var data = ApplicationCache.GetMaster<CarCapacities>();
-            var result = data.Where(t => t.IsActive == true && t.CapacityCode == id).FirstOrDefault();
-            return result;
+            return data.Where(t => t.IsActive == true && t.CapacityCode == id).FirstOrDefault();
         }
 
         #region sync2

@@ -90,7 +90,6 @@ namespace MideFen.Business.Master
             BaseResult<bool> ret = new BaseResult<bool>();
             // A null authen leaves the audit fields blank, and username becomes "" rather than a
             // single space.
-            string acc_id = authen != null ? authen.acc_id : "";
             string username = authen != null ? authen.first_name + " " + authen.last_name : "";
 
             try

@@ -27,7 +27,6 @@ namespace MideFen.Business.Master
         public List<Company> getCompany(Guid comId = new Guid(), bool? isActive = null)
         {
             Repository<Company> cRepo = new Repository<Company>(_context);
-            List<Company> cList = new List<Company>();
 
             var cData = cRepo.GetQuery();
 
@@ -46,7 +45,6 @@ namespace MideFen.Business.Master
         public List<Insurer> getCompanySubIns(Guid comId = new Guid(), bool? isActive = null)
         {
             Repository<Company> cRepo = new Repository<Company>(_context);
-            List<Company> cList = new List<Company>();
 
             var cData = cRepo.GetQuery();
 
@@ -119,7 +117,6 @@ namespace MideFen.Business.Master
         public BaseResult<bool> saveCompany(Company obj, Authentication authen)
         {
             BaseResult<bool> result = new BaseResult<bool>();
-            string createBy = authen!=null?authen.acc_id:"";
             string name = authen != null ? authen.first_name + " " + authen.last_name : "";
             using (var transaction = _context.Database.BeginTransaction())
             {

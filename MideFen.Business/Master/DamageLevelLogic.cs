@@ -33,11 +33,9 @@ namespace MideFen.Business.Master
             var data = ApplicationCache.GetMaster<DamageLevel>();
             // There is no active filter, so an inactive level is still returned. SingleOrDefault
             // throws if a code appears twice.
-            var result = data
+            return data
                     .Where(t => t.DamageLevelCode == DamageLevelCode)
                     .SingleOrDefault();
-
-            return result;
         }
 
 

@@ -29,7 +29,6 @@ namespace MideFen.Business.Master
         public List<Department> getDepartmentList(Guid? comId, string deptId = null, bool? isActive = null, bool? isOutsource = null)
         {
             Repository<Department> rep = new Repository<Department>(_context);
-            List<Department> data = new List<Department>();
             // A null isUseForConsumer counts as non-consumer, so only departments explicitly
             // flagged for consumer use are left out.
             var dep = rep.GetQuery().Where(t=> !t.isUseForConsumer.HasValue || (t.isUseForConsumer.HasValue && !t.isUseForConsumer.Value));
@@ -56,7 +55,6 @@ namespace MideFen.Business.Master
         public List<Department> getSuperBikeDepartmentList(Guid? comId, bool? isActive = true)
         {
             Repository<Department> rep = new Repository<Department>(_context);
-            List<Department> data = new List<Department>();
             // Consumer departments are excluded here as well. Only rows with isUseForSuperBike set
             // to true are kept.
             var dep = rep.GetQuery().Where(t => !t.isUseForConsumer.HasValue || (t.isUseForConsumer.HasValue && !t.isUseForConsumer.Value));
@@ -78,7 +76,6 @@ namespace MideFen.Business.Master
         public List<Department> getDepartmentListAll(Guid? comId, string deptId = null, bool? isActive = null, bool? isOutsource = null)
         {
             Repository<Department> rep = new Repository<Department>(_context);
-            List<Department> data = new List<Department>();
             var dep = rep.GetQuery();
             if (comId != null)
             {
@@ -102,7 +99,6 @@ namespace MideFen.Business.Master
         public List<Department> GetDepartmentListByComIds(Guid[] comId, bool? isActive = null)
         {
             Repository<Department> rep = new Repository<Department>(_context);
-            List<Department> data = new List<Department>();
             var dep = rep.GetQuery();
             // An empty array applies no company filter and returns departments from every company.
             // A null array throws.
@@ -131,7 +127,6 @@ namespace MideFen.Business.Master
         
         public List<Department> getDepartments(){
             Repository<Department> rep = new Repository<Department>(_context);
-            List<Department> data = new List<Department>();
             var dep = rep.GetQuery();
             return dep.ToList();
         }
@@ -140,15 +135,13 @@ namespace MideFen.Business.Master
         {
             Repository<Department> rep = new Repository<Department>(_context);
             // SingleOrDefault throws if more than one department has this deptId.
-            var data =  rep.GetQuery().Where(t => t.deptId == deptId).SingleOrDefault();
-            return data;
+            return rep.GetQuery().Where(t => t.deptId == deptId).SingleOrDefault();
         }
 
         public Department GetDepartmentByDeptIdIsActive(string deptId)
         {
             Repository<Department> rep = new Repository<Department>(_context);
-            var data = rep.GetQuery().Where(t => t.deptId == deptId && t.isActive).SingleOrDefault();
-            return data;
+            return rep.GetQuery().Where(t => t.deptId == deptId && t.isActive).SingleOrDefault();
         }
 
         public Department GetDepartmentByName(string deptName,Guid comId)
@@ -156,8 +149,7 @@ namespace MideFen.Business.Master
             Repository<Department> rep = new Repository<Department>(_context);
             // The name is matched case-insensitively within one company. A null deptName throws
             // before the query runs.
-            var data = rep.GetQuery().Where(t => t.deptName.ToLower() == deptName.ToLower() && t.company.comId == comId).FirstOrDefault();
-            return data;
+            return rep.GetQuery().Where(t => t.deptName.ToLower() == deptName.ToLower() && t.company.comId == comId).FirstOrDefault();
         }
 
         public List<Department> GetDepartmentForConsumerByDeptId(string deptId)

@@ -68,10 +68,7 @@ namespace MideFen.Business.Master
         public SubscribeInsurer getSubscribeInsurer(string insID = "")
         {
             Repository<SubscribeInsurer> repoSubscribeInsurer = new Repository<SubscribeInsurer>(_context);
-            SubscribeInsurer subscribeInsurer = new SubscribeInsurer();
-            subscribeInsurer = repoSubscribeInsurer.GetQuery().Where(t => t.Insurer.isActive == true && t.insId == insID).FirstOrDefault();
-
-            return subscribeInsurer;
+            return repoSubscribeInsurer.GetQuery().Where(t => t.Insurer.isActive == true && t.insId == insID).FirstOrDefault();
         }
 
         /// <summary>
@@ -130,7 +127,6 @@ namespace MideFen.Business.Master
         {
             BaseResult<string> ret = new BaseResult<string>();
 
-            string userId = authen != null ? authen.first_name + " " + authen.last_name : "";
             string userName = authen != null ? authen.first_name + " " + authen.last_name : "";
 
             using (var dbContextTransaction = _context.Database.BeginTransaction())
@@ -155,7 +151,7 @@ namespace MideFen.Business.Master
                             foreach (var item in obj.InsurerDepConfig)
                             {
                                 item.createDate = DateTime.Now;
-                                item.createBy = userId;
+                                item.createBy = userName;
                                 // Each department config is linked to the new insurer ID before
                                 // the insert so it is saved with it.
                                 item.insId = obj.InsID;
@@ -202,7 +198,7 @@ namespace MideFen.Business.Master
                                 foreach (var item in obj.apiThirdparty)
                                 {
                                     item.createDate = DateTime.Now;
-                                    item.createBy = userId;                                }
+                                    item.createBy = userName;                                }
                                 // A null incoming list leaves the insurer with no third-party
                                 // links at all, since the old ones were already removed.
                                 objUpdate.apiThirdparty = obj.apiThirdparty;
@@ -223,7 +219,7 @@ namespace MideFen.Business.Master
                                 foreach (var item in obj.InsurerDepConfig)
                                 {
                                     item.createDate = DateTime.Now;
-                                    item.createBy = userId;
+                                    item.createBy = userName;
                                 }
                                 objUpdate.InsurerDepConfig = obj.InsurerDepConfig;
                             }
@@ -242,7 +238,7 @@ namespace MideFen.Business.Master
                                     if (insDeps != null)
                                     {
                                         insDeps.UpdateDate = DateTime.Now;
-                                        insDeps.UpdateBy = userId;
+                                        insDeps.UpdateBy = userName;
                                         insDeps.IsActive = item.IsActive;
                                         insDeps.Sort = item.Sort;
                                         insDeps.InsurerDepartmentName = item.InsurerDepartmentName;
@@ -252,9 +248,9 @@ namespace MideFen.Business.Master
                                     else
                                     {
                                         item.UpdateDate = DateTime.Now;
-                                        item.UpdateBy = userId;
+                                        item.UpdateBy = userName;
                                         item.CreateDate = DateTime.Now;
-                                        item.CreateBy = userId;
+                                        item.CreateBy = userName;
                                         // New departments are added as given; the code sets no
                                         // insurer ID on them here.
                                         rpositoryInsDeps.Add(item);
@@ -297,7 +293,6 @@ namespace MideFen.Business.Master
                 {
                     Repository<Insurer> repoInsurer = new Repository<Insurer>(_context);
 
-                    GenerateID genID = new GenerateID(_context);
 
                     {
                         Insurer objUpdate = repoInsurer.Find(t => t.InsID == obj.InsID).FirstOrDefault();
@@ -343,30 +338,21 @@ namespace MideFen.Business.Master
         public List<InsurerSubDepartment> GetSubscribeInsurerDepartment(string departmentId)
         {
             Repository<InsurerSubDepartment> repoSubscribeInsurerDepartment = new Repository<InsurerSubDepartment>(_context);
-            List<InsurerSubDepartment> query = new List<InsurerSubDepartment>();
-            query = repoSubscribeInsurerDepartment.GetQuery().Where(t => t.DepId == departmentId).ToList();
-
-            return query;
+            return repoSubscribeInsurerDepartment.GetQuery().Where(t => t.DepId == departmentId).ToList();
 
         }
 
         public List<InsurerDepartment> GetSubscribeInsurerDepartmentByInsurerId(string insurerId)
         {
             Repository<InsurerDepartment> repoSubscribeInsurerDepartment = new Repository<InsurerDepartment>(_context);
-            List<InsurerDepartment> query = new List<InsurerDepartment>();
-            query = repoSubscribeInsurerDepartment.GetQuery().Where(t => t.InsId == insurerId).ToList();
-
-            return query;
+            return repoSubscribeInsurerDepartment.GetQuery().Where(t => t.InsId == insurerId).ToList();
 
         }
 
         public InsurerDepartment GetInsureDepartmentById(int id)
         {
             Repository<InsurerDepartment> repoInsureDepartment = new Repository<InsurerDepartment>(_context);
-            InsurerDepartment insurerDepartment = new InsurerDepartment();
-            insurerDepartment = repoInsureDepartment.GetQuery().Where(t => t.InsurerDepartmentId == id).FirstOrDefault();
-
-            return insurerDepartment;
+            return repoInsureDepartment.GetQuery().Where(t => t.InsurerDepartmentId == id).FirstOrDefault();
         }
 
         /// <summary>
@@ -377,8 +363,7 @@ namespace MideFen.Business.Master
         {
             Repository<InsurerSubDepartment> repoSubscribeInsurerDepartment = new Repository<InsurerSubDepartment>(_context);
 
-            List<InsurerSubDepartment> query = new List<InsurerSubDepartment>();
-            query = repoSubscribeInsurerDepartment.GetQuery().Where(t => t.InsurerDepartmentId == insurerDepartmentId).ToList();
+            List<InsurerSubDepartment> query = repoSubscribeInsurerDepartment.GetQuery().Where(t => t.InsurerDepartmentId == insurerDepartmentId).ToList();
 
             AccountProfileLogic accountProfileLogic = new AccountProfileLogic();
 

@@ -33,8 +33,7 @@ namespace MideFen.Business.Master
             Repository<InsurerRate> repository = new Repository<InsurerRate>(_context);
             // SingleOrDefault throws if more than one rate shares this id, and returns null when
             // none does.
-            var result = repository.GetQuery().Where(t => t.InsurerRateId == Id).SingleOrDefault();
-            return result;
+            return repository.GetQuery().Where(t => t.InsurerRateId == Id).SingleOrDefault();
         }
 
         public InsurerRate GetInsurerRateByRateGroupIdProvinceCodeAndAmphurCode(int insurerRateGroupId, string provinceCode, string amphurCode)
@@ -42,8 +41,7 @@ namespace MideFen.Business.Master
             Repository<InsurerRate> repository = new Repository<InsurerRate>(_context);
             // Expects at most one rate per group, province and amphur; a second match makes
             // SingleOrDefault throw.
-            var result = repository.GetQuery().Where(t => t.InsurerRateGroupId == insurerRateGroupId && t.ProvinceCode == provinceCode && t.AmphurCode == amphurCode).SingleOrDefault();
-            return result;
+            return repository.GetQuery().Where(t => t.InsurerRateGroupId == insurerRateGroupId && t.ProvinceCode == provinceCode && t.AmphurCode == amphurCode).SingleOrDefault();
         }
 
         /// <summary>
@@ -116,9 +114,7 @@ namespace MideFen.Business.Master
         public List<InsurerRateGroup> GetInsurerRateGroup()
         {
             Repository<InsurerRateGroup> repository = new Repository<InsurerRateGroup>(_context);
-            List<InsurerRateGroup> lstInsurerRateGroup = new List<InsurerRateGroup>();
-            lstInsurerRateGroup = repository.GetQuery().ToList();
-            return lstInsurerRateGroup;
+            return repository.GetQuery().ToList();
         }
 
         /// <summary>

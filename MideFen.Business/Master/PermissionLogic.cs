@@ -42,7 +42,6 @@ namespace MideFen.Business.Master
         {
             var retval = new BaseResult<bool>();
             // A null authentication leaves the stamps blank instead of failing.
-            string per_acc_id = authen != null ? authen.acc_id : "";
             string per_name = authen != null ? authen.first_name + " " + authen.last_name : "";
 
             try

@@ -32,7 +32,6 @@ namespace MideFen.Business.Master
         public List<PictureType> getPictureTypeList(string PictureTypeId, string taskTypeId)
         {
             Repository<PictureType> repo = new Repository<PictureType>(_context);
-            List<PictureType> listPictureTypeRes = new List<PictureType>();
             IQueryable<PictureType> query = repo.GetQuery().Where(t => t.isActive == true);
             if (!string.IsNullOrEmpty(PictureTypeId))
             {
@@ -56,14 +55,12 @@ namespace MideFen.Business.Master
                 }
             }
             
-            listPictureTypeRes = query.ToList();
-            return listPictureTypeRes;
+            return query.ToList();
         }
 
         public List<PictureType> getPictureTypeListByParent(string parentPictureTypeId="")
         {
             Repository<PictureType> repo = new Repository<PictureType>(_context);
-            List<PictureType> listPictureTypeRes = new List<PictureType>();
             // The check is against the parameter, not a column, so passing null returns nothing
             // and an empty string returns all active types.
             IQueryable<PictureType> query = repo.GetQuery().Where(t => t.isActive == true && parentPictureTypeId != null);
@@ -73,8 +70,7 @@ namespace MideFen.Business.Master
                 query = query.Where(t => t.parentPictureTypeId == parentPictureTypeId);
             }
             
-            listPictureTypeRes = query.ToList();
-            return listPictureTypeRes;
+            return query.ToList();
         }
     }
 }

@@ -91,7 +91,6 @@ namespace MideFen.Business.Master
                     var taskPropertyDamage = _TaskRepository.Find(t => t.taskId == model.TaskId).FirstOrDefault();
                     if (taskPropertyDamage != null)
                     {
-                        var _PropertyDamageRepository = new Repository<PropertyDamage>(_context);
                         // The lookup covers only this task's collection and ignores IsActive. Ids
                         // from another task become new rows, and soft-deleted rows are edited
                         // without being reactivated.
@@ -131,8 +130,8 @@ namespace MideFen.Business.Master
                         }
                         taskPropertyDamage.updateDate = DateTime.Now;
                         taskPropertyDamage.updateBy = inputBy;
-                        // The child row is saved through the task repository because both
-                        // repositories share one context.
+                        // The child row is saved through the task repository, as it is a
+                        // child of the task on the same context.
                         _TaskRepository.SaveChanges();
                         transaction.Commit();
                     }
@@ -156,8 +155,7 @@ namespace MideFen.Business.Master
         public PropertyDamage GetPropertyDamageById(System.Guid Id)
         {
             var _PropertyDamageRepository = new Repository<PropertyDamage>(_context);
-            var PropertyDamage = _PropertyDamageRepository.Find(t => t.PropertyDamageId == Id).FirstOrDefault();
-            return PropertyDamage;
+            return _PropertyDamageRepository.Find(t => t.PropertyDamageId == Id).FirstOrDefault();
         }
 
     }

@@ -42,16 +42,14 @@ namespace MideFen.Business.Master
         public List<MideFen.DataAccess.Entity.Geography> getGeography()
         {
             var geographyRepo = new Repository<Geography>(_context);
-            var result = geographyRepo.GetQuery().Where(t => t.isActive == true).ToList();
-            return result;
+            return geographyRepo.GetQuery().Where(t => t.isActive == true).ToList();
         }
 
         //-- จังหวัด
 
         public List<MideFen.DataAccess.Entity.Province> getAllProvice()
         {
-            List<MideFen.DataAccess.Entity.Province> province = ApplicationCache.GetMaster<MideFen.DataAccess.Entity.Province>();
-            return province;
+            return ApplicationCache.GetMaster<MideFen.DataAccess.Entity.Province>();
         }
 
         /// <summary>
@@ -135,11 +133,9 @@ namespace MideFen.Business.Master
         public MideFen.DataAccess.Entity.Aumphur GetAumphurByName(string name)
         {
             var _repo = new Repository<Aumphur>(_context);
-            Aumphur result = new Aumphur();
             // Both sides are lower-cased, so the match ignores case. Inactive districts can also
             // match.
-            result = _repo.GetQuery().Where(t => t.aumphurName.ToLower() == name.ToLower()).FirstOrDefault();
-            return result;
+            return _repo.GetQuery().Where(t => t.aumphurName.ToLower() == name.ToLower()).FirstOrDefault();
 
             
         }
@@ -236,9 +232,7 @@ namespace MideFen.Business.Master
             // Exact name match against the database through the shared context. Returns null when
             // nothing matches.
             var repo = new Repository<District>(_context);
-            District result = new District();
-            result = repo.GetQuery().Where(t => t.districtName == name).FirstOrDefault();
-            return result;
+            return repo.GetQuery().Where(t => t.districtName == name).FirstOrDefault();
         }
     }
 }

@@ -52,15 +52,13 @@ namespace MideFen.Business.Master
                 ).OrderBy(x => x.UpdateDate ?? x.CreateDate).ToList();
             }
 
-            var data = relationships != null ? relationships.Select(t => new SyncRelationship
+            return relationships != null ? relationships.Select(t => new SyncRelationship
             {
                 RelationshipCode = t.RelCode.ToString(),
                 RelationshipName = t.RelNameTh,
                 Sort = t.Sort,
                 isActive = t.IsActive
             }).ToList() : null;
-
-            return data;
 
         }
 

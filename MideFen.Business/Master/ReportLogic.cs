@@ -84,7 +84,6 @@ namespace MideFen.Business.Master
 
             MideFen.Library.PagingCriteria pagingCriteria = new MideFen.Library.PagingCriteria() { PageIndex = searchModel.page - 1, PageSize = searchModel.size };
             var repo = new MideFen.DataAccess.Repository<MideFen.DataAccess.Entity.Task>(_context);
-            var values = new List<MideFen.DataAccess.Entity.Task>();
 
             var iquery = repo.GetQuery();
             // Keeps only tasks that have a process log with id 1005. A task with several 1005 logs
@@ -163,7 +162,6 @@ namespace MideFen.Business.Master
             var response = new APITaskList();
 
             var repo = new MideFen.DataAccess.Repository<MideFen.DataAccess.Entity.Task>(_context);
-            var values = new List<MideFen.DataAccess.Entity.Task>();
 
             var query = repo.GetQuery();
 
@@ -182,10 +180,7 @@ namespace MideFen.Business.Master
         {
             var response = "";
 
-            var obj = new TaskComment();
-
             var repo = new MideFen.DataAccess.Repository<MideFen.DataAccess.Entity.TaskComment>(_context);
-            var values = new List<MideFen.DataAccess.Entity.TaskComment>();
 
             var query = repo.GetQuery();
 
@@ -461,8 +456,6 @@ namespace MideFen.Business.Master
 
         public List<MapReportSurveyor> getMapReportSurveyor(string searchType = "1")
         {
-            var query = new List<MapReportSurveyor>();
-
             var jobProvice = _context.Proc_ReportDashboard_JobProvice(searchType).ToList();
 
             var options = _context.Proc_ReportSurveyor_Provice().ToList();
@@ -811,7 +804,6 @@ namespace MideFen.Business.Master
             var repo = new MideFen.DataAccess.Repository<MideFen.DataAccess.Entity.Task>(_context);
             var query = repo.GetQuery();
 
-            List<string> values = new List<string>();
             Expression<Func<MideFen.DataAccess.Entity.Task, bool>> predicate = ExpressionBuilder.True<MideFen.DataAccess.Entity.Task>();
 
             // login test can't get task data
@@ -892,7 +884,7 @@ namespace MideFen.Business.Master
 
             #endregion
 
-            var to = new DTResultCEOReport<CEODashboardReportForView>
+            return new DTResultCEOReport<CEODashboardReportForView>
             {
                 draw = param.Draw,
                 data = data,
@@ -903,8 +895,6 @@ namespace MideFen.Business.Master
                 TotalInspectionAllToday = query.Count(basePredicate.And(t => t.taskTypeId == "INS")),
                 TotalInspectionInsuranceToday = countByInsurerInspection
             };
-
-            return to;
         }
 
         public void GetStartDateEndDateByRangeType(string rangeType, ref DateTime startDate, ref DateTime endDate)
@@ -934,35 +924,26 @@ namespace MideFen.Business.Master
 
         public List<CEOTaskDashboardReport> GetCEOTaskDashboardReportByWeek()
         {
-            DateTime dt =DateTime.Now;
             DateTime startDate = new DateTime();
             DateTime endDate = new DateTime();
             GetStartDateEndDateByRangeType("week", ref startDate, ref endDate);
-            var data = _context.GetCEOTaskDashboardReport(startDate, endDate).ToList();
-
-            return data;
+            return _context.GetCEOTaskDashboardReport(startDate, endDate).ToList();
         }
 
         public List<CEOTaskDashboardReport> GetCEOTaskDashboardReportByMonth()
         {
-            DateTime dt = DateTime.Now;
             DateTime startDate = new DateTime();
             DateTime endDate = new DateTime();
             GetStartDateEndDateByRangeType("month", ref startDate, ref endDate);
-            var data = _context.GetCEOTaskDashboardReport(startDate, endDate).ToList();
-
-            return data;
+            return _context.GetCEOTaskDashboardReport(startDate, endDate).ToList();
 
         }
         public List<CEOTaskDashboardReport> GetCEOTaskDashboardReportByYear()
         {
-            DateTime dt = DateTime.Now;
             DateTime startDate = new DateTime();
             DateTime endDate = new DateTime();
             GetStartDateEndDateByRangeType("year", ref startDate, ref endDate);
-            var data = _context.GetCEOTaskDashboardReport(startDate, endDate).ToList();
-
-            return data;
+            return _context.GetCEOTaskDashboardReport(startDate, endDate).ToList();
         }
 
         List<DashboardSurveyorReport> TransfromDashboardSurveyorReport(List<DashboardSurveyorReportModel> data)
@@ -1329,7 +1310,6 @@ namespace MideFen.Business.Master
         public List<Department> GetSurveyDepartmentList(Guid? comId)
         {
             var repo = new MideFen.DataAccess.Repository<MideFen.DataAccess.Entity.AccountProfile>(_context);
-            var values = new List<MideFen.DataAccess.Entity.Department>();
 
             var query = repo.GetQuery();
 

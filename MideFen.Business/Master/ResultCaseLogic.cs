@@ -46,8 +46,7 @@ namespace MideFen.Business.Master
             var resultCases = ApplicationCache.GetMaster<ResultCase>();
             // Returns the first active match by exact name, or null when none is active or the
             // name is not found.
-            var rtn = resultCases.Where(t => t.isActive && t.ResultCaseName == name).FirstOrDefault();
-            return rtn;
+            return resultCases.Where(t => t.isActive && t.ResultCaseName == name).FirstOrDefault();
         }
         /// <summary>
         /// Incremental sync for mobile clients: with no timestamp, every active case is returned;

@@ -68,7 +68,6 @@ namespace MideFen.Business.Master
             BaseResult<bool> ret = new BaseResult<bool>();
 
             // Without an authentication object the audit fields are written as empty strings.
-            string accountId = authen != null ? authen.acc_id : "";
             string userName = authen != null ? authen.first_name + " " + authen.last_name : "";
             try
             {

@@ -44,7 +44,6 @@ namespace MideFen.Business.Master
         private List<ServiceRate> GetServiceRateQuery(string ProvinceCode, string AmphurCode, string DistrictCode)
         {
             Repository<ServiceRate> repo = new Repository<ServiceRate>(_context);
-            List<ServiceRate> listServiceRate = new List<ServiceRate>();
             IQueryable<ServiceRate> query = repo.GetQuery();
 
             // Each code filter applies only when given, so empty codes widen the match; passing
@@ -62,8 +61,7 @@ namespace MideFen.Business.Master
                 query = query.Where(t => t.DistrictCode == DistrictCode);
             }
 
-            listServiceRate = query.ToList();
-            return listServiceRate;
+            return query.ToList();
         }
         #endregion
 
@@ -74,8 +72,7 @@ namespace MideFen.Business.Master
         /// </summary>
         public List<ServiceRate> GetServiceRate(string ProvinceCode, string AmphurCode, string DistrictCode = "", bool AmphurPrice = false)
         {
-            List<ServiceRate> listServiceRate = new List<ServiceRate>();
-            listServiceRate = GetServiceRateQuery(ProvinceCode, AmphurCode, DistrictCode);
+            List<ServiceRate> listServiceRate = GetServiceRateQuery(ProvinceCode, AmphurCode, DistrictCode);
             // This filter runs when the district is null or the empty string.
             if (AmphurPrice && string.IsNullOrEmpty(DistrictCode))
             {
@@ -86,34 +83,28 @@ namespace MideFen.Business.Master
 
         public ServiceRate GetServiceRateByProvinceCodeIsActive(string ProvinceCode)
         {
-            ServiceRate serviceRate = null;
             Repository<ServiceRate> repo = new Repository<ServiceRate>(_context);
             var query = repo.GetQuery();
 
             // Returns the first active rate in the province at any amphur or district level; a
             // null IsActive counts as inactive.
-            serviceRate = query.Where(t => t.ProvinceCode == ProvinceCode && t.IsActive.HasValue && t.IsActive.Value).FirstOrDefault();
-            return serviceRate;
+            return query.Where(t => t.ProvinceCode == ProvinceCode && t.IsActive.HasValue && t.IsActive.Value).FirstOrDefault();
         }  
         public ServiceRate GetServiceRateByServiceRateId(int ServiceRateId)
         {
             Repository<ServiceRate> repo = new Repository<ServiceRate>(_context);
-            ServiceRate serviceRate = new ServiceRate();
-            serviceRate = repo.GetQuery().Where(t => t.ID == ServiceRateId).FirstOrDefault();
-            return serviceRate;
+            return repo.GetQuery().Where(t => t.ID == ServiceRateId).FirstOrDefault();
         } 
         public List<ServiceRate> GetServiceRatesByServiceRateId(int ServiceRateId)
         {
             Repository<ServiceRate> repo = new Repository<ServiceRate>(_context);
-            List<ServiceRate> listServiceRate = new List<ServiceRate>();
             
             // SingleOrDefault returns null for an unknown id, and reading ConfigId then throws;
             // two rows with the same id also throw.
             int configId = repo.GetQuery().Where(s => s.ID == ServiceRateId).SingleOrDefault().ConfigId;
             // Returns every rate that shares the config of the given rate, including that rate
             // itself.
-            listServiceRate = repo.GetQuery().Where(t => t.ConfigId == configId).ToList();
-            return listServiceRate;
+            return repo.GetQuery().Where(t => t.ConfigId == configId).ToList();
         }
 
         /// <summary>

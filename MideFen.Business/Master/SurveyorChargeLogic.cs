@@ -77,7 +77,6 @@ namespace MideFen.Business.Master
                 var task = reposTask.Find(t => t.taskId == model.TaskId).FirstOrDefault();
                 if (task != null)
                 {
-                    Repository<SurveyorCharge> repos = new Repository<SurveyorCharge>(_context);
                     // Only charges already loaded on the task are searched, so an inactive charge
                     // can still be edited here.
                     SurveyorCharge surveyorCharge = task.SurveyorCharges.Find(t => t.SurveyorChargeId == model.SurveyorChargeId);
@@ -124,8 +123,7 @@ namespace MideFen.Business.Master
         public SurveyorCharge GetSurveyorChargeById(Guid Id)
         {
             Repository<SurveyorCharge> repository = new Repository<SurveyorCharge>(_context);
-            var result = repository.Find(t => t.SurveyorChargeId == Id).FirstOrDefault();
-            return result;
+            return repository.Find(t => t.SurveyorChargeId == Id).FirstOrDefault();
         }
         private static readonly ILog logger = LogManager.GetLogger(typeof(SurveyorChargeLogic));
     }

@@ -32,7 +32,6 @@ namespace MideFen.Business.Master
         public List<TaskComment> getTaskCommentList(Authentication auth, string taskId, int? commentId = null)
         {
             Repository<TaskComment> rep = new Repository<TaskComment>(_context);
-            List<TaskComment> objs = new List<TaskComment>();
 
             // updateBy holds the name of whoever saved the comment last (see saveTaskComment).
             var user = auth.first_name + " " + auth.last_name;
@@ -57,7 +56,6 @@ namespace MideFen.Business.Master
                 var commentQuery = rep.GetQuery().Where(t => t.task_Id == taskId && t.isActive == true && t.comment_type_id == null);
                 var comments = commentQuery.OrderBy(t => t.updateDate).ToList();
 
-                TaskLogic logic = new TaskLogic();
                 List<APITaskComment> TaskCommentList = comments.Select((t, i) => new APITaskComment()
                 {
                     AccId = t.accId.ToString(),
@@ -186,10 +184,9 @@ namespace MideFen.Business.Master
             var authorBy = authen != null ? authen.first_name + " " + authen.last_name : "";
             var autoAssignComment = "จ่ายงานแบบ {0} โดย {1} <br />สถานที่นัดหมาย : {2} <br />วันเวลาที่นัดหมาย : {3} <br />รัศมี : {4} กิโลเมตร ";
             var manualAssignComment = "จ่ายงานแบบ {0} โดย {1} <br />สถานที่นัดหมาย : {2} <br />วันเวลาที่นัดหมาย : {3} ";
-            var comment = assignType == "Auto Assign"
+            return assignType == "Auto Assign"
                 ? string.Format(autoAssignComment, assignType, authorBy, schedulePlace, scheduleDateTime, distance)
                 : string.Format(manualAssignComment, assignType, authorBy, schedulePlace, scheduleDateTime);
-            return comment;
         }
 
         public BaseResult<string> saveTaskCommentNoSendPush(TaskComment obj, Authentication authen)
@@ -308,7 +305,6 @@ namespace MideFen.Business.Master
         public BaseResult<bool> deleteTaskComment(TaskComment obj, Authentication authen)
         {
             var ret = new BaseResult<bool>();
-            var consumerId = authen != null ? authen.acc_id : "";
             var user = authen != null ? authen.first_name + " " + authen.last_name : "";
             try
             {

@@ -33,29 +33,25 @@ namespace MideFen.Business.Master
             if (lastSyncedDateTime == null)
             {
                 // Highest sort value first, ties ordered by Thai-culture comparison of the name.
-                var result = cacheMaster.Where(t => t.isActive == true).OrderByDescending(o => o.sort).ThenBy(o => o.titleName, StringComparer.Create(new System.Globalization.CultureInfo("th-TH"), false)).Select(t => new SyncTitleName
+                return cacheMaster.Where(t => t.isActive == true).OrderByDescending(o => o.sort).ThenBy(o => o.titleName, StringComparer.Create(new System.Globalization.CultureInfo("th-TH"), false)).Select(t => new SyncTitleName
                                     {
                                         TitleCode = t.titleCode,
                                         TitleName = t.titleName,
                                         Sort = t.sort,
                                         isActive = t.isActive
                                     }).ToList();
-
-                return result;
             }
             else
             {
                 // A null updateDate falls back to createDate, so unedited names count as changed
                 // at creation.
-                var result = cacheMaster.Where(x => (x.updateDate ?? x.createDate) > lastSyncedDateTime.Value).OrderByDescending(o => o.sort).ThenBy(o => o.titleName, StringComparer.Create(new System.Globalization.CultureInfo("th-TH"), false) ).Select(t => new SyncTitleName
+                return cacheMaster.Where(x => (x.updateDate ?? x.createDate) > lastSyncedDateTime.Value).OrderByDescending(o => o.sort).ThenBy(o => o.titleName, StringComparer.Create(new System.Globalization.CultureInfo("th-TH"), false) ).Select(t => new SyncTitleName
                                         {
                                             TitleCode = t.titleCode,
                                             TitleName = t.titleName,
                                             Sort = t.sort,
                                             isActive = t.isActive
                                         }).ToList();
-
-                return result;
             }
 
 

@@ -91,7 +91,6 @@ namespace MideFen.Business.Master
                     var taskWounded = _TaskRepository.Find(t => t.taskId == model.TaskId).FirstOrDefault();
                     if (taskWounded != null)
                     {
-                        var _WoundedRepository = new Repository<Wounded>(_context);
                         // The match is searched only in this task's own collection, with no
                         // IsActive filter. An id that belongs to another task is added as a new
                         // row, and a soft-deleted row is updated but stays inactive.
@@ -163,8 +162,7 @@ namespace MideFen.Business.Master
         public Wounded GetWoundedById(System.Guid Id)
         {
             var _WoundedRepository = new Repository<Wounded>(_context);
-            var Wounded = _WoundedRepository.Find(t => t.WoundedId == Id).FirstOrDefault();
-            return Wounded;
+            return _WoundedRepository.Find(t => t.WoundedId == Id).FirstOrDefault();
         }
 
     }

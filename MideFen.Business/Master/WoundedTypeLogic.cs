@@ -27,8 +27,6 @@ namespace MideFen.Business.Master
 
         public List<WoundedType> GetWoundedTypes()
         {
-            Repository<WoundedType> repo = new Repository<WoundedType>(_context);
-
             var lst = ApplicationCache.GetMaster<WoundedType>();
 
             // Active rows, higher Sort first, then by name.

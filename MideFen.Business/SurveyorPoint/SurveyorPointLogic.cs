@@ -290,9 +290,7 @@ namespace MideFen.Business.SurveyorPoint
                 query = query.Where(t => t.LevelOfMemberID != 0);
             }
 
-            PointOfMonth pointOfMonth = query.FirstOrDefault();
-
-            return pointOfMonth;
+            return query.FirstOrDefault();
         }
 
         #endregion
@@ -310,9 +308,7 @@ namespace MideFen.Business.SurveyorPoint
             Repository<TaskPoint> repository = new Repository<TaskPoint>(_context);
             var query = repository.GetQuery().Where(t => t.TaskID == taskId && t.MemberID == memberId);
 
-            TaskPoint taskPoint = query.FirstOrDefault();
-
-            return taskPoint;
+            return query.FirstOrDefault();
         }
 
         /// <summary>
@@ -343,9 +339,7 @@ namespace MideFen.Business.SurveyorPoint
             // Contains becomes a SQL IN list. An empty task list matches nothing.
             var query = repository.GetQuery().Where(t => taskId.Contains(t.TaskID) && t.MemberID == memberId);
 
-            List<TaskPoint> taskPoints = query.ToList();
-
-            return taskPoints;
+            return query.ToList();
         }
 
         /// <summary>
@@ -401,9 +395,7 @@ namespace MideFen.Business.SurveyorPoint
             // The compare is exact, so a lower-case level type finds no levels.
             var query = repository.GetQuery().Where(t => t.IsActive == true && t.LevelType == levelType);
 
-            List<LevelOfMember> levelOfMembers = query.ToList();
-
-            return levelOfMembers;
+            return query.ToList();
         }
 
         /// <summary>
@@ -413,13 +405,10 @@ namespace MideFen.Business.SurveyorPoint
         /// <returns>LevelOfMember.</returns>
         public LevelOfMember GetLevelOfMemberByLevelOfMemberID(int levelOfMemberID)
         {
-            BaseResult<APILevelOfMembers> response = new BaseResult<APILevelOfMembers>();
             Repository<LevelOfMember> repository = new Repository<LevelOfMember>(_context);
             var query = repository.GetQuery().Where(t => t.LevelOfMemberID == levelOfMemberID);
 
-            LevelOfMember levelOfMember = query.ToList().FirstOrDefault();
-
-            return levelOfMember;
+            return query.ToList().FirstOrDefault();
         }
 
         /// <summary>
@@ -428,28 +417,22 @@ namespace MideFen.Business.SurveyorPoint
         /// <returns>LevelOfMember.</returns>
         public LevelOfMember GetLevelOfMemberByDefault()
         {
-            BaseResult<APILevelOfMembers> response = new BaseResult<APILevelOfMembers>();
             int defaultLevelOfMemberID = 1;
             Repository<LevelOfMember> repository = new Repository<LevelOfMember>(_context);
             var query = repository.GetQuery().Where(t => t.LevelOfMemberID == defaultLevelOfMemberID);
 
-            LevelOfMember levelOfMember = query.ToList().FirstOrDefault();
-
-            return levelOfMember;
+            return query.ToList().FirstOrDefault();
         }
 
         public LevelOfMember GetLevelOfMemberByDefaultInspection()
         {
-            BaseResult<APILevelOfMembers> response = new BaseResult<APILevelOfMembers>();
             // Level 7 is the default for inspection and level 1 is the default for claim. Both are
             // fixed IDs that must exist in the level table.
             int defaultLevelOfMemberID = 7;
             Repository<LevelOfMember> repository = new Repository<LevelOfMember>(_context);
             var query = repository.GetQuery().Where(t => t.LevelOfMemberID == defaultLevelOfMemberID);
 
-            LevelOfMember levelOfMember = query.ToList().FirstOrDefault();
-
-            return levelOfMember;
+            return query.ToList().FirstOrDefault();
         }
         #endregion
 
@@ -461,12 +444,9 @@ namespace MideFen.Business.SurveyorPoint
         /// <returns>List{EventList}.</returns>
         public List<EventList> GetEventList()
         {
-            EventList el = new EventList();
-
             Repository<EventList> repository = new Repository<EventList>(_context);
             var query = repository.GetQuery().Where(t => t.IsActive == true).OrderByDescending(s => s.Sort).ThenBy(s => s.EventName);
-            List<EventList> eventLists = query.ToList();
-            return eventLists;
+            return query.ToList();
         }
 
         #endregion
@@ -781,8 +761,7 @@ namespace MideFen.Business.SurveyorPoint
         {
             Repository<EventList> repository = new Repository<EventList>(_context);
             var query = repository.GetQuery().Where(t => t.IsActive == true && t.TaskTypeId == taskTypeId).OrderByDescending(t => t.Sort);
-            List<EventList> eventLists = query.ToList();
-            return eventLists;
+            return query.ToList();
         }
 
         /// <summary>
@@ -830,8 +809,7 @@ namespace MideFen.Business.SurveyorPoint
             query = query.Where(t => t.CreateDate >= firstDayOfMonth && t.CreateDate < lastDayOfMonth && t.isCalculate == true)
                 .OrderByDescending(t => t.UpdateDate);
 
-            List<TaskPoint> taskPoint = query.ToList();
-            return taskPoint;
+            return query.ToList();
         }
 
         /// <summary>
@@ -979,13 +957,11 @@ namespace MideFen.Business.SurveyorPoint
 
         public List<PointOfMonth> GetSurveyorPointReport(Authentication auth, SurveyorPointReportModel model)
         {
-            BaseResult<APIHistoryPointOfMonth> result = new BaseResult<APIHistoryPointOfMonth>();
             SortingCriteria sortCriteria = new SortingCriteria() { new SortBy() { Name = "CreateDate", Direction = SortDirection.Descending } };
 
             Repository<PointOfMonth> repository = new Repository<PointOfMonth>(_context);
             var query = repository.GetQuery();
 
-            DateTime nowDate = DateTime.Now;
             // ParseExact throws FormatException unless both dates match dd/MM/yyyy exactly in the
             // current culture's calendar.
             DateTime sDate = DateTime.ParseExact(model.StartDate, "dd/MM/yyyy", System.Globalization.CultureInfo.CurrentCulture);
@@ -998,9 +974,7 @@ namespace MideFen.Business.SurveyorPoint
 
             query = query.OrderBy(sortCriteria);
 
-            List<PointOfMonth> pointOfMonths = query.ToList();
-
-            return pointOfMonths;
+            return query.ToList();
         }
 
     }

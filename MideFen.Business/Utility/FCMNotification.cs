@@ -186,7 +186,6 @@ namespace MideFen.Business.Utility
                     PushData.TaskActionName = TaskActionName;
                     PushData.SchedulePlace = storedTask != null ? storedTask.schedulePlance : null;
                     PushNotification pushNotification = new PushNotification();
-                    string NotifyType = PushType.ToString();
                     pushNotification.Badge = Badge;
                     pushNotification.TotalAssign = TotalAssign;
                     // The flags are compared with the exact lowercase text "false". Any other
@@ -678,7 +677,6 @@ namespace MideFen.Business.Utility
                 opn.Successful = true;
                 opn.Error = null;
                 string FCMUrl = Configurator.FireBaseFcmPush;
-                string FCMServerKey = Configurator.FireBaseServer;
                 WebRequest tRequest = WebRequest.Create(FCMUrl);
                 tRequest.Method = "POST";
                 tRequest.Headers.Add(string.Format("Authorization: key={0}", ApplicationID));
