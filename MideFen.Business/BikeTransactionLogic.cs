@@ -98,7 +98,7 @@ namespace MideFen.Business
                 var task = taskLogic.GetTaskById(TaskId);
                 // The completion date comes from process step 1007; without that log entry,
                 // today's date decides the special day.
-                var taskProcessLog = task.TaskProcessLogs.Where(t => t.taskProcessId == 1007).FirstOrDefault();
+                var taskProcessLog = task.TaskProcessLogs.Where(t => t.taskProcessId == TaskLogic.StatusApproveImage).FirstOrDefault();
                 DateTime SurveyorServiceCompletedDate = DateTime.Now;
                 if (taskProcessLog != null)
                 {
@@ -410,7 +410,7 @@ namespace MideFen.Business
         /// </summary>
         public List<BikeTransaction> GetBikeTransactionOutSource(Guid comId, string depId=null)
         {
-            int IsNotPay = 0;
+            int IsNotPay = PAYMENT_STATUS_NOTPAY;
             int StatusSuccess = 200;
             var repoBKT = new Repository<BikeTransaction>(_context);
 

@@ -4,6 +4,7 @@ using System.Linq;
 using MideFen.DataAccess.Object;
 using MideFen.DataAccess.Entity;
 using MideFen.DataAccess;
+using MideFen.Business.Master;
 
 namespace MideFen.Business
 {
@@ -20,7 +21,7 @@ namespace MideFen.Business
         public List<NotifyObject> Notify()
         {
             Repository<Task> repoTask = new Repository<Task>(_context);
-            var dataObj = repoTask.GetQuery().Where(t => t.taskOwnerId == Acc_ID && (t.notifyStatus.HasValue && t.notifyStatus != 0) && (!t.isNotify.HasValue || !t.isNotify.Value));
+            var dataObj = repoTask.GetQuery().Where(t => t.taskOwnerId == Acc_ID && (t.notifyStatus.HasValue && t.notifyStatus != Notify_Action.None) && (!t.isNotify.HasValue || !t.isNotify.Value));
             List<Task> lstResult = dataObj.ToList();
             DateTime dtNow = DateTime.Now.Date;
             List<NotifyObject> notifyLst = new List<NotifyObject>();
@@ -34,7 +35,7 @@ namespace MideFen.Business
                     // second pass notifies them the day before. The cast truncates toward zero, so
                     // a task scheduled tomorrow at 15:00 gives 1.625 days, which becomes 1. A
                     // missing scheduleDate gives 0, so that task is never held here.
-                    if ((int)(dt - dtNow).TotalDays >= 1 && t.taskProcessId == 1001)
+                    if ((int)(dt - dtNow).TotalDays >= 1 && t.taskProcessId == TaskLogic.StatusOpenTask)
                     {
                     }
                     else
@@ -54,8 +55,8 @@ namespace MideFen.Business
             // This query reads the database before SaveChanges, so process 1001 tasks already
             // added above still match it. They are not added twice because this pass only takes
             // the one-day case, which the first pass skipped.
-            var openTaskQuery = repoTask.GetQuery().Where(t => t.taskOwnerId == Acc_ID && t.taskProcessId == 1001 && (!t.isNotify.HasValue || !t.isNotify.Value)
-                            && (t.notifyStatus != null && t.notifyStatus != 0));
+            var openTaskQuery = repoTask.GetQuery().Where(t => t.taskOwnerId == Acc_ID && t.taskProcessId == TaskLogic.StatusOpenTask && (!t.isNotify.HasValue || !t.isNotify.Value)
+                            && (t.notifyStatus != null && t.notifyStatus != Notify_Action.None));
             List<Task> openTasks = openTaskQuery.ToList();
             if (openTasks.Count > 0)
             {

@@ -312,7 +312,7 @@ namespace MideFen.Business
             if (!string.IsNullOrEmpty(AccId))
             {
                 //ใน cleaning สำหรับคำนวนค่าใช้จ่ายค้างจ่าย
-                bikeTrans = bLogic.GetBikeTransactionsForPayment(Guid.Parse(AccId), StartDate, EndDate, 0);
+                bikeTrans = bLogic.GetBikeTransactionsForPayment(Guid.Parse(AccId), StartDate, EndDate, BikeTransactionLogic.PAYMENT_STATUS_NOTPAY);
             }
 
             PaymentHistory paymentHistory = new PaymentHistory();
@@ -366,14 +366,14 @@ namespace MideFen.Business
                         Distance = bikeTransaction.Distance.Value,
                         Price = bikeTransaction.Price != null ? bikeTransaction.Price.Value : 0,
                         PriceOutsource = bikeTransaction.PriceOutsource != null ? bikeTransaction.PriceOutsource.Value : 0,
-                        ScheduleDate = bikeTransaction.Task != null ? bikeTransaction.Task.TaskProcessLogs.Where(t => t.taskProcessId == 1007).FirstOrDefault().createDate : null,
+                        ScheduleDate = bikeTransaction.Task != null ? bikeTransaction.Task.TaskProcessLogs.Where(t => t.taskProcessId == TaskLogic.StatusApproveImage).FirstOrDefault().createDate : null,
                         SchedulePlace = bikeTransaction.Task != null ? bikeTransaction.Task.schedulePlance : "",
                         TaskId = bikeTransaction.TaskID,
                         TransactionType = bikeTransaction.TransactionType,
                         InsurerName = bikeTransaction.Task == null || bikeTransaction.Task.Insurers == null ? "" : bikeTransaction.Task.Insurers.InsName,
                         accName = Result.Firstname + " " + Result.Lastname,
                         ServiceRatePrice = serLogic.GetServiceRateByServiceRateId(bikeTransaction.ServiceRateID) == null
-                                ? serLogic.GetServiceRateByServiceRateId(99999).SurveyorRate.Value
+                                ? serLogic.GetServiceRateByServiceRateId(BikeTransactionLogic.SURVICE_RATE_DEFAULT).SurveyorRate.Value
                                 : serLogic.GetServiceRateByServiceRateId(bikeTransaction.ServiceRateID).SurveyorRate.Value,
                         Bonus = Result.Bonus,
                         RoleName = Result.RoleName,
@@ -593,7 +593,7 @@ namespace MideFen.Business
 
                         // Picks the same unpaid jobs that GetPaymentDetail shows for this range,
                         // so the record matches what was previewed.
-                        bikeTrans = bLogic.GetBikeTransactionsForPayment(accId, StartDate, EndDate, 0);
+                        bikeTrans = bLogic.GetBikeTransactionsForPayment(accId, StartDate, EndDate, BikeTransactionLogic.PAYMENT_STATUS_NOTPAY);
 
                         // Sum(...).Value throws when no transaction has a price.
                         BasePrice = bikeTrans.Where(t => t.TransactionType.Equals(BikeTransactionLogic.TransactionTypeNormal)).Sum(s => s.Price).Value;
@@ -750,7 +750,7 @@ namespace MideFen.Business
 
                         // Uses the same selection as InsertPaymentHistory, so it cancels exactly
                         // the jobs that would have been billed.
-                        bikeTrans = bLogic.GetBikeTransactionsForPayment(accId, startDate, endDate, 0);
+                        bikeTrans = bLogic.GetBikeTransactionsForPayment(accId, startDate, endDate, BikeTransactionLogic.PAYMENT_STATUS_NOTPAY);
 
                         foreach (BikeTransaction bikeTransaction in bikeTrans)
                         {

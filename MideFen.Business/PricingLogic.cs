@@ -38,8 +38,8 @@ namespace MideFen.Business
         /// </summary>
         private MyContext _context = null;
         private MideFen.DataAccess.Entity.Task _task = null;
-        private int TaskProcessStartId = 1003;
-        private int TaskProcessEndId = 1004;
+        private int TaskProcessStartId = TaskLogic.StatusStartTask;
+        private int TaskProcessEndId = TaskLogic.StatusArrive;
 
         /// <summary>
         /// This constructor is the one the Calculation methods need. Without a task they return an

@@ -285,7 +285,7 @@ namespace MideFen.Business.Master
             {
                 // Role 1 sees every company, and a null auth applies no company filter at all. All
                 // other roles see only their own company.
-                if (auth.Role.roleId != 1)
+                if (auth.Role.roleId != (int)RoleConstant.ROLE.ADMIN)
                 {
                     whereQuery = whereQuery.And(t => t.CompanyId == auth.com_id);
                 }

@@ -89,7 +89,7 @@ namespace MideFen.Business.Master
             // Keeps only tasks that have a process log with id 1005. A task with several 1005 logs
             // appears once per log, so it can show up more than once and be counted more than once
             // in total_record.
-            iquery = iquery.SelectMany(t => t.TaskProcessLogs.Where(tpl => tpl.taskProcessId == 1005), (task, taskpl) => task);
+            iquery = iquery.SelectMany(t => t.TaskProcessLogs.Where(tpl => tpl.taskProcessId == TaskLogic.StatusSendTask), (task, taskpl) => task);
 
             // Any role name that contains "admin" skips the company filter. Every other role sees
             // only tasks owned by, or assigned to, its own company.
@@ -133,7 +133,7 @@ namespace MideFen.Business.Master
                 // process log with id 1005.
                 iquery = iquery.Where(t => t.assignAccId == searchModel.AssignAccId
                                            || t.taskOwnerId == searchModel.AssignAccId
-                                           || t.TaskProcessLogs.Where(p => p.accId == searchModel.AssignAccId && p.taskProcessId == 1005).Count() > 0);
+                                           || t.TaskProcessLogs.Where(p => p.accId == searchModel.AssignAccId && p.taskProcessId == TaskLogic.StatusSendTask).Count() > 0);
             }
 
             data.total_record = iquery.Count();
@@ -242,7 +242,7 @@ namespace MideFen.Business.Master
 
             // These process ids count as finished in FinishTask. Any other id counts toward
             // TotalTask only.
-            int[] FinishTaskStatus = { 1007, 1009, 1010, 1011, 2001, 2002 };
+            int[] FinishTaskStatus = { TaskLogic.StatusApproveImage, TaskLogic.StatusPolicyApprove, TaskLogic.StatusPolicyNotApprove, TaskLogic.StatusCancel, TaskLogic.StatusInvoice, TaskLogic.StatusPay };
             if (!string.IsNullOrEmpty(startDate) && !string.IsNullOrEmpty(endDate))
             {
                 DateTime sDate = DateTime.ParseExact(startDate, "dd/MM/yyyy", CultureInfo.CurrentCulture);
@@ -547,18 +547,18 @@ namespace MideFen.Business.Master
                 response.DataAllTaskDRY = TransfromDashboardReportTask(data.Where(t => t.TaskTypeId == "DRY").ToList());
                 response.DataAllTaskFRS = TransfromDashboardReportTask(data.Where(t => t.TaskTypeId == "FRS").ToList());
                 response.DataAllTaskINS = TransfromDashboardReportTask(data.Where(t => t.TaskTypeId == "INS").ToList());
-                response.DataApprovedDRY = TransfromDashboardReportTask(data.Where(t => t.TaskTypeId == "DRY" && t.TaskProcessId == 1007).ToList());
-                response.DataApprovedFRS = TransfromDashboardReportTask(data.Where(t => t.TaskTypeId == "FRS" && t.TaskProcessId == 1007).ToList());
-                response.DataApprovedINS = TransfromDashboardReportTask(data.Where(t => t.TaskTypeId == "INS" && t.TaskProcessId == 1007).ToList());
-                response.DataCancelledDRY = TransfromDashboardReportTask(data.Where(t => t.TaskTypeId == "DRY" && t.TaskProcessId == 1011).ToList());
-                response.DataCancelledFRS = TransfromDashboardReportTask(data.Where(t => t.TaskTypeId == "FRS" && t.TaskProcessId == 1011).ToList());
-                response.DataCancelledINS = TransfromDashboardReportTask(data.Where(t => t.TaskTypeId == "INS" && t.TaskProcessId == 1011).ToList());
+                response.DataApprovedDRY = TransfromDashboardReportTask(data.Where(t => t.TaskTypeId == "DRY" && t.TaskProcessId == TaskLogic.StatusApproveImage).ToList());
+                response.DataApprovedFRS = TransfromDashboardReportTask(data.Where(t => t.TaskTypeId == "FRS" && t.TaskProcessId == TaskLogic.StatusApproveImage).ToList());
+                response.DataApprovedINS = TransfromDashboardReportTask(data.Where(t => t.TaskTypeId == "INS" && t.TaskProcessId == TaskLogic.StatusApproveImage).ToList());
+                response.DataCancelledDRY = TransfromDashboardReportTask(data.Where(t => t.TaskTypeId == "DRY" && t.TaskProcessId == TaskLogic.StatusCancel).ToList());
+                response.DataCancelledFRS = TransfromDashboardReportTask(data.Where(t => t.TaskTypeId == "FRS" && t.TaskProcessId == TaskLogic.StatusCancel).ToList());
+                response.DataCancelledINS = TransfromDashboardReportTask(data.Where(t => t.TaskTypeId == "INS" && t.TaskProcessId == TaskLogic.StatusCancel).ToList());
 
                 // The overview "all task" list takes process id 1001 only, not every row. Ids 1007
                 // and 1011 are read as approved and cancelled.
-                response.DataOverviewAllTask = TransfromDashboardReportTask(data.Where(t => t.TaskProcessId == 1001).ToList());
-                response.DataOverviewApproved = TransfromDashboardReportTask(data.Where(t => t.TaskProcessId == 1007).ToList());
-                response.DataOverviewCancelled = TransfromDashboardReportTask(data.Where(t => t.TaskProcessId == 1011).ToList());
+                response.DataOverviewAllTask = TransfromDashboardReportTask(data.Where(t => t.TaskProcessId == TaskLogic.StatusOpenTask).ToList());
+                response.DataOverviewApproved = TransfromDashboardReportTask(data.Where(t => t.TaskProcessId == TaskLogic.StatusApproveImage).ToList());
+                response.DataOverviewCancelled = TransfromDashboardReportTask(data.Where(t => t.TaskProcessId == TaskLogic.StatusCancel).ToList());
 
                 var datasurveyor = _context.GetDashboardSurveyorReport(comId, insId, startDate, endDate);
                 var surveyorData = datasurveyor.ToList();
@@ -976,8 +976,8 @@ namespace MideFen.Business.Master
             {
                 result.Add(new DashboardReportTask()
                 {
-                    ApproveDate = item.TaskProcessId == 1007 ? item.TaskProcessCreateDate.Value.ToString("yyyy-MM-dd HH:mm:ss") : "",
-                    CancelDate = item.TaskProcessId == 1011 ? item.TaskProcessCreateDate.Value.ToString("yyyy-MM-dd HH:mm:ss") : "",
+                    ApproveDate = item.TaskProcessId == TaskLogic.StatusApproveImage ? item.TaskProcessCreateDate.Value.ToString("yyyy-MM-dd HH:mm:ss") : "",
+                    CancelDate = item.TaskProcessId == TaskLogic.StatusCancel ? item.TaskProcessCreateDate.Value.ToString("yyyy-MM-dd HH:mm:ss") : "",
                     CarRegis = item.CarRegis,
                     CreateDate = item.CreateDate != null ? item.CreateDate.Value.ToString("yyyy-MM-dd HH:mm:ss") : "",
                     FirstName = item.FirstName,
@@ -1072,7 +1072,7 @@ namespace MideFen.Business.Master
             {
                 // Role id 1 sees every company. Other roles see only tasks owned by, or assigned
                 // to, their own company.
-                if (auth.Role.roleId != 1)
+                if (auth.Role.roleId != (int)RoleConstant.ROLE.ADMIN)
                     query = query.Where(t => t.taskOwner.com_id == auth.com_id || t.assignComId == auth.com_id);
             }
 
@@ -1213,7 +1213,7 @@ namespace MideFen.Business.Master
 
             if (auth != null)
             {
-                if (auth.Role.roleId != 1)
+                if (auth.Role.roleId != (int)RoleConstant.ROLE.ADMIN)
                 {
                     // Users whose role id is not 1 see only tasks whose owner belongs to their own
                     // company.
@@ -1255,7 +1255,7 @@ namespace MideFen.Business.Master
 
             // Role id 1 gets Guid.Empty in place of its company id. The procedure receives
             // Guid.Empty rather than the caller's com_id.
-            if (auth.Role.roleId == 1)
+            if (auth.Role.roleId == (int)RoleConstant.ROLE.ADMIN)
             {
                 compId = Guid.Empty;
             }

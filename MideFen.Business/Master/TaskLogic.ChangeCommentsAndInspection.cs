@@ -281,7 +281,7 @@ namespace MideFen.Business.Master
                         // Each review clears the notify state, so the task is picked up for
                         // notification again.
                         storedTask.isNotify = false;
-                        storedTask.notifyStatus = 0;
+                        storedTask.notifyStatus = Notify_Action.None;
 
 
                         if (obj.TaskPicture != null && obj.TaskPicture.Count > 0)

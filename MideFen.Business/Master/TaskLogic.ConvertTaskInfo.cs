@@ -282,8 +282,8 @@ namespace MideFen.Business.Master
             {
                 // Status 1001 is kept in both lists and sits first; apart from it, the full list
                 // adds only reject-image, approve-image and cancel to the limited list.
-                int[] taskProcessForFullAPI = new int[] { 1001, StatusAcceptTask, StatusStartTask, StatusArrive, StatusSendTask, StatusRejectImage, StatusApproveImage, StatusCancel,StatusRejectTask };
-                int[] taskProcessForLimitAPI = new int[] { 1001, StatusAcceptTask, StatusStartTask, StatusArrive, StatusSendTask, StatusRejectTask };
+                int[] taskProcessForFullAPI = new int[] { StatusOpenTask, StatusAcceptTask, StatusStartTask, StatusArrive, StatusSendTask, StatusRejectImage, StatusApproveImage, StatusCancel,StatusRejectTask };
+                int[] taskProcessForLimitAPI = new int[] { StatusOpenTask, StatusAcceptTask, StatusStartTask, StatusArrive, StatusSendTask, StatusRejectTask };
 
                 // Logs outside the full list are dropped, and the rest are ordered newest first,
                 // so the response shows the latest step at the top.

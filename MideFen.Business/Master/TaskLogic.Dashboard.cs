@@ -119,7 +119,7 @@ namespace MideFen.Business.Master
                 // without the approved, rejected or closing states.
                 if (taskProcessId == "99999") // "99999" คือรายการค้าง
                 {
-                    int[] taskProcessIds = new int[] { 1001, StatusAcceptTask, StatusStartTask, StatusArrive, StatusSendTask, StatusRejectImage };
+                    int[] taskProcessIds = new int[] { StatusOpenTask, StatusAcceptTask, StatusStartTask, StatusArrive, StatusSendTask, StatusRejectImage };
                     predicate = ExpressionBuilder.And<Task>(predicate, p => taskProcessIds.Contains(p.taskProcessId));
                 }
                 else
@@ -136,7 +136,7 @@ namespace MideFen.Business.Master
                 // the default view.
                 int[] taskProcessIds = new int[]
                                       {
-                                          1001,
+                                          StatusOpenTask,
                                           StatusAcceptTask,
                                           StatusStartTask,
                                           StatusArrive,
@@ -390,7 +390,7 @@ namespace MideFen.Business.Master
 
                 var noAssignTask = query.Where(ExpressionBuilder.And<Task>(predicateCount, t => t.assignAcc == null && t.scheduleDate != null && t.taskProcessId != StatusCancel)).Count();
 
-                var noAcceptTask = query.Where(ExpressionBuilder.And<Task>(predicateCount, t => t.assignAcc != null && t.assignAcc.Role.roleName.Equals("Surveyor") && t.taskProcess.taskProcessId == 1001)).Count();
+                var noAcceptTask = query.Where(ExpressionBuilder.And<Task>(predicateCount, t => t.assignAcc != null && t.assignAcc.Role.roleName.Equals("Surveyor") && t.taskProcess.taskProcessId == StatusOpenTask)).Count();
 
                 // Unlike the NotifyTask quick menu, this count also leaves out tasks at
                 // StatusApproveImage, so the count and the filtered rows can differ.

@@ -42,7 +42,7 @@ namespace MideFen.Business.Master
 
                     // The new id is built from the company code and the source task's type, so the
                     // copy keeps the source's type prefix.
-                    newTaskId = generateId.GetNewID(7, comp.com_code, sourceTask.taskTypeId);
+                    newTaskId = generateId.GetNewID(Running_Type.TASK, comp.com_code, sourceTask.taskTypeId);
 
                     newTask.taskId = newTaskId;
                     newTask.RefTaskId = taskId;
@@ -253,7 +253,7 @@ namespace MideFen.Business.Master
                     var newTask = new DataAccess.Entity.Task();
                     // The new id is always built with type "FRS", whatever the source task's type,
                     // matching the taskTypeId set below.
-                    newTaskId = generateId.GetNewID(7, comp.com_code, "FRS");
+                    newTaskId = generateId.GetNewID(Running_Type.TASK, comp.com_code, "FRS");
 
                     newTask.taskId = newTaskId;
                     newTask.RefTaskId = taskId;
@@ -289,7 +289,7 @@ namespace MideFen.Business.Master
 
                     // The copy always starts at stage 1001, and the process log below records the
                     // same stage; keep the two in step.
-                    newTask.taskProcessId = 1001;
+                    newTask.taskProcessId = StatusOpenTask;
 
                     newTask.taskTypeId = "FRS";
                     newTask.updateBy = _curName;
@@ -384,7 +384,7 @@ namespace MideFen.Business.Master
                     _itemTaskProcessLog.longitude = "0";
                     _itemTaskProcessLog.createDate = DateTime.Now;
                     _itemTaskProcessLog.createBy = _curName;
-                    _itemTaskProcessLog.taskProcessId = 1001;
+                    _itemTaskProcessLog.taskProcessId = StatusOpenTask;
 
                     var _taskProcessLogic = new TaskProcessLogic(_context);
                     _taskProcessLogic.CreateTaskProcessLog(_itemTaskProcessLog);

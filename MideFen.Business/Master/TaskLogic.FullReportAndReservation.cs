@@ -237,9 +237,9 @@ namespace MideFen.Business.Master
                             taskLog.createDate = DateTime.Now;
                             taskLog.createBy = user;
                             taskLog.taskProcessId = task.taskProcessId;
-                            if (task.taskProcessId != 1001)
+                            if (task.taskProcessId != StatusOpenTask)
                             {
-                                if (task.taskProcessId == 1006 || task.taskProcessId == 1007)
+                                if (task.taskProcessId == StatusRejectImage || task.taskProcessId == StatusApproveImage)
                                 {
                                     if (queryTask.assignAcc != null)
                                     {
@@ -259,7 +259,7 @@ namespace MideFen.Business.Master
                             {
                                 queryTask.taskProcessId = task.taskProcessId;
                             }
-                            if (task.taskProcessId == 1006)
+                            if (task.taskProcessId == StatusRejectImage)
                             {
                                 TaskCommentLogic taskCommentLogic = new TaskCommentLogic();
                                 if (task.TaskComments.Count() > 0)
@@ -270,13 +270,13 @@ namespace MideFen.Business.Master
                                 result.Result.IsSendPush = true;
                                 result.Result.PushType = FCMNotification.EPushType.RejectImage;
                             }
-                            else if (task.taskProcessId == 1007)
+                            else if (task.taskProcessId == StatusApproveImage)
                             {
                                 result.Result.IsSendPush = true;
                                 result.Result.PushType = FCMNotification.EPushType.ApproveImage;
                             }
 
-                            if (queryTask.taskProcessId == 1007)
+                            if (queryTask.taskProcessId == StatusApproveImage)
                             {
                                 try
                                 {
@@ -294,7 +294,7 @@ namespace MideFen.Business.Master
                         queryTask.IsCarAct = task.IsCarAct;
                         queryTask.insId = task.CarInfo.policyInsurerId;
                         queryTask.isNotify = false;
-                        queryTask.notifyStatus = 0;
+                        queryTask.notifyStatus = Notify_Action.None;
 
                         queryTask.updateBy = user;
                         queryTask.updateDate = DateTime.Now;
@@ -397,7 +397,7 @@ namespace MideFen.Business.Master
                     }
                     queryTask.taskProcessId = task.taskProcessId;
                     queryTask.isNotify = false;
-                    queryTask.notifyStatus = 0;
+                    queryTask.notifyStatus = Notify_Action.None;
 
                     queryTask.updateBy = user;
                     queryTask.updateDate = DateTime.Now;

@@ -31,7 +31,7 @@ namespace MideFen.Business.Master
         /// <summary>
         /// task process id, สำหรับ หมวดงานการเรียกร้อง (จอง) = จอง กำลังเดินทาง ถึงที่เกิดเหตุ รอประเมิน กำลังถ่ายรูป บันทึกข้อมูล ประเมิน(พิมพ์รายงาน) อัพโหลด  =  1001, 1002, 1003, 1004, 1005, 1006, 1007, 1008
         /// </summary>
-        public static int[] waiting = new int[] { 1001, 1002, 1003, 1004 };
+        public static int[] waiting = new int[] { StatusOpenTask, StatusAcceptTask, StatusStartTask, StatusArrive };
 
         private static readonly log4net.ILog logger = log4net.LogManager.GetLogger(typeof(TaskLogic));
 
@@ -251,7 +251,7 @@ namespace MideFen.Business.Master
                         createDate = taskAssignmentResponse.createDate,
                         carRegisProvince = taskAssignmentResponse.carRegisProvince,
                         taskTypeId = taskAssignmentResponse.taskTypeId,
-                        taskProcessId = 1001, // จอง
+                        taskProcessId = StatusOpenTask, // จอง
                         taskActionId = taskAssignmentResponse.taskActionId,
                         scheduleDate = taskAssignmentResponse.scheduleDate,
                         schedulePlance = taskAssignmentResponse.schedulePlance,

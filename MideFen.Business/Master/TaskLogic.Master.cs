@@ -64,7 +64,7 @@ namespace MideFen.Business.Master
             }
             if (auth != null)
             {
-                if (auth.Role.roleId != 1)
+                if (auth.Role.roleId != (int)RoleConstant.ROLE.ADMIN)
                 {
                     if (auth.com_type_id == 1001)
                     {
@@ -252,7 +252,7 @@ namespace MideFen.Business.Master
                         if (obj.taskProcessId == TaskLogic.StatusCancel)
                         {
                             DataAccess.Entity.Task storedTask = GetTaskById(obj.taskId);
-                            if (storedTask.taskProcessId != 1001)
+                            if (storedTask.taskProcessId != StatusOpenTask)
                             {
                                 response.Result.Task = new Task { taskId = obj.taskId };
                                 response.Result.Success = false;

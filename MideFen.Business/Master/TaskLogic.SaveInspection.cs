@@ -36,7 +36,7 @@ namespace MideFen.Business.Master
                     {
                         // The id is built from the owner's company code, so the owner's profile
                         // and company must exist or the create fails.
-                        obj.taskId = generateID.GetNewID(7, company.com_code, obj.taskTypeId);
+                        obj.taskId = generateID.GetNewID(Running.TASK_INSPECTION, company.com_code, obj.taskTypeId);
                         obj.createBy = updateBy;
                         obj.createDate = new DateTime?(DateTime.Now);
                         obj.updateBy = updateBy;
@@ -56,7 +56,7 @@ namespace MideFen.Business.Master
                         obj.Inspection.updateBy = updateBy;
                         obj.Inspection.updateDate = new DateTime?(DateTime.Now);
                         repository.Add(obj);
-                        if (obj.taskProcessId == 1001 && obj.assignAccId.HasValue)
+                        if (obj.taskProcessId == StatusOpenTask && obj.assignAccId.HasValue)
                         {
                             baseResult.Result.IsSendPush = true;
                             baseResult.Result.PushType = FCMNotification.EPushType.AssignJob;
@@ -66,7 +66,7 @@ namespace MideFen.Business.Master
                             baseResult.Result.TotalAssign = Queryable.Count<MideFen.DataAccess.Entity.Task>(
                                 Queryable.Where<MideFen.DataAccess.Entity.Task>(repository.GetQuery(), 
                                 (System.Linq.Expressions.Expression<Func<MideFen.DataAccess.Entity.Task, bool>>)(t => t.assignAccId == obj.assignAccId
-                                && t.taskProcessId == 1001
+                                && t.taskProcessId == StatusOpenTask
                                 && t.taskId != obj.taskId))) + 1;
                         }
                         // A new bike job gets its assignment comment at creation. Updates add one
@@ -102,19 +102,19 @@ namespace MideFen.Business.Master
                         {
                             if (task.taskProcessId != obj.taskProcessId)
                             {
-                                if (obj.taskProcessId == 1007)
+                                if (obj.taskProcessId == StatusApproveImage)
                                 {
                                     baseResult.Result.IsSendPush = true;
                                     baseResult.Result.PushType = FCMNotification.EPushType.ApproveImage;
                                 }
-                                else if (obj.taskProcessId == 1006)
+                                else if (obj.taskProcessId == StatusRejectImage)
                                 {
                                     baseResult.Result.IsSendPush = true;
                                     baseResult.Result.PushType = FCMNotification.EPushType.RejectImage;
                                 }
                                 // A switch to 1011 needs the caller to pass mCommentCancel.
                                 // Without it, the null reference rolls back the save.
-                                if (obj.taskProcessId == 1011)
+                                if (obj.taskProcessId == StatusCancel)
                                 {
                                     mCommentCancel.task_Id = obj.taskId;
                                     mCommentCancel.isActive = true;
@@ -125,11 +125,11 @@ namespace MideFen.Business.Master
                             }
                             // Process 1006 updates picture approval on every save in that state,
                             // not only when the status changes.
-                            if (obj.taskProcessId == 1006)
+                            if (obj.taskProcessId == StatusRejectImage)
                             {
                                 this.UpdatePictureApprove(obj.taskId, updateBy);
                             }
-                            if (obj.taskProcessId == 1001 && obj.assignAccId.HasValue && !task.assignAccId.HasValue)
+                            if (obj.taskProcessId == StatusOpenTask && obj.assignAccId.HasValue && !task.assignAccId.HasValue)
                             {
                                 baseResult.Result.IsSendPush = true;
                                 baseResult.Result.PushType = FCMNotification.EPushType.AssignJob;
@@ -139,10 +139,10 @@ namespace MideFen.Business.Master
                                 baseResult.Result.TotalAssign = Queryable.Count<MideFen.DataAccess.Entity.Task>(
                                     Queryable.Where<MideFen.DataAccess.Entity.Task>(repository.GetQuery(), 
                                     (System.Linq.Expressions.Expression<Func<MideFen.DataAccess.Entity.Task, bool>>)(t => t.assignAccId == obj.assignAccId
-                                    && t.taskProcessId == 1001
+                                    && t.taskProcessId == StatusOpenTask
                                     && t.taskId != obj.taskId))) + 1;
                             }
-                            if (obj.taskProcessId == 1007)
+                            if (obj.taskProcessId == StatusApproveImage)
                             {
                                 // Pricing uses the stored task, not obj, so edits in this same
                                 // call (for example the assignee) do not affect the price. AccID
@@ -174,7 +174,7 @@ namespace MideFen.Business.Master
                                 // keeps whatever price and rate the caller passed.
                                 if (pricingResponse.StatusCode == 500)
                                 {
-                                    int defaultServiceRateId = 99999;
+                                    int defaultServiceRateId = BikeTransactionLogic.SURVICE_RATE_DEFAULT;
                                     bikeTransaction = new MideFen.DataAccess.Entity.BikeTransaction
                                     {
                                         AccID = task.assignAccId.Value,
@@ -394,9 +394,9 @@ namespace MideFen.Business.Master
                                 // leaves accId empty. 1006 and 1007 use the current assignee when
                                 // that navigation is loaded. Any other process uses the signed-in
                                 // user, so authen must not be null there.
-                                if (obj.taskProcessId != 1001)
+                                if (obj.taskProcessId != StatusOpenTask)
                                 {
-                                    if (obj.taskProcessId == 1006 || obj.taskProcessId == 1007)
+                                    if (obj.taskProcessId == StatusRejectImage || obj.taskProcessId == StatusApproveImage)
                                     {
                                         if (task.assignAcc != null)
                                             log.accId = task.assignAccId;
@@ -481,7 +481,7 @@ namespace MideFen.Business.Master
                                 }
                             }
                             task.isNotify = new bool?(false);
-                            task.notifyStatus = new int?(0);
+                            task.notifyStatus = new int?(Notify_Action.None);
                             task.InsurerRemark = obj.InsurerRemark;
                             task.OverallDamageInfo = obj.OverallDamageInfo;
                             task.InsurerDepartmentId = obj.InsurerDepartmentId;

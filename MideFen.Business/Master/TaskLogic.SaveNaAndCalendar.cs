@@ -395,7 +395,7 @@ namespace MideFen.Business.Master
                             // Resetting these flags after each edit marks the task as not yet
                             // notified.
                             objCurrent.isNotify = false;
-                            objCurrent.notifyStatus = 0;
+                            objCurrent.notifyStatus = Notify_Action.None;
                             objCurrent.updateBy = fullName;
                             objCurrent.updateDate = DateTime.Now;
 

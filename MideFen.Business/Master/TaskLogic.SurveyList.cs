@@ -35,7 +35,7 @@ namespace MideFen.Business.Master
             Expression<Func<Task, bool>> expProcess = ExpressionBuilder.True<Task>();
             InsurerLogic logicInsurer = new InsurerLogic();
 
-            if (auth != null && auth.Role.roleId != 1)
+            if (auth != null && auth.Role.roleId != (int)RoleConstant.ROLE.ADMIN)
             {
                 exp = exp.And(t => t.taskOwner.com_id == auth.com_id || t.assignComId == auth.com_id || t.IsSendToClaimdiApp == true);
             }
@@ -50,7 +50,7 @@ namespace MideFen.Business.Master
             {
                 var dataSubscribeInsurerDepartment = logicInsurer.GetSubscribeInsurerDepartment(auth.dev_id);
                 List<int> insurerDeptId = new List<int>();
-                if (dataSubscribeInsurerDepartment.Count > 0&& auth.Role.roleId != 100)
+                if (dataSubscribeInsurerDepartment.Count > 0&& auth.Role.roleId != (int)RoleConstant.ROLE.OFFICEINSURER)
                 {                  
                     foreach (var item in dataSubscribeInsurerDepartment)
                     {
@@ -101,7 +101,7 @@ namespace MideFen.Business.Master
 
             #region GroupId and Define Customer Group         
 
-            int[] allProcess = new[] { 1001, StatusAcceptTask, StatusStartTask, StatusArrive, StatusRejectImage, StatusCancel, StatusSendTask, StatusApproveImage, StatusKeyData, StatusAcceptJobInsurance }; //all process and insurer login
+            int[] allProcess = new[] { StatusOpenTask, StatusAcceptTask, StatusStartTask, StatusArrive, StatusRejectImage, StatusCancel, StatusSendTask, StatusApproveImage, StatusKeyData, StatusAcceptJobInsurance }; //all process and insurer login
 
             int[] groupIdInProcess = new[] { StatusAcceptTask, StatusStartTask, StatusArrive, StatusSendTask, StatusRejectImage };
 
@@ -115,9 +115,9 @@ namespace MideFen.Business.Master
             if (!string.IsNullOrEmpty(groupIdStr))
             {
                 if (groupIdStr == "all")
-                    groupId = new[] { 1001, StatusAcceptTask, StatusStartTask, StatusArrive, StatusRejectImage, StatusCancel, StatusSendTask, StatusApproveImage, StatusKeyData };
+                    groupId = new[] { StatusOpenTask, StatusAcceptTask, StatusStartTask, StatusArrive, StatusRejectImage, StatusCancel, StatusSendTask, StatusApproveImage, StatusKeyData };
                 else if (groupIdStr == "pre-send")
-                    groupId = new[] { 1001, StatusAcceptTask, StatusStartTask, StatusArrive };
+                    groupId = new[] { StatusOpenTask, StatusAcceptTask, StatusStartTask, StatusArrive };
                 else if (groupIdStr == "all-insurance")
                     groupId = allProcess;
                 else if (groupIdStr == "inProcess")
@@ -143,7 +143,7 @@ namespace MideFen.Business.Master
                 }
                 else if (surveyorRole_id.Contains(auth.Role.roleId) || (auth.Role.roleName.ToLower().IndexOf("surveyor") >= 0))
                 {
-                    groupId = new[] { 1001, StatusAcceptTask, StatusStartTask, StatusArrive };
+                    groupId = new[] { StatusOpenTask, StatusAcceptTask, StatusStartTask, StatusArrive };
                 }
                 else
                 {
@@ -305,7 +305,7 @@ namespace MideFen.Business.Master
 
         public string GetGroupStatusFullReport(int taskProcessId, string taskProcessName)
         {
-            int[] groupProcessWaitFillIn = new[] { 1001, TaskLogic.StatusAcceptTask, TaskLogic.StatusStartTask, TaskLogic.StatusArrive };
+            int[] groupProcessWaitFillIn = new[] { TaskLogic.StatusOpenTask, TaskLogic.StatusAcceptTask, TaskLogic.StatusStartTask, TaskLogic.StatusArrive };
 
             var groupStatus = "";
             if (groupProcessWaitFillIn.Contains(taskProcessId))
@@ -339,7 +339,7 @@ namespace MideFen.Business.Master
         {
             int[] inProcess = new[] { TaskLogic.StatusAcceptTask, TaskLogic.StatusStartTask, TaskLogic.StatusArrive, TaskLogic.StatusSendTask, TaskLogic.StatusRejectImage };
             var groupStatus = taskProcessName;
-            if (taskProcessId == 1001)
+            if (taskProcessId == TaskLogic.StatusOpenTask)
             {
                 groupStatus = "เปิดเรื่อง";
             }

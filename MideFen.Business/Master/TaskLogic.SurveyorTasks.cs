@@ -72,15 +72,15 @@ namespace MideFen.Business.Master
 
             switch (TaskProcessId)
             {
-                case 1002:
+                case StatusAcceptTask:
                    // The task is still in status 1001 and is either unassigned or already assigned
                    // to the caller.
-                   res = ((TaskInfo.taskProcessId == 1001) && (TaskInfo.assignAccId.HasValue == false || (TaskInfo.assignAccId.HasValue == true && TaskInfo.assignAccId == AccId)));
+                   res = ((TaskInfo.taskProcessId == StatusOpenTask) && (TaskInfo.assignAccId.HasValue == false || (TaskInfo.assignAccId.HasValue == true && TaskInfo.assignAccId == AccId)));
                     break;
-                case 1012:
-                    res = ((TaskInfo.taskProcessId == 1001) && (TaskInfo.assignAccId.HasValue == false || (TaskInfo.assignAccId.HasValue == true && TaskInfo.assignAccId == AccId)));
+                case StatusRejectTask:
+                    res = ((TaskInfo.taskProcessId == StatusOpenTask) && (TaskInfo.assignAccId.HasValue == false || (TaskInfo.assignAccId.HasValue == true && TaskInfo.assignAccId == AccId)));
                     break;
-                case 1003:
+                case StatusStartTask:
                     //ไม่อนุญาติให้ Accept INS มากกว่า 1 งาน
                     if (TaskInfo.taskTypeId == "INS")
                     {
@@ -98,10 +98,10 @@ namespace MideFen.Business.Master
                     }
                         
                     break;
-                case 1004:
+                case StatusArrive:
                     res = (TaskInfo.taskProcessId == StatusStartTask);
                     break;
-                case 1005:
+                case StatusSendTask:
                     // Arrival can also be reached again from a rejected-image state.
                     res = (TaskInfo.taskProcessId == StatusArrive || TaskInfo.taskProcessId == StatusRejectImage);
                     break;
@@ -274,7 +274,7 @@ namespace MideFen.Business.Master
             }
 
 
-            var listTask = repo.GetQuery().Where(t => t.taskProcessId == 1001 && t.taskTypeId == TaskTypeId 
+            var listTask = repo.GetQuery().Where(t => t.taskProcessId == StatusOpenTask && t.taskTypeId == TaskTypeId 
                                                && (t.scheduleLatitude != null || t.scheduleLatitude != "")
                                                && t.scheduleDate.HasValue 
                                                && (t.taskOwner.com_id == account.com_id || (t.assignComId.HasValue && t.assignComId.Value == account.com_id))

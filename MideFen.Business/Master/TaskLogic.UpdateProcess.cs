@@ -33,7 +33,7 @@ namespace MideFen.Business.Master
                     Task.assignAccId = AccountProfile.acc_id;
                     Task.IsUpload = true;
                     Task.isNotify = false;
-                    Task.notifyStatus = 0;
+                    Task.notifyStatus = Notify_Action.None;
                     Task.updateDate = DateTime.Now;
                     rTask.SaveChanges();
                     Result.Result = true;
@@ -232,7 +232,7 @@ namespace MideFen.Business.Master
                     {
                         Task.taskProcessId = TaskProcessId;
                         Task.isNotify = false;
-                        Task.notifyStatus = 0;
+                        Task.notifyStatus = Notify_Action.None;
                         Task.updateBy = AccountProfile.first_name +" " + AccountProfile.last_name;
                         Task.updateDate = updateDate.HasValue ? updateDate : DateTime.Now;
                         Task.TaskComments = new List<TaskComment>();
@@ -306,7 +306,7 @@ namespace MideFen.Business.Master
                 {
                     Task.taskProcessId = taskProcess.taskProcessId;
                     Task.isNotify = false;
-                    Task.notifyStatus = 0;
+                    Task.notifyStatus = Notify_Action.None;
                     Task.updateBy = Configurator.UserForUpdateTask;
                     Task.updateDate = DateTime.Now;
                     rTask.SaveChanges();
