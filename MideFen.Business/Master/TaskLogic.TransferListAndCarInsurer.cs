@@ -46,10 +46,13 @@ namespace MideFen.Business.Master
             string StartDate = param.GetSearchValueByColumnName("startDate");
             string EndDate = param.GetSearchValueByColumnName("endDate");
             // When neither date is given the range defaults to today only. If just one is given
-            // the other stays empty and parsing below throws.
-            if (string.IsNullOrEmpty(StartDate) && string.IsNullOrEmpty(EndDate))
+            // the other defaults to today.
+            if (string.IsNullOrEmpty(StartDate))
             {
                 StartDate = DateTime.Now.ToString("dd/MM/yyyy");
+            }
+            if (string.IsNullOrEmpty(EndDate))
+            {
                 EndDate = DateTime.Now.ToString("dd/MM/yyyy");
             }
 
