@@ -174,7 +174,8 @@ namespace MideFen.Business.Master
 
             // PageIndex is zero-based while page is one-based.
             PagingCriteria paging = new PagingCriteria() { PageIndex = page - 1, PageSize = size };
-            response.total_record = _context.Proc_GetTasks_Surveyor(AccId, TaskTypeId, TaskProcessId, Latitude, Longitude, LastSyncedDateTime).Count();
+            List<SurveyorTasks> allTasks = _context.Proc_GetTasks_Surveyor(AccId, TaskTypeId, TaskProcessId, Latitude, Longitude, LastSyncedDateTime).ToList();
+            response.total_record = allTasks.Count;
             if (size * page > response.total_record)
             {
                 response.next_page = page;
@@ -184,7 +185,7 @@ namespace MideFen.Business.Master
                 response.next_page = page + 1;
             }
 
-            IQueryable<SurveyorTasks> surveyorTask = _context.Proc_GetTasks_Surveyor(AccId, TaskTypeId, TaskProcessId, Latitude, Longitude, LastSyncedDateTime).AsQueryable();
+            IQueryable<SurveyorTasks> surveyorTask = allTasks.AsQueryable();
 
             // Sorting by assignee, then newest schedule first, gives a stable order before paging.
             surveyorTask = surveyorTask.OrderBy(sorting).Page(paging);
