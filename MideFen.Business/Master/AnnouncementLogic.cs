@@ -191,18 +191,9 @@ namespace MideFen.Business.Master
                         obj.UpdateBy = authenName;
                         obj.UpdateDate = DateTime.Now;
                         repository.Add(obj);
-
-                        // A provisional content URL is built from the highest existing Id plus one,
-                        // then replaced with the real key once SaveChanges assigns it. This loads
-                        // every announcement row to find that maximum.
-                        var announ = GetAnnouncement();
-
-                        var id = announ.Count() > 0 ? announ.Max(t => t.Id) : 0;
-
-                        obj.ContentUrl = Configurator.Host + "Announcement/AnnouncementNews/" + (id + 1);
-
                         repository.SaveChanges();
 
+                        // The content URL ends in the key SaveChanges has just assigned.
                         obj.ContentUrl = Configurator.Host + "Announcement/AnnouncementNews/" + obj.Id;
 
                         repository.SaveChanges();
