@@ -267,6 +267,11 @@ namespace MideFen.Business
                 PageSize = Search.Size
             };
 
+            // Sorting and paging run in memory over the procedure's full result, and TotalRecord
+            // counts that whole result.
+            IQueryable<Payment> paymentQuery = _context.Proc_GetPayment(Search.NameSearch, Search.DevId, Search.StartDate, Search.EndDate, Search.ComId).ToList().AsQueryable();
+            Result.TotalRecord = paymentQuery.Count();
+
             //set paging
             if (Search.Size * Search.Page > Result.TotalRecord)
             {
@@ -277,16 +282,10 @@ namespace MideFen.Business
                 Result.NextPage = Search.Page + 1;
             }
 
-            // Sorting and paging run in memory over the procedure's full result.
-            IQueryable<Payment> paymentQuery = _context.Proc_GetPayment(Search.NameSearch, Search.DevId, Search.StartDate, Search.EndDate, Search.ComId).AsQueryable();
-
             //find
             paymentQuery = paymentQuery.OrderBy(sorting).Page(paging);
 
             Result.Payments = paymentQuery.ToList();
-            // TotalRecord is the number of rows on this page, not the number of matches before
-            // paging.
-            Result.TotalRecord = Result.Payments.Count();
             return Result;
         }
 

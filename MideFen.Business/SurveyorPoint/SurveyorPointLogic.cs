@@ -842,10 +842,9 @@ namespace MideFen.Business.SurveyorPoint
             int _month = 0;
             int _year = 0;
             PointOfMonth pointOfMonth;
-            // Both month and year must be non-empty to be used. Null does not equal "", so null
-            // values go to Int32.Parse and throw ArgumentNullException. Non-numeric text throws
-            // FormatException.
-            if (month != "" && year != "")
+            // Both month and year must be non-empty to be used; otherwise the current month is
+            // taken. Non-numeric text throws FormatException.
+            if (!String.IsNullOrEmpty(month) && !String.IsNullOrEmpty(year))
             {
                 _month = Int32.Parse(month);
                 _year = Int32.Parse(year);

@@ -172,6 +172,7 @@ namespace MideFen.Tests
             Assert.Equal(new[] { "T-SUM-1" }, summary.TaskPoint.Select(p => p.TaskID));
             Assert.Equal(1, summary.APIHistoryPointOfMonth.TotalRecord);
             Assert.Equal(2, summary.APILevelOfMembers.Count);
+            Assert.Equal("450", new SurveyorPointLogic().GetSurveyorPointSummary(member.ToString(), null, null, "").SurveyorPointTotalModel.PointTotal);
 
             var past = new SurveyorPointLogic().GetSurveyorPointSummary(member.ToString(), LastMonth.Month.ToString(), LastMonth.Year.ToString(), "FRS");
             Assert.Equal("300", past.SurveyorPointTotalModel.PointTotal);
